@@ -1,0 +1,11 @@
+using Kernel.Core.Response;
+using Kernel.Helpers.IO;
+using McMaster.NETCore.Plugins;
+using System.Collections.Concurrent;
+
+namespace Kernel.Core;
+
+/// <summary>
+/// Positional record, so equality compares all four members, the loader included.
+/// </summary>
+internal record PluginLoaderEx(PluginLoader PluginLoader, string PluginName, string PluginPath, bool IsExtension);

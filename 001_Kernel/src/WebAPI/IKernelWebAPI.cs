@@ -1,0 +1,17 @@
+using Kernel.Core;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Kernel.WebAPI;
+
+/// <summary>
+/// Acceso a la consola de kernel API y kernel WebAPI
+/// </summary>
+public interface IKernelWebAPI : IKernelApp
+{
+    /// <summary>
+    /// Null when the host has not set up MVC.
+    /// </summary>
+    public IMvcBuilder? MvcBuilder { get; }
+} // End of IKernelWebAPI

@@ -1,0 +1,14 @@
+using Infraestructura.Helper;
+using Modelos.BDModels;
+using System.Collections.Generic;
+using static Modelos.Helper.Enums;
+
+namespace PruebaConcepto.Models
+{
+    /// <summary>
+    /// Groups a scope's parameters and rules; AgrupacionId may be null.
+    /// </summary>
+    public record TareaAlcance(int AlcanceId, int? AgrupacionId, string Alcance, List<TareaParametro> TareaParametros, List<TareaRegla> TareaRegla)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Microsoft.AspNetCore.Components;
+
+namespace PruebaConcepto.Pages
+{
+    [Route("/error")]
+    public partial class Error : ComponentBase
+    {
+    }
+}

@@ -1,0 +1,820 @@
+using Infraestructura.Data;
+using Infraestructura.Models.POCO;
+using Kernel.Helpers;
+using Kernel.Helpers.Helpers;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Modelos;
+using PruebaConcepto.Helpers;
+using PruebaConcepto.Models;
+using System.IO.Compression;
+using NE.CLib.Data;
+using System.Data;
+using System.Data.SqlClient;
+using TablasReferencia.Data;
+
+namespace PruebaConcepto.Services
+{
+    public class ValvitoService(ValvitoDbContext valvitoDbContext,
+        ILogger<ValvitoService> logger,
+        TablasReferenciaDbContext tablasReferenciaDbContext,
+        IConfiguration configuration,
+        CotizadorService cotizadorService,
+        IWebHostEnvironment hostingEnvironment)
+    {
+        private readonly ValvitoDbContext _valvitoDbContext = valvitoDbContext;
+        private readonly ILogger<ValvitoService> _logger = logger;
+        private readonly TablasReferenciaDbContext _tablasReferenciaDbContext = tablasReferenciaDbContext;
+        private readonly IConfiguration _configuration = configuration;
+        private readonly CotizadorService _cotizadorService = cotizadorService;
+        private readonly IWebHostEnvironment _hostingEnvironment = hostingEnvironment;
+
+
+        #region Definir plan trabajo
+
+        public List<EntityInfo> GetPaquetes()
+        {
+            return [.. _valvitoDbContext.Paquete.OrderBy(x => x.Nombre).Select(x => new EntityInfo(x.PaqueteId, x.Nombre, Entity.Paquete))];
+        }
+
+        public List<EntityInfo> GetProductos()
+        {
+            return [.. _valvitoDbContext.Producto.OrderBy(x => x.Nombre).Select(x => new EntityInfo(x.ProductoId, x.Nombre, Entity.Producto))];
+        }
+
+        public List<EntityInfo> GetParametrosLista()
+        {
+            var parametroListaList = _valvitoDbContext.ParametroLista
+                .OrderBy(x => x.Nombre)
+                .Select(x => new EntityInfo(x.ParametroListaId, x.Nombre, Entity.ParametroLista))
+                .ToList();
+
+            return parametroListaList;
+        }
+
+        public List<ParametroValorInfo> GetParametrosValor(int parametroListaId)
+        {
+            var parametroValorList = _valvitoDbContext.ParametroValor
+                .Where(x => x.ParametroListaId == parametroListaId).OrderBy(y => y.Nombre)
+                .Select(p => new ParametroValorInfo()
+                {
+                    ParametroValorId = p.ParametroValorId,
+                    Nombre = p.Nombre,
+                    Descripcion = p.Descripcion,
+                    Valor = p.Valor
+                })
+                .ToList();
+
+            return parametroValorList;
+        }
+
+        /// <summary>
+        /// The rule is saved only after CotizadorService accepts it. A rejected rule leaves the
+        /// database unchanged and passes back the validator's message.
+        /// </summary>
+        public bool ValidarRegla(TareaRegla tareaRegla, out string errorMessage)
+        {
+            if (_logger.IsEnabled(LogLevel.Information))
+            {
+                _logger.LogInformation("Validando regla {regla}", tareaRegla.Nombre);
+            }
+            if (_cotizadorService.ValidarRegla(tareaRegla.Regla, out errorMessage))
+            {
+                var reglaDb = _valvitoDbContext.DefinicionRegla.FirstOrDefault(x => x.DefinicionReglaId == tareaRegla.ReglaId);
+                if (_logger.IsEnabled(LogLevel.Information))
+                {
+                    _logger.LogInformation("Validación de regla {regla} exitosa", tareaRegla.Nombre);
+                }
+
+                reglaDb.Regla = tareaRegla.Regla;
+                _valvitoDbContext.SaveChanges();
+
+                return true;
+            }
+            else
+            {
+                _logger.LogWarning("Validación de regla {regla} con errores", tareaRegla.Nombre);
+                return false;
+            }
+        }
+
+        #endregion
+
+        #region Workflow
+
+        /// <summary>
+        /// Saves the parameter grid for a task. Changed rows are inserted or updated, rows in
+        /// deletedItems are removed, and everything is written with a single SaveChanges.
+        /// </summary>
+        public void GuardarParametros(int tareaId, int alcanceId, int? definicionAgrupacionId, List<TareaParametro> data, List<TareaParametro> deletedItems)
+        {
+            var guardar = false;
+
+            foreach (var item in data)
+            {
+                if (item.IsChanged)
+                {
+                    DefinicionParametro definicionParametro;
+                    if (item.IsNewRow)
+                    {
+                        definicionParametro = new DefinicionParametro();
+                    }
+                    else
+                    {
+                        // A row that no longer exists in the database is skipped without an error.
+                        definicionParametro = _valvitoDbContext.DefinicionParametro.FirstOrDefault(x => x.DefinicionParametroId == item.DefinicionParametroId);
+                    }
+
+                    if (definicionParametro is not null)
+                    {
+                        definicionParametro.AlcanceTipoId = alcanceId;
+                        definicionParametro.DefinicionTareaId = tareaId;
+                        definicionParametro.Captura = item.Captura;
+                        definicionParametro.ConsolidacionTipoId = (int)item.Consolidacion;
+                        definicionParametro.DefinicionAgrupacionId = definicionAgrupacionId;
+                        definicionParametro.Descripcion = item.Descripcion;
+                        definicionParametro.Entrada = item.Entrada;
+                        definicionParametro.Formato = item.Formato;
+                        definicionParametro.Identificador = item.Identificador;
+                        definicionParametro.Nombre = item.Nombre;
+                        definicionParametro.ParametroListaId = item.ParametroLista?.RecordId;
+                        definicionParametro.Posicion = item.Posicion;
+                        definicionParametro.Presentacion = item.Presentacion;
+                        definicionParametro.RegexValidacion = item.RegexValidacion;
+                        definicionParametro.Salida = item.Salida;
+                        definicionParametro.TipoId = (int)item.Tipo;
+
+                        guardar = true;
+                        if (item.IsNewRow)
+                        {
+                            _valvitoDbContext.DefinicionParametro.Add(definicionParametro);
+                        }
+                    }
+                }
+            }
+
+            foreach (var item in deletedItems)
+            {
+                var definicionParametro = _valvitoDbContext.DefinicionParametro.FirstOrDefault(x => x.DefinicionParametroId == item.DefinicionParametroId);
+                if (definicionParametro is not null)
+                {
+                    _valvitoDbContext.DefinicionParametro.Remove(definicionParametro);
+                    guardar = true;
+                }
+            }
+
+            if (guardar)
+            {
+                _valvitoDbContext.SaveChanges();
+                // The change flags are cleared only after a successful save, so the grid can be
+                // submitted again without creating duplicate rows.
+                data.ForEach(item => item.IsChanged = item.IsNewRow = false);
+            }
+            // deletedItems is cleared even when nothing was saved.
+            deletedItems.Clear();
+        }
+
+        /// <summary>
+        /// This method only checks its arguments. A list id of 0 or less throws.
+        /// </summary>
+        public void GuardarParametrosValor(List<ParametroValorInfo> data, List<ParametroValorInfo> deletedItems, int parametroListaId)
+        {
+            ArgumentNullException.ThrowIfNull(data, nameof(data));
+            ArgumentNullException.ThrowIfNull(deletedItems, nameof(deletedItems));
+            if (parametroListaId <= 0)
+            {
+                throw new ArgumentNullException(nameof(parametroListaId));
+            }
+        }
+        #endregion
+
+        #region Tablas de referencia
+
+        /// <summary>
+        /// Creates a table in the referencia2 schema from the column list, then registers it in the
+        /// reference-table metadata. The table is created first, so if the metadata step fails the
+        /// table still exists.
+        /// </summary>
+        public void CrearTablaReferencia(string nombre, List<FilaTabla> data)
+        {
+            // Crear la tabla
+            List<string> columns = [];
+            var tableName = nombre.RemoveSpecialCharacteres();
+            // The key column is named "Id" plus the cleaned table name, for example IdClientes for
+            // "Clientes". It is an INT identity that starts at 1.
+            var primaryField = "Id" + tableName;
+            string field = "[" + primaryField + "] [INT] IDENTITY(1, 1) NOT NULL";
+            columns.Add(field);
+
+            var constraint = $"CONSTRAINT [pk_{tableName}] PRIMARY KEY ([{primaryField}])";
+
+            foreach (var fila in data)
+            {
+                var type = string.Empty;
+                var omitField = false;
+                switch (fila.TipoColumna)
+                {
+                    case TipoColumna.Entero: type = "[INT]"; break;
+                    case TipoColumna.Flotante: type = "[FLOAT]"; break;
+                    // A length of -1 means VARCHAR(MAX). Any other length is written into the type
+                    // as given, so VARCHAR(50) for a length of 50.
+                    case TipoColumna.Texto: type = $"[VARCHAR] ({(fila.Longitud == -1 ? "MAX" : $"{fila.Longitud}")})"; break;
+                    case TipoColumna.Fecha: type = "[DATETIME]"; break;
+                    // Columns with any other TipoColumna are left out of the table, but
+                    // CrearRegistrosFuenteReferencia still writes metadata for them.
+                    default: omitField = true; break;
+                }
+
+                if (!omitField)
+                {
+                    field = $"[{fila.Nombre.RemoveSpecialCharacteres()}] {type} {(fila.PermitirNulos ? "" : "NOT ")}NULL";
+                    columns.Add(field);
+                }
+            }
+
+            if (!string.IsNullOrEmpty(constraint))
+            {
+                columns.Add(constraint);
+            }
+            else
+            {
+                throw new Exception("No se ha definido ningún campo de tipo llave");
+            }
+
+            // Table and column names are joined straight into the DDL inside brackets, after
+            // RemoveSpecialCharacteres. Column values are never part of this text.
+            var query = $@"CREATE TABLE [referencia2].[{tableName}]
+(
+    {string.Join(", \r\n    ", columns)}
+)";
+
+            var connectionString = _configuration.GetConnectionString("DefaultConnection");
+            DbHelper.ExecuteSQL(query, connectionString);
+
+            // Crear los schemas en tablas de referencia
+            CrearRegistrosFuenteReferencia(nombre, tableName, primaryField, data);
+        }
+
+        /// <summary>
+        /// Writes the metadata for the new table in three saves. FuenteDatos is saved first to get
+        /// its id, then ConfiguracionBD to get its id, and then every column. Column Posicion
+        /// starts at 1 and follows the order of data.
+        /// </summary>
+        private void CrearRegistrosFuenteReferencia(string nombre, string nombreTabla, string nombreLlave, List<FilaTabla> data)
+        {
+            var fuenteDatos = new TablasReferencia.Models.POCO.FuenteDatos()
+            {
+                Nombre = nombreTabla,
+            };
+            _tablasReferenciaDbContext.FuenteDatos.Add(fuenteDatos);
+            _tablasReferenciaDbContext.SaveChanges();
+            var fuenteDatosId = fuenteDatos.FuenteDatosId;
+
+            var configuracion = new TablasReferencia.Models.POCO.ConfiguracionBD
+            {
+                FuenteDatosId = fuenteDatosId,
+                Nombre = nombre,
+                NombreTabla = nombreTabla,
+                PermisoAdicion = true,
+                PermisoModificar = true,
+                PermisoEliminar = true,
+                EliminacionDuplicado = true,
+                LlaveTabla = nombreLlave
+            };
+            _tablasReferenciaDbContext.ConfiguracionBD.Add(configuracion);
+            _tablasReferenciaDbContext.SaveChanges();
+
+            var posicion = 0;
+            foreach (var fila in data)
+            {
+                int tipoColumnaId = (int)fila.TipoColumna;
+
+                var configuracionColumna = new TablasReferencia.Models.POCO.ConfiguracionColumna
+                {
+                    ConfiguracionBDId = configuracion.ConfiguracionBDId,
+                    Posicion = ++posicion,
+                    Nombre = fila.Nombre,
+                    NombreCampoBD = fila.Nombre.RemoveSpecialCharacteres(),
+                    Descripcion = fila.Descripcion,
+                    TipoColumnaId = tipoColumnaId
+                };
+                _tablasReferenciaDbContext.ConfiguracionColumna.Add(configuracionColumna);
+            }
+
+            _tablasReferenciaDbContext.SaveChanges();
+        }
+
+        #endregion
+
+        public List<EntityInfo> GetPlanes(int productoId)
+        {
+            return [.. _valvitoDbContext.Plan.Where(x => x.ProductoId == productoId)
+                .OrderBy(x => x.Nombre)
+                .Select(x => new EntityInfo(x.PlanId, x.Nombre, Entity.Plan))];
+        }
+
+        /// <summary>
+        /// Writes the process as JSON to Procesos/&lt;guid&gt;.json, and as a .gz copy when
+        /// CompressFile is set. Each setting defaults to true when it is absent. The static lock
+        /// serializes writes across all instances, because the file names depend only on the guid.
+        /// </summary>
+        public void GuardarProceso(ProcesoInfo procesoInfo)
+        {
+            using var lockScope = _lockObject.EnterScope();
+            var guardarProceso = _configuration.GetValue<bool>("GuardarProceso", true);
+            var writeIndented = _configuration.GetValue<bool>("WriteIndented", true);
+            var compressFile = _configuration.GetValue<bool>("CompressFile", true);
+
+            if (_logger.IsEnabled(LogLevel.Information))
+            {
+                _logger.LogInformation("guardarProceso={GuardarProceso}; writeIndented={WriteIndented}; compressFile={CompressFile}",
+                    guardarProceso, writeIndented, compressFile);
+            }
+
+            if (guardarProceso)
+            {
+                var fileName = string.Empty;
+                try
+                {
+                    var content = System.Text.Json.JsonSerializer.Serialize(procesoInfo, KernelHelper.SerializerOptionsNotNulls);
+
+                    if (content is not null)
+                    {
+                        fileName = GetRutaArchivosProcesos(procesoInfo.Guid, out var path);
+
+                        _logger.LogInformation("Guardando proceso en {fileName}", fileName);
+                        File.WriteAllText(fileName, content);
+                        if (compressFile) CompressFile(fileName);
+                    }
+                    else
+                    {
+                        _logger.LogError("No se pudo serializar en objeto ProcesoInfo");
+                    }
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogError(ex, "Error en GuardarSlip para {fileName}", fileName);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes fileName plus ".gz" next to the original and keeps the original. Files that are
+        /// hidden or already end in .gz are not compressed. A missing file is only logged.
+        /// </summary>
+        public void CompressFile(string fileName)
+        {
+            if (!File.Exists(fileName))
+            {
+                _logger.LogInformation("CompressFile: El archivo {FileName} no existe", fileName);
+                return;
+            }
+
+            var stopwatch = NEStopwatch.StartNew();
+
+            var origFileInfo = new FileInfo(fileName);
+            using var fileToCompress = origFileInfo.OpenRead();
+
+            if ((File.GetAttributes(origFileInfo.FullName) & FileAttributes.Hidden) != FileAttributes.Hidden &&
+                origFileInfo.Extension != ".gz")
+            {
+                using (var compressedFileStream = File.Create(origFileInfo.FullName + ".gz"))
+                using (var compressionStream = new GZipStream(compressedFileStream, CompressionMode.Compress))
+                {
+                    fileToCompress.CopyTo(compressionStream);
+                    fileToCompress.Close();
+                }
+                // The length of the .gz file is read after the using block ends, so the compressed
+                // stream has been flushed and the size is final.
+                var zipFileInfo = new FileInfo($"{origFileInfo.DirectoryName}{Path.DirectorySeparatorChar}{origFileInfo.Name}.gz");
+
+                _logger.LogInformation(
+                    "Compressed {FileName} from {OriginalLength} to {CompressedLength} bytes in {Elapsed}.",
+                    origFileInfo.Name,
+                    origFileInfo.Length,
+                    zipFileInfo.Length,
+                    stopwatch);
+            }
+        }
+
+        /// <summary>
+        /// Decompresses to the same path minus its extension, so "a.json.gz" becomes "a.json". Any
+        /// file already at that path is overwritten.
+        /// </summary>
+        public void DecompressFile(string zipFileName)
+        {
+            var zipFileInfo = new FileInfo(zipFileName);
+            using var originalFileStream = zipFileInfo.OpenRead();
+            var currentFileName = zipFileInfo.FullName;
+            var newFileName = currentFileName[..^zipFileInfo.Extension.Length];
+            using var decompressedFileStream = File.Create(newFileName);
+            using var decompressionStream = new GZipStream(originalFileStream, CompressionMode.Decompress);
+            decompressionStream.CopyTo(decompressedFileStream);
+            _logger.LogInformation("Decompressed: {FileName}", zipFileInfo.Name);
+        }
+
+        private static readonly System.Threading.Lock _lockObject = new();
+
+        public List<ComboInfo> GetFuentes()
+        {
+            var fuenteList = _tablasReferenciaDbContext.FuenteDatos
+                .OrderBy(x => x.Nombre).Select(x => new ComboInfo(x.FuenteDatosId, x.Nombre))
+                .AsNoTracking()
+                .ToList();
+
+            return fuenteList;
+        }
+
+        public List<ComboInfo> GetTablasReferencia(int fuenteId)
+        {
+            var configuracionList = _tablasReferenciaDbContext.ConfiguracionBD
+                .Where(x => x.FuenteDatosId == fuenteId).OrderBy(x => x.Nombre)
+                .Select(x => new ComboInfo(x.ConfiguracionBDId, x.Nombre))
+                .AsNoTracking()
+                .ToList();
+
+            return configuracionList;
+        }
+
+        /// <summary>
+        /// Registers uploaded files before they are loaded. Each file that exists inside the upload
+        /// folder gets an Archivo row and a Pendiente Cargue Proceso row that points to it. Both
+        /// ids are returned in file order for EjecuteCargueArchivos.
+        /// </summary>
+        public void CargueArchivos(int configuracionBDId, List<Pages.TablasReferencia.ArchivoInfo> archivos, bool canceled, out List<int> archivoIds, out List<long> procesoIds)
+        {
+            archivoIds = [];
+            procesoIds = [];
+            var uploads = Path.Combine(_hostingEnvironment.ContentRootPath, "Uploads");
+            // The configured "Uploads" value overrides the folder under the content root. This
+            // method and EjecuteCargueArchivos must resolve the same folder.
+            uploads = _configuration.GetValue("Uploads", uploads)!;
+            if (!canceled)
+            {
+                if (!Directory.Exists(uploads)) Directory.CreateDirectory(uploads);
+
+                foreach (var file in archivos)
+                {
+                    _logger.LogTrace("Creando registros para el archivo {file}", file.Name);
+                    var filePath = Path.Combine(uploads, file.Name);
+
+                    // The file must resolve inside the upload folder, so a name such as
+                    // "..\\x.csv" is not picked up. Files that are missing are skipped without an
+                    // error.
+                    if (EstaDentroDeCarpeta(uploads, filePath) && File.Exists(filePath))
+                    {
+                        var archivoDb = new TablasReferencia.Models.POCO.Archivo
+                        {
+                            ConfiguracionBDId = configuracionBDId,
+                            Nombre = file.Name,
+                            FechaCargue = DateTime.Now
+                        };
+                        _tablasReferenciaDbContext.Archivo.Add(archivoDb);
+                        
+                        // The changes are saved at this point so the generated ArchivoId exists
+                        // before the Proceso row references it in Relacion1.
+                        _tablasReferenciaDbContext.SaveChanges();
+                        archivoIds.Add(archivoDb.ArchivoId);
+
+                        TablasReferencia.Models.POCO.Proceso procesoDb = new()
+                        {
+                            ProcesoEstadoId = (int)ProcesoEstado.Pendiente,
+                            ProcesoTipoId = (int)ProcesoTipo.Cargue,
+                            FechaInicio = DateTime.Now,
+                            Relacion1 = archivoDb.ArchivoId
+                        };
+                        _tablasReferenciaDbContext.Proceso.Add(procesoDb);
+
+                        _tablasReferenciaDbContext.SaveChanges();
+                        procesoIds.Add(procesoDb.ProcesoId);
+                    }
+                }
+            }
+            else
+            {
+                KernelHelper.DeleteDirectoryContent(uploads);
+            }
+        }
+
+        /// <summary>
+        /// Only packages can be cloned, through producto.spPaqueteClonar. Any other entity returns
+        /// false without touching the database. The command timeout of 0 lets the clone run with no
+        /// time limit.
+        /// </summary>
+        public bool CopiarEntity(Entity entity, int recordId, string nombre, string descripcion)
+        {
+            const string PRODUCTO = "spPaqueteClonar";
+            var spName = "";
+            switch (entity)
+            {
+                case Entity.Paquete:
+                    spName = PRODUCTO;
+                    break;
+                case Entity.Producto:
+                    break;
+            }
+            if (string.IsNullOrEmpty(spName)) return false;
+
+            var connectionString = _configuration.GetConnectionString("DefaultConnection");
+            using var _ = new SqlConnection(connectionString);
+            using var command = new SqlCommand($"producto.{spName}", _);
+            command.CommandTimeout = 0;
+            command.CommandType = CommandType.StoredProcedure;
+            command.Parameters.Add("@paquete", SqlDbType.Int).Value = recordId;
+            command.Parameters.Add("@nuevoNombre", SqlDbType.NVarChar).Value = nombre;
+            command.Parameters.Add("@nuevaDescripcion", SqlDbType.NVarChar).Value = descripcion;
+            var parNuevoPaquete = new SqlParameter()
+            {
+                ParameterName = "@nuevoPaquete",
+                SqlDbType = SqlDbType.Int,
+                Direction = ParameterDirection.Output
+            };
+            command.Parameters.Add(parNuevoPaquete);
+
+            CSql.Execute(command);
+            return true;
+        }
+
+        /// <summary>
+        /// Runs the upload stored procedure once per file. archivoIds and procesoIds must be the
+        /// lists CargueArchivos produced for the same archivos list, because items are matched by
+        /// position.
+        /// </summary>
+        public void EjecuteCargueArchivos(int configuracionBDId, List<Pages.TablasReferencia.ArchivoInfo> archivos, bool borrarAntiguos, List<int> archivoIds, List<long> procesoIds)
+        {
+            var uploads = Path.Combine(_hostingEnvironment.ContentRootPath, "Uploads");
+            uploads = _configuration.GetValue("Uploads", uploads)!;
+            var index = 0;
+            try
+            {
+                foreach (var file in archivos)
+                {
+                    // A new connection and command is opened for each file, so parameters added
+                    // for one file never carry over to the next.
+                    using var miConexion = new SqlConnection(_configuration.GetConnectionString("DefaultConnection"));
+                    using var miComando = new SqlCommand("referencia.spCargueArchivo", miConexion);
+                    miComando.CommandTimeout = 0;
+                    var filePath = Path.Combine(uploads, file.Name);
+
+                    if (EstaDentroDeCarpeta(uploads, filePath) && File.Exists(filePath))
+                    {
+                        var content = File.ReadAllText(filePath);
+
+                        // Eliminar el archivo una vez leído
+                        File.Delete(filePath);
+
+                        miComando.CommandType = CommandType.StoredProcedure;
+                        miComando.Parameters.Add("@archivoId", SqlDbType.Int).Value = archivoIds[index];
+                        miComando.Parameters.Add("@procesoId", SqlDbType.BigInt).Value = procesoIds[index];
+                        miComando.Parameters.Add("@configuracionId", SqlDbType.Int).Value = configuracionBDId;
+                        miComando.Parameters.Add("@nombreArchivoLog", SqlDbType.VarChar).Value = string.Empty;
+                        miComando.Parameters.Add("@csv", SqlDbType.VarChar).Value = content;
+                        miComando.Parameters.Add("@rutaLog", SqlDbType.VarChar).Value = string.Empty;
+                        miComando.Parameters.Add("@periodoInicio", SqlDbType.DateTime).Value = DateTime.Now;
+                        // The end of the period is a fixed far-future date, which leaves the
+                        // loaded data open-ended.
+                        miComando.Parameters.Add("@periodoFin", SqlDbType.DateTime).Value = new DateTime(2999, 12, 31);
+                        miComando.Parameters.Add("@borrar", SqlDbType.Bit).Value = borrarAntiguos;
+                        CSql.Execute(miComando);
+                    }
+                    // The index advances even when a file is skipped. In CargueArchivos a skipped
+                    // file produced no ids, so after a skip the positions in the id lists and in
+                    // archivos no longer line up.
+                    index++;
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "Error en CargueArchivos");
+
+                // The process at the current index is marked as Error. Any files after it in the
+                // list are not loaded, and their process rows keep the Pendiente state.
+                var procesoDb = _tablasReferenciaDbContext.Proceso.FirstOrDefault(x => x.ProcesoId == procesoIds[index]);
+                procesoDb.ProcesoEstadoId = (int)ProcesoEstado.Error;
+                // The message is cut to at most 254 characters. For example, a 300-character
+                // message is stored as its first 254 characters.
+                procesoDb.Descripcion = ex.Message[..Math.Min(ex.Message.Length, 254)];
+
+                _tablasReferenciaDbContext.Proceso.Update(procesoDb);
+                _tablasReferenciaDbContext.SaveChanges();
+            }
+            finally
+            {
+                _logger.LogTrace("Eliminando archivos de {path}", uploads);
+                KernelHelper.DeleteDirectoryContent(uploads);
+            }
+        }
+
+        /// <summary>
+        /// Appending the separator before the prefix check stops a sibling folder such as
+        /// "Uploads2" from matching "Uploads". Both paths are made absolute first, so ".." segments
+        /// are resolved. The comparison ignores case.
+        /// </summary>
+        private static bool EstaDentroDeCarpeta(string carpeta, string filePath)
+        {
+            var basePath = Path.GetFullPath(carpeta);
+            if (!Path.EndsInDirectorySeparator(basePath)) basePath += Path.DirectorySeparatorChar;
+            return Path.GetFullPath(filePath).StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// An explicit percentage always wins. Otherwise any finished state (Completado, Error,
+        /// CompletadoConErrores or Cancelado) counts as 100, and every other state counts as 0.
+        /// </summary>
+        private static int GetPorcentaje(int? porcentaje, ProcesoEstado estado)
+        {
+            return porcentaje ?? (estado
+                is ProcesoEstado.Completado
+                or ProcesoEstado.Error
+                or ProcesoEstado.CompletadoConErrores
+                or ProcesoEstado.Cancelado
+                    ? 100
+                    : 0);
+        }
+
+        /// <summary>
+        /// The configured "Procesos" value overrides the folder under the content root. The folder
+        /// is created if it is missing.
+        /// </summary>
+        public string GetRutaArchivosProcesos(string guid, out string procesosPath)
+        {
+            procesosPath = Path.Combine(_hostingEnvironment.ContentRootPath, "Procesos");
+            procesosPath = _configuration.GetValue("Procesos", procesosPath)!;
+            if (!Directory.Exists(procesosPath)) Directory.CreateDirectory(procesosPath);
+            var path = Path.Combine(procesosPath, guid + ".json");
+            return path;
+        }
+
+        /// <summary>
+        /// Builds a tree of identifier, then step, then task, then parameter from flat rows.
+        /// Identifiers are in key order, and each parameter's list values are sorted. If
+        /// identificadoresInfos is null, the method only logs a warning and returns.
+        /// </summary>
+        private void LlenarIdentificadores(List<TareaParametroInfo> alcanceItem, ListaIdentificadoresInfo identificadoresInfos, TipoAlcance alcance)
+        {
+            if (identificadoresInfos is null)
+            {
+                _logger.LogWarning("Error en LlenarIdentificadores con alcance {alcance}", alcance);
+                return;
+            }
+
+            var identificadores = alcanceItem
+                .GroupBy(x => x.Identificador)
+                .OrderBy(x => x.Key);
+            foreach (var identificador in identificadores)
+            {
+                var identificadorFirst = identificador.FirstOrDefault();
+                var pasoInfoList = new List<PasosInfo>();
+                var identificadoresInfo = new IdentificadoresInfo(identificadorFirst.Identificador, identificadorFirst.Tipo, pasoInfoList);
+                identificadoresInfos.Add(identificadoresInfo);
+
+                var pasos = identificador.GroupBy(x => x.PasoId);
+                foreach (var paso in pasos)
+                {
+                    var pasoFirst = paso.FirstOrDefault();
+                    var tareaInfoList = new List<TareasInfo>();
+                    var pasoInfo = new PasosInfo(pasoFirst.PasoId, pasoFirst.TipoPaso, tareaInfoList);
+                    pasoInfoList.Add(pasoInfo);
+
+                    var tareas = paso.GroupBy(x => x.DefinicionTareaId);
+                    foreach (var tarea in tareas)
+                    {
+                        var tareaFirst = tarea.FirstOrDefault();
+                        var parametroInfoList = new List<ParametroInfo>();
+                        tareaInfoList.Add(new TareasInfo(tareaFirst.DefinicionTareaId, parametroInfoList));
+
+                        // Cargar los datos de ParametroLista
+                        var parametroListaList = tarea.Where(x => x.ParametroLista is not null).GroupBy(x => x.ParametroLista);
+                        // DistinctBy keeps only the first row for each parameter. The list values
+                        // come from the separate ParametroLista grouping, so a list shared by
+                        // several parameters contributes all of its rows to each of them.
+                        var parametroList = tarea.DistinctBy(x => x.DefinicionParametroId).GroupBy(x => x.DefinicionParametroId);
+                        foreach (var parametro in parametroList)
+                        {
+                            var parametroFirst = parametro.FirstOrDefault();
+                            var parametroListaInfo = parametroListaList.FirstOrDefault(x => x.Key == parametroFirst.ParametroLista);
+                            var valoresList = parametroListaInfo?.Select(x => x.ParametroValor).OrderBy(x => x).ToList();
+                            ParametroInfo parametroInfo = new(parametroFirst!, identificadoresInfo.Valores)
+                            {
+                                ParametroValores = valoresList
+                            };
+                            parametroInfoList.Add(parametroInfo);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Orders workflow steps for display. Each TareaPasoInfo is an edge from RecordId to
+        /// DestinoId. The main chain gets Orden values 0, 1000, 2000 and so on. Branches are
+        /// slotted just after the step they leave from. Any step not reached gets a fallback Orden
+        /// so every item still receives a value.
+        /// </summary>
+        private List<TareaPasoInfo> OrdenarTareasPasos(List<TareaPasoInfo> tareasPasos)
+        {
+            // Ordenar los pasos (Óvalos)
+            var stopwatch = NEStopwatch.StartNew();
+            int orden = -1;
+            List<PasoOrden> pasosOrdenList = null;
+            if (tareasPasos?.Count > 0)
+            {
+                var destinosAll = tareasPasos.GroupBy(x => x.RecordId).ToList();
+                // RecordIds with more than one edge are branch points. Only the first edge of each
+                // is followed by the main walk, and the loop below handles the extra edges.
+                var destinoDups = tareasPasos.GroupBy(x => x.RecordId).Where(x => x.Count() > 1).ToList();
+
+                stopwatch = NEStopwatch.StartNew();
+
+                // The walk starts at the first item that is an Inicio step or has OrigenId 0. The
+                // first two entries are that step (Orden 0) and its destination (Orden 1000).
+                var tareaPasoInfoAux = tareasPasos.FirstOrDefault(t => t.TipoPaso == TipoPaso.Inicio || t.OrigenId == 0);
+                pasosOrdenList = [
+                    new PasoOrden((++orden) * 1000, tareaPasoInfoAux.RecordId),
+                        new PasoOrden((++orden) * 1000, tareaPasoInfoAux.DestinoId)
+                ];
+                // Follows DestinoId one hop at a time through the first edge of each RecordId
+                // group. It adds one entry per hop, spaced by 1000. The loop ends when a
+                // destination is 0 or has no edge of its own, and that last entry is recorded with
+                // RecordId 0. For example, the chain 5→7→9→0 yields (0,5), (1000,7), (2000,9),
+                // (3000,0).
+                do
+                {
+                    var destino = destinosAll.FirstOrDefault(x => x.Key == tareaPasoInfoAux.DestinoId);
+                    tareaPasoInfoAux = destino?.FirstOrDefault();
+
+                    pasosOrdenList.Add(new PasoOrden((++orden) * 1000, tareaPasoInfoAux?.DestinoId ?? 0));
+                }
+                while (tareaPasoInfoAux?.DestinoId > 0);
+
+                // For each extra edge of a branch point, the branch is inserted right after the
+                // branch point's entry. Each inserted step gets the previous entry's Orden plus 1.
+                // So a branch leaving a step at 2000 becomes 2001, 2002 and so on, and still sorts
+                // before 3000 as long as it has fewer than 1000 steps.
+                foreach (var destinos in destinoDups)
+                {
+                    foreach (var destino in destinos.Skip(1))
+                    {
+                        TareaPasoInfo tareaPasoInfoAux2 = tareasPasos.FirstOrDefault(x => x.RecordId == destino.DestinoId);
+                        var index = pasosOrdenList.FindIndex(x => x.RecordId == destino.RecordId);
+                        if (index >= 0)
+                        {
+                            // Ordenar el segundo destino y varios pasos más
+                            do
+                            {
+                                // Stops the branch once it reaches a step that is already placed.
+                                // This keeps a branch that rejoins the main chain, or that loops,
+                                // from being inserted twice or running forever.
+                                if (tareaPasoInfoAux2 == null ||
+                                    pasosOrdenList.Any(x => x.RecordId == tareaPasoInfoAux2.RecordId))
+                                {
+                                    break;
+                                }
+
+                                var breakT = pasosOrdenList[index];
+                                orden = breakT.Orden + 1;
+                                var breakTarea = new PasoOrden(orden, tareaPasoInfoAux2?.RecordId ?? 0);
+                                pasosOrdenList.Insert(index + 1, breakTarea);
+
+                                tareaPasoInfoAux2 = tareasPasos.FirstOrDefault(x => x.RecordId == tareaPasoInfoAux2.DestinoId);
+                                // The index is advanced so the next branch step is inserted after
+                                // the one just added, which keeps branch steps in walk order.
+                                index++;
+                            }
+                            while (tareaPasoInfoAux2?.DestinoId > 0);
+                        }
+                    }
+                }
+
+                _logger.LogTrace("GetPasosInfo.PasosOrden con {Count} registros tomó {Elapsed}", pasosOrdenList.Count, stopwatch);
+            }
+
+            // Crear la lista de pasos
+            orden = 0;
+            foreach (var tareaPaso in tareasPasos)
+            {
+                var pasosOrden = pasosOrdenList?.FirstOrDefault(x => x.RecordId == tareaPaso.RecordId);
+
+                if (pasosOrden == null)
+                {
+                    _logger.LogError("No se encontró el paso para la tareaPaso {tareaPaso}", tareaPaso);
+                }
+
+                tareaPaso.Orden = pasosOrden?.Orden ?? (++orden) * 1000;
+            }
+
+            // The sort is by the Orden just assigned. Items with equal Orden keep their input
+            // order, because LINQ OrderBy is stable.
+            tareasPasos = [.. tareasPasos.OrderBy(x => x.Orden)];
+            return tareasPasos;
+        }
+
+        private record PasoOrden(int Orden, int RecordId);
+
+        private record DatoGenerico(int PaqueteId, string NombrePaquete, int ProductoId, string NombreProducto);
+
+        private record TareaProcesoAux(int? DefinicionAgrupacionId, int TareaId, string Tarea, int DefinicionParametroId, string? Parametro, string DescripcionParametro,
+            bool Entrada, bool Salida, string Identificador, int AlcanceTipoId, string Alcance, string NombreAlcance, Tipo Tipo, bool? Captura, bool Presentacion,
+            int Posicion, Consolidacion Consolidacion, string Formato, int? ParametroListaId, string? RegexValidacion);
+    }
+}
