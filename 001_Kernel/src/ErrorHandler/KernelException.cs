@@ -7,7 +7,7 @@ namespace Kernel.ErrorHandler;
 /// <summary>
 /// Error numbers are built from project 1, the module value and the error value.
 /// </summary>
-internal class KernelException : AlteLin
+internal class KernelException : NEException
 {
     public KernelException(System.Exception innerException, KernelModules module, KernelErrors error, params object[] parameters) : base(GetKernelErrorMessage(error, parameters), innerException, 1, ((int)module), ((int)error))
     {

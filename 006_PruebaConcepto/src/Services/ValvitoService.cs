@@ -1,7 +1,7 @@
 using Infraestructura.Data;
 using Infraestructura.Models.POCO;
 using Kernel.Helpers;
-using Kernel.Helpers.Helpers;
+using static Kernel.Helpers.Helpers;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Modelos;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Kernel.Helpers.Helpers;
+using static Kernel.Helpers.Helpers;
 using Microsoft.Extensions.Logging;
 using PruebaConcepto.Models;
 using PruebaConcepto.Services;

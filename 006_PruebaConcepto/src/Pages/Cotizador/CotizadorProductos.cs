@@ -4,7 +4,7 @@ using CompilerCore.Expressions;
 using CompilerCore.FormDefinition;
 using CompilerCore.Statements;
 using DevExpress.Blazor;
-using Kernel.Helpers.Helpers;
+using static Kernel.Helpers.Helpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Logging;
 using PruebaConcepto.Components;

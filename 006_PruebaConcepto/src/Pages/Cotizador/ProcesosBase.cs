@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using DevExpress.DataProcessing;
 using Kernel.Helpers;
-using Kernel.Helpers.Helpers;
+using static Kernel.Helpers.Helpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Server.ProtectedBrowserStorage;
 using Microsoft.Extensions.Configuration;
