@@ -23,7 +23,22 @@ namespace Modelos
         /// <summary>
         /// Indica que los parámetros tienen alcance individual.
         /// </summary>
-        Individual
+        Individual,
+
+        /// <summary>
+        /// Ubica los valores en los parámetros globales del paquete.
+        /// </summary>
+        PorPaquete,
+
+        /// <summary>
+        /// Ubica los valores en los parámetros de un grupo.
+        /// </summary>
+        PorGrupos,
+
+        /// <summary>
+        /// Ubica los valores en los parámetros de cada vehículo.
+        /// </summary>
+        PorVehiculo
     }
 
     /// <summary>
@@ -54,7 +69,17 @@ namespace Modelos
         /// <summary>
         /// Indica que la variable es fecha.
         /// </summary>
-        Fecha
+        Fecha,
+
+        /// <summary>
+        /// Indica que la variable es un valor en moneda.
+        /// </summary>
+        Moneda,
+
+        /// <summary>
+        /// Indica que la variable es texto con máscara de captura.
+        /// </summary>
+        Mascara
     }
 
     /// <summary>
@@ -100,7 +125,17 @@ namespace Modelos
         /// <summary>
         /// Consolida promediando los valores que van a esta agrupación.
         /// </summary>
-        Promedio
+        Promedio,
+
+        /// <summary>
+        /// El valor no se consolida ni se agrupa.
+        /// </summary>
+        Omitir,
+
+        /// <summary>
+        /// El valor crea una fila nueva en la agrupación.
+        /// </summary>
+        CrearFila
     }
 
     /// <summary>

@@ -227,17 +227,17 @@ namespace PruebaConcepto.Models
                     switch (jsonValue.ValueKind)
                     {
                         case System.Text.Json.JsonValueKind.String:
-                            tipo = Modelos.Tipo.String;
+                            tipo = Modelos.Tipo.Texto;
                             break;
                         case System.Text.Json.JsonValueKind.Number:
-                            tipo = Modelos.Tipo.Double;
+                            tipo = Modelos.Tipo.Numerico;
                             // Returns the number directly; only when it does not fit a double does
                             // it fall through to parsing its text.
                             if (jsonValue.TryGetDouble(out double numero)) return numero;
                             break;
                         case System.Text.Json.JsonValueKind.True:
                         case System.Text.Json.JsonValueKind.False:
-                            tipo = Modelos.Tipo.Boolean;
+                            tipo = Modelos.Tipo.Booleano;
                             break;
                         case System.Text.Json.JsonValueKind.Object:
                             if (!jsonValue.EnumerateObject().Any()) return null;
@@ -253,10 +253,10 @@ namespace PruebaConcepto.Models
                 {
                     valor = tipo switch
                     {
-                        Modelos.Tipo.Double => double.Parse(strVal),
-                        Modelos.Tipo.Boolean => bool.Parse(strVal),
-                        Modelos.Tipo.String => strVal,
-                        Modelos.Tipo.DateTime => DateTime.Parse(strVal),
+                        Modelos.Tipo.Numerico => double.Parse(strVal),
+                        Modelos.Tipo.Booleano => bool.Parse(strVal),
+                        Modelos.Tipo.Texto => strVal,
+                        Modelos.Tipo.Fecha => DateTime.Parse(strVal),
                         _ => valor
                     };
                 }

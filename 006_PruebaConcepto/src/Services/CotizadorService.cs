@@ -134,7 +134,7 @@ namespace PruebaConcepto.Services
                 }
 
                 ListaVariablesCotizador.MensajeOperacion = "";
-                ListaVariablesCotizador.ResultadoOperacion = ResultadoOperacion.Exitoso;
+                ListaVariablesCotizador.ResultadoOperacion = ResultadoOperacion.Succeeded;
 
                 // Returns the argument, which is the same instance as the ListaVariablesCotizador
                 // property.
@@ -145,7 +145,7 @@ namespace PruebaConcepto.Services
                 // ListaVariablesCotizador is assigned at the start of the try. If it is still null
                 // here, this line throws out of the catch.
                 ListaVariablesCotizador.MensajeOperacion = ex.Message;
-                ListaVariablesCotizador.ResultadoOperacion = ResultadoOperacion.Fallido;
+                ListaVariablesCotizador.ResultadoOperacion = ResultadoOperacion.Failed;
                 _logger.LogError(ex, "Error al ejecutar el paso");
                 return listaVariablesCotizador;
             }
@@ -420,27 +420,27 @@ namespace PruebaConcepto.Services
                         // Desconocido unless a definition below overrides it.
                         if (item.Value is double)
                         {
-                            itemNombre.Tipo = Tipo.Real;
+                            itemNombre.Tipo = Modelos.Tipo.Numerico;
                         }
                         else if (item.Value is int)
                         {
-                            itemNombre.Tipo = Tipo.Real;
+                            itemNombre.Tipo = Modelos.Tipo.Numerico;
                         }
                         else if (item.Value is DateTime)
                         {
-                            itemNombre.Tipo = Tipo.Fecha;
+                            itemNombre.Tipo = Modelos.Tipo.Fecha;
                         }
                         else if (item.Value is bool)
                         {
-                            itemNombre.Tipo = Tipo.Logico;
+                            itemNombre.Tipo = Modelos.Tipo.Booleano;
                         }
                         else if (item.Value is string)
                         {
-                            itemNombre.Tipo = Tipo.Texto;
+                            itemNombre.Tipo = Modelos.Tipo.Texto;
                         }
                         else
                         {
-                            itemNombre.Tipo = Tipo.Desconocido;
+                            itemNombre.Tipo = Modelos.Tipo.Desconocido;
                         }
 
                         // A definition lookup happens only when a scope is given. A group value of
@@ -579,7 +579,7 @@ namespace PruebaConcepto.Services
                 // clause picks outputs after a rule runs and pure inputs (entry but not exit)
                 // before it, so the same parameter is never consolidated in both passes.
                 parametrosConsolidar = first.Where(x => x.PasoActual && string.IsNullOrEmpty(x.DefinicionAgrupacionDestino) && x.DefinicionAgrupacion == grupo.Key.Identificador
-                    && (x.Consolidacion != Modelos.Consolidacion.Desconocido || x.Consolidacion != Modelos.Consolidacion.Ninguno || x.Consolidacion != Modelos.Consolidacion.Omitir)
+                    && (x.Consolidacion != Modelos.Consolidacion.Desconocido || x.Consolidacion != Modelos.Consolidacion.Ninguna || x.Consolidacion != Modelos.Consolidacion.Omitir)
                     && (salida ? x.Salida : (!x.Salida && x.Entrada))).ToList();
                 dynamic valorAgrupacionGlobal = 0;
 
@@ -708,7 +708,7 @@ namespace PruebaConcepto.Services
             // destination group whose consolidation is a real aggregate. Outputs are taken when
             // salida is true, and entry-only parameters when it is false.
             parametrosConsolidar = first.Where(x => x.PasoActual && string.IsNullOrEmpty(x.DefinicionAgrupacionDestino)
-                && x.Consolidacion != Modelos.Consolidacion.Desconocido && x.Consolidacion != Modelos.Consolidacion.Ninguno && x.Consolidacion != Modelos.Consolidacion.Omitir
+                && x.Consolidacion != Modelos.Consolidacion.Desconocido && x.Consolidacion != Modelos.Consolidacion.Ninguna && x.Consolidacion != Modelos.Consolidacion.Omitir
                 && (salida ? x.Salida : (!x.Salida && x.Entrada))).ToList();
             dynamic valorAgrupacionGlobal = 0;
             foreach (ParametrosReglas parametroConsolidar in parametrosConsolidar)
@@ -878,27 +878,27 @@ namespace PruebaConcepto.Services
 
                     if (fila[Column] is double)
                     {
-                        itemNombre.Tipo = Tipo.Real;
+                        itemNombre.Tipo = Modelos.Tipo.Numerico;
                     }
                     else if (fila[Column] is int)
                     {
-                        itemNombre.Tipo = Tipo.Real;
+                        itemNombre.Tipo = Modelos.Tipo.Numerico;
                     }
                     else if (fila[Column] is DateTime)
                     {
-                        itemNombre.Tipo = Tipo.Fecha;
+                        itemNombre.Tipo = Modelos.Tipo.Fecha;
                     }
                     else if (fila[Column] is bool)
                     {
-                        itemNombre.Tipo = Tipo.Logico;
+                        itemNombre.Tipo = Modelos.Tipo.Booleano;
                     }
                     else if (fila[Column] is string)
                     {
-                        itemNombre.Tipo = Tipo.Texto;
+                        itemNombre.Tipo = Modelos.Tipo.Texto;
                     }
                     else
                     {
-                        itemNombre.Tipo = Tipo.Desconocido;
+                        itemNombre.Tipo = Modelos.Tipo.Desconocido;
                     }
 
                     //Familiarizamos los temporales con los atributos de definiciónParametro
@@ -981,7 +981,7 @@ namespace PruebaConcepto.Services
                 string columna = DelimitarIdentificador(par.Identificador);
                 switch (par.Consolidacion)
                 {
-                    case Modelos.Consolidacion.Ninguno:
+                    case Modelos.Consolidacion.Ninguna:
                         agregado = columna;
                         // sep is shared with the column list, so the group-by list can start with
                         // a comma when Ninguno is not the first column.
@@ -1115,10 +1115,10 @@ namespace PruebaConcepto.Services
             // Primero usar lo que diga el POCO
             switch (item.Tipo)
             {
-                case Tipo.Logico: return typeof(bool);
-                case Tipo.Fecha: return typeof(DateTime);
-                case Tipo.Real: return typeof(double);
-                case Tipo.Texto: return typeof(string);
+                case Modelos.Tipo.Booleano: return typeof(bool);
+                case Modelos.Tipo.Fecha: return typeof(DateTime);
+                case Modelos.Tipo.Numerico: return typeof(double);
+                case Modelos.Tipo.Texto: return typeof(string);
             }
 
             if (item.Valor is double) return typeof(double);
@@ -1154,27 +1154,27 @@ namespace PruebaConcepto.Services
                 //Actualizar el tipo basado en el valor retornado
                 if (valorAgrupacionGlobal is double)
                 {
-                    parametroGrupo.Tipo = Tipo.Real;
+                    parametroGrupo.Tipo = Modelos.Tipo.Numerico;
                 }
                 else if (valorAgrupacionGlobal is int)
                 {
-                    parametroGrupo.Tipo = Tipo.Real;
+                    parametroGrupo.Tipo = Modelos.Tipo.Numerico;
                 }
                 else if (valorAgrupacionGlobal is DateTime)
                 {
-                    parametroGrupo.Tipo = Tipo.Fecha;
+                    parametroGrupo.Tipo = Modelos.Tipo.Fecha;
                 }
                 else if (valorAgrupacionGlobal is bool)
                 {
-                    parametroGrupo.Tipo = Tipo.Logico;
+                    parametroGrupo.Tipo = Modelos.Tipo.Booleano;
                 }
                 else if (valorAgrupacionGlobal is string)
                 {
-                    parametroGrupo.Tipo = Tipo.Texto;
+                    parametroGrupo.Tipo = Modelos.Tipo.Texto;
                 }
                 else
                 {
-                    parametroGrupo.Tipo = Tipo.Desconocido;
+                    parametroGrupo.Tipo = Modelos.Tipo.Desconocido;
                 }
 
                 ListaVariablesCotizador.ParametrosGlobales.Add(parametroGrupo);

@@ -154,7 +154,7 @@ namespace PruebaConcepto.Components.Cotizador
 
             switch (item.Tipo)
             {
-                case Modelos.Tipo.Numero:
+                case Modelos.Tipo.Numerico:
                     // The format is recomputed on every render and stored on the item; the date
                     // editor below reads the same Formato field.
                     item.Formato = ParametrosHelper.GetItemFormato(item);

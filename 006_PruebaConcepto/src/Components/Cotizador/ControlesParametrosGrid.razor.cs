@@ -89,11 +89,11 @@ public partial class ControlesParametrosGrid : ComponentBase, INotifyPropertyCha
     {
         switch (TipoAlcance)
         {
-            case TipoAlcance.Grupo:
+            case TipoAlcance.Grupal:
                 Parametros = Paso.ParametrosGrupales[GrupoInfo];
                 ListaParametros = Paso.ListaParametrosGrupales[GrupoInfo];
                 break;
-            case TipoAlcance.Situacion:
+            case TipoAlcance.Individual:
                 Parametros = Paso.ParametrosIndividuales;
                 ListaParametros = Paso.ListaParametrosIndividuales;
                 break;
@@ -111,7 +111,7 @@ public partial class ControlesParametrosGrid : ComponentBase, INotifyPropertyCha
             rows = parametrosMostrar.Where(x => x.Valores.Count > 0).Any() ? parametrosMostrar.Max(x => x.Valores.Count) : 0;
             // In group scope, a first shown parameter with a fixed value list decides the rows.
             // Each allowed value becomes one read-only row that cannot be added to or deleted.
-            if (TipoAlcance == TipoAlcance.Grupo && parametrosMostrar.Any())
+            if (TipoAlcance == TipoAlcance.Grupal && parametrosMostrar.Any())
             {
                 var pimerParametro = parametrosMostrar.ToList()[0];
                 if (pimerParametro.ParametroValores?.Count > 0)

@@ -405,7 +405,7 @@ namespace PruebaConcepto.Components.Cotizador
                     var respuesta = ActualizarValoresParaReglas(paso, firstTime, ProcesoInfo.Workflows);
                     // The OK result and the last condition result are set before the call, so the
                     // engine starts from the previous branch decision.
-                    respuesta.ResultadoOperacion = ResultadoOperacion.OK;
+                    respuesta.ResultadoOperacion = ResultadoOperacion.Succeeded;
                     respuesta.ResultadoCondicion = WorkflowsInfo.ResultadoCondicion;
 
                     var nuevaRespuesta = respuesta;
@@ -419,7 +419,7 @@ namespace PruebaConcepto.Components.Cotizador
                     Logger.LogInformation("CotizadorService.ProcesarPaso con PasoId={PasoId}, tareas={Tareas} y respuesta={Respuesta} tomó {Watch} Condicion={Condicion}",
                         paso.PasoId, tareas, nuevaRespuesta.ResultadoCondicion, timer, nuevaRespuesta.ResultadoCondicion);
 
-                    if (nuevaRespuesta != null && nuevaRespuesta.ResultadoOperacion == ResultadoOperacion.OK)
+                    if (nuevaRespuesta != null && nuevaRespuesta.ResultadoOperacion == ResultadoOperacion.Succeeded)
                     {
                         paso.IsProcessed = true;
                         WorkflowsInfo.ResultadoCondicion = nuevaRespuesta.ResultadoCondicion;
