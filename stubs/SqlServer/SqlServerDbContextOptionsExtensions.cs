@@ -1,5 +1,6 @@
 // Stand-in for Microsoft.EntityFrameworkCore.SqlServer: SQL Server can't run here, so UseSqlServer
-// hands the context to PostgreSQL through Npgsql.EntityFrameworkCore.PostgreSQL.
+// hands the context to PostgreSQL through Npgsql.EntityFrameworkCore.PostgreSQL, with SQL Server's
+// model conventions (see SqlServerModelConvention).
 using Microsoft.EntityFrameworkCore.Infrastructure;
 
 namespace Microsoft.EntityFrameworkCore;
@@ -8,6 +9,7 @@ public static class SqlServerDbContextOptionsExtensions
 {
     public static DbContextOptionsBuilder UseSqlServer(this DbContextOptionsBuilder optionsBuilder, string connectionString, Action<SqlServerDbContextOptionsBuilder> sqlServerOptionsAction = null)
     {
+        ((IDbContextOptionsBuilderInfrastructure)optionsBuilder).AddOrUpdateExtension(new SqlServerOptionsExtension());
         return optionsBuilder.UseNpgsql(connectionString, npgsql => sqlServerOptionsAction?.Invoke(new SqlServerDbContextOptionsBuilder(npgsql)));
     }
 

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Text.Json;
 using Compiler;
-using NE.CLib;
-using NE.CLib.Exceptions;
-using NE.CLib.Extensions;
 
 
 

@@ -14,7 +14,7 @@ namespace Compiler
     {
         private static Dictionary<int, string> aliases;
         private static Rule[] rules = new Rule[53];
-        private static State[] states = new State[110];
+        private static QUT.Gppg.State[] states = new QUT.Gppg.State[110];
         private static string[] nonTerms = new string[] {
             "ROOT", "$accept", "rule", "arguments", "statements", "stmtseq", "returnstmt", "expression",
             "statement", "property", "expr0", "expr1", "expr2", "expr3", "expr4", "function",
@@ -22,116 +22,116 @@ namespace Compiler
 
         static RulesParser()
         {
-            states[0] = new State(new int[] { 30, 4 }, new int[] { -1, 1, -3, 3 });
-            states[1] = new State(new int[] { 3, 2 });
-            states[2] = new State(-1);
-            states[3] = new State(-2);
-            states[4] = new State(new int[] { 19, 5, 28, 99 });
-            states[5] = new State(new int[] { 18, 94, 28, 98 }, new int[] { -4, 6 });
-            states[6] = new State(new int[] { 18, 7, 22, 92 });
-            states[7] = new State(new int[] { 23, 8 });
-            states[8] = new State(new int[] { 28, 70, 25, 78, 23, 85, 27, 15 }, new int[] { -5, 9, -6, 11, -9, 89, -10, 74, -7, 90 });
-            states[9] = new State(new int[] { 24, 10 });
-            states[10] = new State(-3);
-            states[11] = new State(new int[] { 27, 15, 28, 70, 25, 78, 23, 85 }, new int[] { -7, 12, -9, 14, -10, 74 });
-            states[12] = new State(new int[] { 21, 13 });
-            states[13] = new State(-9);
-            states[14] = new State(-12);
-            states[15] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 16, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[16] = new State(-11);
-            states[17] = new State(new int[] { 12, 18, 21, -20, 18, -20 });
-            states[18] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 19, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[19] = new State(-21);
-            states[20] = new State(new int[] { 11, 21, 12, -22, 21, -22, 18, -22 });
-            states[21] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -11, 22, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[22] = new State(-23);
-            states[23] = new State(new int[] { 13, 24, 14, 49, 4, 58, 5, 60, 6, 62, 7, 64, 8, 66, 9, 68, 11, -24, 12, -24, 21, -24, 18, -24 });
-            states[24] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -14, 25, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[25] = new State(new int[] { 16, 26, 17, 36, 13, -32, 14, -32, 4, -32, 5, -32, 6, -32, 7, -32, 8, -32, 9, -32, 11, -32, 12, -32, 21, -32, 18, -32, 22, -32 });
-            states[26] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -15, 27, -10, 52, -16, 53, -17, 54 });
-            states[27] = new State(-35);
-            states[28] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -15, 29, -10, 52, -16, 53, -17, 54 });
-            states[29] = new State(-37);
-            states[30] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -15, 31, -10, 52, -16, 53, -17, 54 });
-            states[31] = new State(-38);
-            states[32] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 33, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[33] = new State(new int[] { 18, 34 });
-            states[34] = new State(-39);
-            states[35] = new State(new int[] { 16, 26, 17, 36, 13, -31, 14, -31, 4, -31, 5, -31, 6, -31, 7, -31, 8, -31, 9, -31, 11, -31, 12, -31, 21, -31, 18, -31, 22, -31 });
-            states[36] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -15, 37, -10, 52, -16, 53, -17, 54 });
-            states[37] = new State(-36);
-            states[38] = new State(-40);
-            states[39] = new State(-41);
-            states[40] = new State(new int[] { 15, 41, 19, 43, 16, -42, 17, -42, 13, -42, 14, -42, 4, -42, 5, -42, 6, -42, 7, -42, 8, -42, 9, -42, 11, -42, 12, -42, 21, -42, 18, -42, 22, -42 });
-            states[41] = new State(new int[] { 28, 42 });
-            states[42] = new State(-46);
-            states[43] = new State(new int[] { 18, 44, 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -18, 45, -13, 57, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[44] = new State(-47);
-            states[45] = new State(new int[] { 18, 46, 22, 47 });
-            states[46] = new State(-48);
-            states[47] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 48, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[48] = new State(new int[] { 13, 24, 14, 49, 18, -52, 22, -52 });
-            states[49] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -14, 50, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[50] = new State(new int[] { 16, 26, 17, 36, 13, -33, 14, -33, 4, -33, 5, -33, 6, -33, 7, -33, 8, -33, 9, -33, 11, -33, 12, -33, 21, -33, 18, -33, 22, -33 });
-            states[51] = new State(-34);
-            states[52] = new State(-43);
-            states[53] = new State(-44);
-            states[54] = new State(-45);
-            states[55] = new State(-49);
-            states[56] = new State(-50);
-            states[57] = new State(new int[] { 13, 24, 14, 49, 18, -51, 22, -51 });
-            states[58] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 59, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[59] = new State(new int[] { 13, 24, 14, 49, 11, -25, 12, -25, 21, -25, 18, -25 });
-            states[60] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 61, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[61] = new State(new int[] { 13, 24, 14, 49, 11, -26, 12, -26, 21, -26, 18, -26 });
-            states[62] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 63, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[63] = new State(new int[] { 13, 24, 14, 49, 11, -27, 12, -27, 21, -27, 18, -27 });
-            states[64] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 65, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[65] = new State(new int[] { 13, 24, 14, 49, 11, -28, 12, -28, 21, -28, 18, -28 });
-            states[66] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 67, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[67] = new State(new int[] { 13, 24, 14, 49, 11, -29, 12, -29, 21, -29, 18, -29 });
-            states[68] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 69, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[69] = new State(new int[] { 13, 24, 14, 49, 11, -30, 12, -30, 21, -30, 18, -30 });
-            states[70] = new State(new int[] { 20, 71, 15, 41 });
-            states[71] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 72, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[72] = new State(new int[] { 21, 73 });
-            states[73] = new State(-14);
-            states[74] = new State(new int[] { 20, 75 });
-            states[75] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 76, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[76] = new State(new int[] { 21, 77 });
-            states[77] = new State(-15);
-            states[78] = new State(new int[] { 19, 79 });
-            states[79] = new State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 80, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
-            states[80] = new State(new int[] { 18, 81 });
-            states[81] = new State(new int[] { 28, 70, 25, 78, 23, 85 }, new int[] { -9, 82, -10, 74 });
-            states[82] = new State(new int[] { 26, 83, 27, -17, 28, -17, 25, -17, 23, -17, 24, -17 });
-            states[83] = new State(new int[] { 28, 70, 25, 78, 23, 85 }, new int[] { -9, 84, -10, 74 });
-            states[84] = new State(-16);
-            states[85] = new State(new int[] { 24, 86, 28, 70, 25, 78, 23, 85 }, new int[] { -6, 87, -9, 89, -10, 74 });
-            states[86] = new State(-18);
-            states[87] = new State(new int[] { 24, 88, 28, 70, 25, 78, 23, 85 }, new int[] { -9, 14, -10, 74 });
-            states[88] = new State(-19);
-            states[89] = new State(-13);
-            states[90] = new State(new int[] { 21, 91 });
-            states[91] = new State(-10);
-            states[92] = new State(new int[] { 28, 93 });
-            states[93] = new State(-8);
-            states[94] = new State(new int[] { 23, 95 });
-            states[95] = new State(new int[] { 28, 70, 25, 78, 23, 85, 27, 15 }, new int[] { -5, 96, -6, 11, -9, 89, -10, 74, -7, 90 });
-            states[96] = new State(new int[] { 24, 97 });
-            states[97] = new State(-4);
-            states[98] = new State(-7);
-            states[99] = new State(new int[] { 19, 100 });
-            states[100] = new State(new int[] { 18, 106, 28, 98 }, new int[] { -4, 101 });
-            states[101] = new State(new int[] { 18, 102, 22, 92 });
-            states[102] = new State(new int[] { 23, 103 });
-            states[103] = new State(new int[] { 28, 70, 25, 78, 23, 85, 27, 15 }, new int[] { -5, 104, -6, 11, -9, 89, -10, 74, -7, 90 });
-            states[104] = new State(new int[] { 24, 105 });
-            states[105] = new State(-5);
-            states[106] = new State(new int[] { 23, 107 });
-            states[107] = new State(new int[] { 28, 70, 25, 78, 23, 85, 27, 15 }, new int[] { -5, 108, -6, 11, -9, 89, -10, 74, -7, 90 });
-            states[108] = new State(new int[] { 24, 109 });
-            states[109] = new State(-6);
+            states[0] = new QUT.Gppg.State(new int[] { 30, 4 }, new int[] { -1, 1, -3, 3 });
+            states[1] = new QUT.Gppg.State(new int[] { 3, 2 });
+            states[2] = new QUT.Gppg.State(-1);
+            states[3] = new QUT.Gppg.State(-2);
+            states[4] = new QUT.Gppg.State(new int[] { 19, 5, 28, 99 });
+            states[5] = new QUT.Gppg.State(new int[] { 18, 94, 28, 98 }, new int[] { -4, 6 });
+            states[6] = new QUT.Gppg.State(new int[] { 18, 7, 22, 92 });
+            states[7] = new QUT.Gppg.State(new int[] { 23, 8 });
+            states[8] = new QUT.Gppg.State(new int[] { 28, 70, 25, 78, 23, 85, 27, 15 }, new int[] { -5, 9, -6, 11, -9, 89, -10, 74, -7, 90 });
+            states[9] = new QUT.Gppg.State(new int[] { 24, 10 });
+            states[10] = new QUT.Gppg.State(-3);
+            states[11] = new QUT.Gppg.State(new int[] { 27, 15, 28, 70, 25, 78, 23, 85 }, new int[] { -7, 12, -9, 14, -10, 74 });
+            states[12] = new QUT.Gppg.State(new int[] { 21, 13 });
+            states[13] = new QUT.Gppg.State(-9);
+            states[14] = new QUT.Gppg.State(-12);
+            states[15] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 16, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[16] = new QUT.Gppg.State(-11);
+            states[17] = new QUT.Gppg.State(new int[] { 12, 18, 21, -20, 18, -20 });
+            states[18] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 19, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[19] = new QUT.Gppg.State(-21);
+            states[20] = new QUT.Gppg.State(new int[] { 11, 21, 12, -22, 21, -22, 18, -22 });
+            states[21] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -11, 22, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[22] = new QUT.Gppg.State(-23);
+            states[23] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 4, 58, 5, 60, 6, 62, 7, 64, 8, 66, 9, 68, 11, -24, 12, -24, 21, -24, 18, -24 });
+            states[24] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -14, 25, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[25] = new QUT.Gppg.State(new int[] { 16, 26, 17, 36, 13, -32, 14, -32, 4, -32, 5, -32, 6, -32, 7, -32, 8, -32, 9, -32, 11, -32, 12, -32, 21, -32, 18, -32, 22, -32 });
+            states[26] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -15, 27, -10, 52, -16, 53, -17, 54 });
+            states[27] = new QUT.Gppg.State(-35);
+            states[28] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -15, 29, -10, 52, -16, 53, -17, 54 });
+            states[29] = new QUT.Gppg.State(-37);
+            states[30] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -15, 31, -10, 52, -16, 53, -17, 54 });
+            states[31] = new QUT.Gppg.State(-38);
+            states[32] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 33, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[33] = new QUT.Gppg.State(new int[] { 18, 34 });
+            states[34] = new QUT.Gppg.State(-39);
+            states[35] = new QUT.Gppg.State(new int[] { 16, 26, 17, 36, 13, -31, 14, -31, 4, -31, 5, -31, 6, -31, 7, -31, 8, -31, 9, -31, 11, -31, 12, -31, 21, -31, 18, -31, 22, -31 });
+            states[36] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -15, 37, -10, 52, -16, 53, -17, 54 });
+            states[37] = new QUT.Gppg.State(-36);
+            states[38] = new QUT.Gppg.State(-40);
+            states[39] = new QUT.Gppg.State(-41);
+            states[40] = new QUT.Gppg.State(new int[] { 15, 41, 19, 43, 16, -42, 17, -42, 13, -42, 14, -42, 4, -42, 5, -42, 6, -42, 7, -42, 8, -42, 9, -42, 11, -42, 12, -42, 21, -42, 18, -42, 22, -42 });
+            states[41] = new QUT.Gppg.State(new int[] { 28, 42 });
+            states[42] = new QUT.Gppg.State(-46);
+            states[43] = new QUT.Gppg.State(new int[] { 18, 44, 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -18, 45, -13, 57, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[44] = new QUT.Gppg.State(-47);
+            states[45] = new QUT.Gppg.State(new int[] { 18, 46, 22, 47 });
+            states[46] = new QUT.Gppg.State(-48);
+            states[47] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 48, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[48] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 18, -52, 22, -52 });
+            states[49] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -14, 50, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[50] = new QUT.Gppg.State(new int[] { 16, 26, 17, 36, 13, -33, 14, -33, 4, -33, 5, -33, 6, -33, 7, -33, 8, -33, 9, -33, 11, -33, 12, -33, 21, -33, 18, -33, 22, -33 });
+            states[51] = new QUT.Gppg.State(-34);
+            states[52] = new QUT.Gppg.State(-43);
+            states[53] = new QUT.Gppg.State(-44);
+            states[54] = new QUT.Gppg.State(-45);
+            states[55] = new QUT.Gppg.State(-49);
+            states[56] = new QUT.Gppg.State(-50);
+            states[57] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 18, -51, 22, -51 });
+            states[58] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 59, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[59] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 11, -25, 12, -25, 21, -25, 18, -25 });
+            states[60] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 61, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[61] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 11, -26, 12, -26, 21, -26, 18, -26 });
+            states[62] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 63, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[63] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 11, -27, 12, -27, 21, -27, 18, -27 });
+            states[64] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 65, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[65] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 11, -28, 12, -28, 21, -28, 18, -28 });
+            states[66] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 67, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[67] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 11, -29, 12, -29, 21, -29, 18, -29 });
+            states[68] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -13, 69, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[69] = new QUT.Gppg.State(new int[] { 13, 24, 14, 49, 11, -30, 12, -30, 21, -30, 18, -30 });
+            states[70] = new QUT.Gppg.State(new int[] { 20, 71, 15, 41 });
+            states[71] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 72, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[72] = new QUT.Gppg.State(new int[] { 21, 73 });
+            states[73] = new QUT.Gppg.State(-14);
+            states[74] = new QUT.Gppg.State(new int[] { 20, 75 });
+            states[75] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 76, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[76] = new QUT.Gppg.State(new int[] { 21, 77 });
+            states[77] = new QUT.Gppg.State(-15);
+            states[78] = new QUT.Gppg.State(new int[] { 19, 79 });
+            states[79] = new QUT.Gppg.State(new int[] { 13, 28, 14, 30, 19, 32, 29, 38, 31, 39, 28, 40, 32, 55, 33, 56 }, new int[] { -8, 80, -11, 17, -12, 20, -13, 23, -14, 35, -15, 51, -10, 52, -16, 53, -17, 54 });
+            states[80] = new QUT.Gppg.State(new int[] { 18, 81 });
+            states[81] = new QUT.Gppg.State(new int[] { 28, 70, 25, 78, 23, 85 }, new int[] { -9, 82, -10, 74 });
+            states[82] = new QUT.Gppg.State(new int[] { 26, 83, 27, -17, 28, -17, 25, -17, 23, -17, 24, -17 });
+            states[83] = new QUT.Gppg.State(new int[] { 28, 70, 25, 78, 23, 85 }, new int[] { -9, 84, -10, 74 });
+            states[84] = new QUT.Gppg.State(-16);
+            states[85] = new QUT.Gppg.State(new int[] { 24, 86, 28, 70, 25, 78, 23, 85 }, new int[] { -6, 87, -9, 89, -10, 74 });
+            states[86] = new QUT.Gppg.State(-18);
+            states[87] = new QUT.Gppg.State(new int[] { 24, 88, 28, 70, 25, 78, 23, 85 }, new int[] { -9, 14, -10, 74 });
+            states[88] = new QUT.Gppg.State(-19);
+            states[89] = new QUT.Gppg.State(-13);
+            states[90] = new QUT.Gppg.State(new int[] { 21, 91 });
+            states[91] = new QUT.Gppg.State(-10);
+            states[92] = new QUT.Gppg.State(new int[] { 28, 93 });
+            states[93] = new QUT.Gppg.State(-8);
+            states[94] = new QUT.Gppg.State(new int[] { 23, 95 });
+            states[95] = new QUT.Gppg.State(new int[] { 28, 70, 25, 78, 23, 85, 27, 15 }, new int[] { -5, 96, -6, 11, -9, 89, -10, 74, -7, 90 });
+            states[96] = new QUT.Gppg.State(new int[] { 24, 97 });
+            states[97] = new QUT.Gppg.State(-4);
+            states[98] = new QUT.Gppg.State(-7);
+            states[99] = new QUT.Gppg.State(new int[] { 19, 100 });
+            states[100] = new QUT.Gppg.State(new int[] { 18, 106, 28, 98 }, new int[] { -4, 101 });
+            states[101] = new QUT.Gppg.State(new int[] { 18, 102, 22, 92 });
+            states[102] = new QUT.Gppg.State(new int[] { 23, 103 });
+            states[103] = new QUT.Gppg.State(new int[] { 28, 70, 25, 78, 23, 85, 27, 15 }, new int[] { -5, 104, -6, 11, -9, 89, -10, 74, -7, 90 });
+            states[104] = new QUT.Gppg.State(new int[] { 24, 105 });
+            states[105] = new QUT.Gppg.State(-5);
+            states[106] = new QUT.Gppg.State(new int[] { 23, 107 });
+            states[107] = new QUT.Gppg.State(new int[] { 28, 70, 25, 78, 23, 85, 27, 15 }, new int[] { -5, 108, -6, 11, -9, 89, -10, 74, -7, 90 });
+            states[108] = new QUT.Gppg.State(new int[] { 24, 109 });
+            states[109] = new QUT.Gppg.State(-6);
 
             for (int index = 0; index < states.Length; index++)
             {
@@ -284,7 +284,7 @@ namespace Compiler
                     CurrentSemanticValue = ne(ValueStack[ValueStack.Depth - 3], ValueStack[ValueStack.Depth - 1]);
                     break;
                 case 27:
-                    CurrentSemanticValue = le(ValueStack[ValueStack.Depth - 3], ValueStack[ValueStack.Depth - 1]);
+                    CurrentSemanticValue = lt(ValueStack[ValueStack.Depth - 3], ValueStack[ValueStack.Depth - 1]);
                     break;
                 case 28:
                     CurrentSemanticValue = le(ValueStack[ValueStack.Depth - 3], ValueStack[ValueStack.Depth - 1]);
@@ -293,7 +293,7 @@ namespace Compiler
                     CurrentSemanticValue = gt(ValueStack[ValueStack.Depth - 3], ValueStack[ValueStack.Depth - 1]);
                     break;
                 case 30:
-                    CurrentSemanticValue = gt(ValueStack[ValueStack.Depth - 3], ValueStack[ValueStack.Depth - 1]);
+                    CurrentSemanticValue = ge(ValueStack[ValueStack.Depth - 3], ValueStack[ValueStack.Depth - 1]);
                     break;
                 case 31:
                     CurrentSemanticValue = ValueStack[ValueStack.Depth - 1];
@@ -533,6 +533,13 @@ namespace Compiler
             return s1;
         }
 
+        private LexValue lt(LexValue s1, LexValue s2)
+        {
+            s1.Instructions.AddRange(s2.Instructions);
+            s1.Instructions.Add(new Instruction(EInstruction.LT));
+            return s1;
+        }
+
         private LexValue le(LexValue s1, LexValue s2)
         {
             s1.Instructions.AddRange(s2.Instructions);
@@ -548,6 +555,13 @@ namespace Compiler
             Instruction gt = new Instruction(EInstruction.GT);
             s1.Instructions.Add(gt);
 
+            return s1;
+        }
+
+        private LexValue ge(LexValue s1, LexValue s2)
+        {
+            s1.Instructions.AddRange(s2.Instructions);
+            s1.Instructions.Add(new Instruction(EInstruction.GE));
             return s1;
         }
 
@@ -589,8 +603,8 @@ namespace Compiler
 
         private LexValue neg(LexValue s1)
         {
-            Instruction not = new Instruction(EInstruction.Not);
-            s1.Instructions.Add(not);
+            Instruction minus = new Instruction(EInstruction.Minus);
+            s1.Instructions.Add(minus);
             return s1;
         }
 

@@ -30,7 +30,6 @@ namespace CompilerCore
             // Stays empty when the method is not found, so the scope step below still runs and
             // stores an empty list.
             var data = new List<dynamic>().AsEnumerable();
-            var _builder = KernelHelper.GetConfiguration(null, false, true);
             //RUN
             var myRule = JsonSerializer.Deserialize<RuleMetodoLectura>(Rule, _options);
             var (method, type) = GetMethod(myRule);
@@ -59,10 +58,19 @@ namespace CompilerCore
                 // are produced.
                 data = (method.Invoke(instance, args) as IEnumerable<dynamic>)?.ToList();
             }
+            Guardar(myRule, data != null && data.Any() ? data.ToDataTable() : null, ListaVariablesCotizador);
+        }
+
+        /// <summary>
+        /// Turns each row into an output parameter set and stores the sets by the rule's scope.
+        /// RuleRunnerSP stores its procedure's rows the same way.
+        /// </summary>
+        internal static void Guardar(RuleMetodoLectura myRule, DataTable dataTable, ListaVariablesCotizador ListaVariablesCotizador)
+        {
+            var _builder = KernelHelper.GetConfiguration(null, false, true);
             var listaReglas = new List<ListaParametrosReglas>();
-            if (data != null && data.Any())
+            if (dataTable != null)
             {
-                var dataTable = data.ToDataTable();
                 foreach (DataRow row in dataTable.Rows)
                 {
                     var listaParametrosReglas = new ListaParametrosReglas();
