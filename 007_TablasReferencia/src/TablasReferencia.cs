@@ -18,7 +18,7 @@ namespace TablasReferencia
         /// </summary>
         /// <param name="kernelAPI">Servicios del kernel.</param>
         /// <param name="pluginPath">Ruta del módulo.</param>
-        public TablasReferencia(Services kernelAPI, string pluginPath)
+        public TablasReferencia(Kernel.API.Services kernelAPI, string pluginPath)
             : base(kernelAPI, pluginPath, "Consultar") { }
 
         /// <summary>

@@ -101,7 +101,7 @@ public class SqlCommand : IDisposable
     public int ExecuteNonQuery()
     {
         using var comando = Preparar();
-        if (CommandType != CommandType.StoredProcedure)
+        if (!_llamada)
             return comando.ExecuteNonQuery();
         using var lector = comando.ExecuteReader();
         LeerSalidas(lector);
@@ -123,7 +123,7 @@ public class SqlCommand : IDisposable
         var etiquetas = TSql.Etiquetas(CommandText);
         using var comando = Preparar();
         using var lector = comando.ExecuteReader();
-        if (CommandType == CommandType.StoredProcedure)
+        if (_llamada)
         {
             LeerSalidas(lector);
             return tablas;
@@ -140,19 +140,32 @@ public class SqlCommand : IDisposable
         return tablas;
     }
 
+    /// <summary>True when the last prepared command is a CALL, whose row holds the OUTPUT values.</summary>
+    private bool _llamada;
+
     /// <summary>
-    /// The Npgsql command to read from. A stored procedure becomes CALL with named arguments; a
-    /// DECLARE batch runs its declarations and assignments here, and its variables go on as
-    /// parameters of the statement that is left.
+    /// The Npgsql command to read from. A stored procedure becomes CALL (or a SELECT from a function
+    /// that returns rows) with named arguments; a DECLARE batch runs its declarations and
+    /// assignments here, and its variables go on as parameters of the statement that is left.
     /// </summary>
     private NpgsqlCommand Preparar()
     {
         var parametros = Parameters.Select(p => p.ANpgsql()).ToList();
         string texto;
+        _llamada = false;
         if (CommandType == CommandType.StoredProcedure)
         {
+            // A procedure that returns rows is a function in PostgreSQL; the others are procedures.
+            var nombre = TSql.Traducir(CommandText).Replace("\"", "").ToLowerInvariant();
+            var partes = nombre.Contains('.') ? nombre.Split('.', 2) : ["public", nombre];
+            using (var clase = new NpgsqlCommand("SELECT p.prokind FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace WHERE n.nspname = $1 AND p.proname = $2 LIMIT 1", Connection.Npgsql))
+            {
+                clase.Parameters.Add(new NpgsqlParameter { Value = partes[0] == "dbo" ? "public" : partes[0] });
+                clase.Parameters.Add(new NpgsqlParameter { Value = partes[1] });
+                _llamada = clase.ExecuteScalar()?.ToString() != "f";
+            }
             var argumentos = Parameters.Select(p => $"{p.Nombre.ToLowerInvariant()} => {(p.Direction == ParameterDirection.Output ? "NULL" : "@" + p.Nombre)}");
-            texto = $"CALL {TSql.Traducir(CommandText)}({string.Join(", ", argumentos)})";
+            texto = $"{(_llamada ? "CALL" : "SELECT * FROM")} {nombre}({string.Join(", ", argumentos)})";
             parametros.RemoveAll(p => Parameters.First(s => s.Nombre == p.ParameterName).Direction == ParameterDirection.Output);
         }
         else

@@ -1,6 +1,6 @@
 // Stand-in for SQL Server's T-SQL dialect: rewrites, for PostgreSQL, only the T-SQL forms this
 // project sends (brackets, #temp tables, IDENTITY(1, 1), VARCHAR(MAX), DATETIME, BIT, FLOAT,
-// statements separated by line breaks, convert(varchar, x, 103), DECLARE/SELECT @v = ...).
+// statements separated by line breaks, convert(varchar, x, 103), COUNT as int, DECLARE/SELECT @v = ...).
 // Every database name is lower case; an alias after AS keeps the case it is written in.
 using System.Text;
 using System.Text.RegularExpressions;
@@ -29,6 +29,9 @@ internal static partial class TSql
 
     [GeneratedRegex(@"convert\s*\(\s*varchar\s*,\s*(.+?)\s*,\s*103\s*\)", RegexOptions.IgnoreCase)]
     private static partial Regex Convert103();
+
+    [GeneratedRegex(@"\bCOUNT\s*\(([^()]*)\)", RegexOptions.IgnoreCase)]
+    private static partial Regex Count();
 
     [GeneratedRegex(@"^\s*CREATE\s+TABLE\b", RegexOptions.IgnoreCase)]
     private static partial Regex CreateTable();
@@ -118,7 +121,9 @@ internal static partial class TSql
                 i++;
             }
         }
-        return Convert103().Replace(sb.ToString(), "to_char($1, 'DD/MM/YYYY')");
+        // COUNT is an int in SQL Server and a bigint in PostgreSQL.
+        var traducida = Count().Replace(sb.ToString(), "CAST(COUNT($1) AS int)");
+        return Convert103().Replace(traducida, "to_char($1, 'DD/MM/YYYY')");
     }
 
     /// <summary>

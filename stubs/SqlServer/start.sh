@@ -27,7 +27,9 @@ como_postgres() { runuser -u postgres -- psql -q -v ON_ERROR_STOP=1 "$@"; }
 como_postgres -c "DO \$\$ BEGIN
   IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname = '$usuario') THEN CREATE ROLE $usuario LOGIN; END IF;
 END \$\$;" -c "ALTER ROLE $usuario WITH LOGIN PASSWORD '$clave'"
-como_postgres -c "DROP DATABASE IF EXISTS $base WITH (FORCE)" -c "CREATE DATABASE $base OWNER $usuario"
+# Dates as text are read day first, as the program writes them (dd/mm/yyyy).
+como_postgres -c "DROP DATABASE IF EXISTS $base WITH (FORCE)" -c "CREATE DATABASE $base OWNER $usuario" \
+    -c "ALTER DATABASE $base SET datestyle TO 'ISO, DMY'"
 
 for archivo in "$raiz"/db/*.sql; do
     PGPASSWORD="$clave" psql -q -v ON_ERROR_STOP=1 -h localhost -U "$usuario" -d "$base" -f "$archivo" >/dev/null

@@ -1,10 +1,7 @@
-using System.Net;
 using System.Net.Http.Headers;
-using System.Text.Json;
 using Microsoft.Extensions.Logging;
 using Kernel.ErrorHandler;
 using Kernel.Core.Security;
-using Kernel.Helpers;
 using Microsoft.Extensions.Options;
 using Microsoft.AspNetCore.Http;
 using System.Net.Http.Json;

@@ -1,7 +1,4 @@
-using Kernel.Core.Response;
-using Kernel.Helpers.IO;
 using McMaster.NETCore.Plugins;
-using System.Collections.Concurrent;
 
 namespace Kernel.Core;
 

@@ -17,11 +17,8 @@ using System.Reflection;
 using System.Runtime.Loader;
 using System.Text.Json;
 using Action = Kernel.Plugins.Events.Action;
-using Microsoft.AspNetCore.Authentication.JwtBearer;
-using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Builder;
-using Microsoft.Extensions.Hosting;
 
 namespace Kernel.Core
 {
@@ -807,7 +804,7 @@ namespace Kernel.Core
                 Logger.LogInformation("Configurando servicios del plugin {PluginName}", plugin.PluginName);
                 // Services are configured for every plugin loaded under this name, including ones
                 // that were already loaded before this call.
-                plugin.ConfigureServices();
+                plugin.ConfigureServices(KernelApp.ServiceCollection);
             }
         }
 
@@ -1123,7 +1120,9 @@ namespace Kernel.Core
 
         private PluginLoader CreatePluginLoader(Type[] sharedTypes, string assemblyFile)
         {
-            var loader = PluginLoader.CreateFromAssemblyFile(assemblyFile,
+            // A relative path in Plugins.json is taken from the current directory, as File.Exists
+            // takes it; the loader wants it absolute.
+            var loader = PluginLoader.CreateFromAssemblyFile(Path.GetFullPath(assemblyFile),
             isUnloadable: true,
             sharedTypes: sharedTypes,
             configure: config =>
@@ -1199,7 +1198,7 @@ namespace Kernel.Core
             if (directoryName == "Properties")
             {
                 pluginSourcePath = Path.GetDirectoryName(pluginSourcePath);
-                var pathAux = Path.Combine(pluginSourcePath, @"bin\Release\net10.0");
+                var pathAux = Path.Combine(pluginSourcePath, "bin", "Release", "net10.0");
 
                 Logger.LogDebug("Verificando path de {pluginSourcePath} a {pathAux}", pluginSourcePath, pathAux);
                 if (Directory.Exists(pathAux))

@@ -1,4 +1,3 @@
-using Kernel.Resources;
 using Kernel.Helper;
 using Kernel.Helpers.Extensions;
 

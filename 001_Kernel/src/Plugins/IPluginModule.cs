@@ -39,7 +39,7 @@ public interface IPluginModule : ISetup, IDisposable
     // Accede a la API del kernel para que el plugin pueda usar Kernel.API.Services, como para:
     // - crear eventos
     // - engancharse a eventos
-    Services APIServices { get; }
+    API.Services APIServices { get; }
 
     #endregion
 

@@ -1,4 +1,3 @@
-using System.ComponentModel.DataAnnotations.Schema;
 
 using Kernel.Helpers.Extensions;
 using Kernel.Plugins.Events;

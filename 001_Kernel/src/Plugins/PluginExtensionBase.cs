@@ -1,8 +1,6 @@
-using Kernel.Core;
 
 using Microsoft.Extensions.Logging;
 
-using System.Diagnostics.CodeAnalysis;
 
 namespace Kernel.Plugins;
 

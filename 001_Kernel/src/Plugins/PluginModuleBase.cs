@@ -1,33 +1,19 @@
 #nullable enable
-using Kernel.API;
 using Kernel.Core;
 using Kernel.Helpers;
-using Kernel.Models;
-using Kernel.Models.DataAccess;
-using Kernel.Models.DTOs;
+using Kernel.Helpers.Extensions;
 using Kernel.Plugins.Events;
-using Kernel.Security.Encryption;
-using Kernel.UnitOfWork;
-using Kernel.Utilities.HealthChecks;
 using Kernel.WebApp;
 using Kernel.WebAPI;
-using Kernel.WebAPI.ClientHttp;
-using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.Identity;
-using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Diagnostics.HealthChecks;
 using Microsoft.Extensions.Logging;
-using NE.Seguridad.Servicios.Security;
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Security.Claims;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 
@@ -532,11 +518,12 @@ namespace Kernel.Plugins
             _manifestFileAux = null;
             string basePath = Path.GetDirectoryName(pluginPath);
             // When the plugin runs from a build folder, the main manifest goes above bin and a
-            // copy goes under bin. For C:\src\Shop\bin\Debug\Shop.dll the main file is
-            // C:\src\Shop\Properties\{PluginName}.Manifest.json and the copy is
-            // C:\src\Shop\bin\Debug\Properties\{PluginName}.Manifest.json. IndexOf gives -1 when
-            // "\bin\" is absent, so the check is index > 0. Only backslash separators match.
-            var index = basePath?.IndexOf(@"\bin\") ?? 0;
+            // copy goes under bin. For /src/Shop/bin/Debug/Shop.dll the main file is
+            // /src/Shop/Properties/{PluginName}.Manifest.json and the copy is
+            // /src/Shop/bin/Debug/Properties/{PluginName}.Manifest.json. IndexOf gives -1 when
+            // the bin folder is absent, so the check is index > 0.
+            var bin = $"{Path.DirectorySeparatorChar}bin{Path.DirectorySeparatorChar}";
+            var index = basePath?.IndexOf(bin) ?? 0;
             if (index > 0)
             {
                 _manifestFileAux = Path.Combine(basePath, "Properties", $"{PluginName}.Manifest.json");

@@ -1,6 +1,4 @@
 using Kernel.Core;
-using Microsoft.AspNetCore.Http;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Kernel.WebAPI;

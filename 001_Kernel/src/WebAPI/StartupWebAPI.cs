@@ -1,11 +1,8 @@
-using Microsoft.ApplicationInsights.Extensibility;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Diagnostics.HealthChecks;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.IdentityModel.Tokens;
@@ -13,7 +10,6 @@ using System.Text;
 
 using Kernel.Core;
 using Kernel.Core.Security;
-using Kernel.Plugins;
 
 namespace Kernel.WebAPI;
 
@@ -120,6 +116,8 @@ public class StartupWebAPI<TStartup> : Startup<TStartup>, IKernelWebAPI where TS
         services.AddKernelWebAPIServices(this);
 
         services.AddTransient<Dispatcher>();
+        // Lets the routes of plugins loaded at run time reach MVC.
+        services.AddSingleton<Microsoft.AspNetCore.Mvc.Infrastructure.IActionDescriptorChangeProvider>(DynamicActionDescriptorChangeProvider.Instance);
         services.AddScoped<Plugins.Services>();
         services.AddControllers();
         MvcBuilder = services.AddMvc();
@@ -135,8 +133,9 @@ public class StartupWebAPI<TStartup> : Startup<TStartup>, IKernelWebAPI where TS
         ApplicationServices = app.ApplicationServices;
         _pluginsManagerWebAPI = pluginsManagerWebAPI;
         // Resolved here rather than in ConfigureServices because the container exists only now;
-        // the bearer options read it later.
-        _jwtConfiguration = app.ApplicationServices.GetRequiredService<JWTConfiguration>();
+        // the bearer options read it later. It is registered only for IAuthorizeHandler startups.
+        if (this is IAuthorizeHandler)
+            _jwtConfiguration = app.ApplicationServices.GetRequiredService<JWTConfiguration>();
 
         if (env.IsDevelopment())
         {
@@ -152,6 +151,8 @@ public class StartupWebAPI<TStartup> : Startup<TStartup>, IKernelWebAPI where TS
         app.UseAuthentication();
         if (this is IAuthorizeHandler)
             app.UseAuthorization();
+        // Razor component endpoints of the host app need it between routing and the endpoints.
+        app.UseAntiforgery();
         app.UseEndpoints(endpoints =>
         {
             endpoints.MapControllers();

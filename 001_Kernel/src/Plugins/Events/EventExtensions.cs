@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics.CodeAnalysis;
 using Kernel.WebAPI;
 namespace Kernel.Plugins.Events;

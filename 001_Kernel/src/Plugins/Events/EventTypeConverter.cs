@@ -30,7 +30,7 @@ public class EventTypeConverter : JsonConverter<EventType>
         // member.
         if (Enum.TryParse<EventType>(type, out var enumValue)) return enumValue;
 
-        if (int.TryParse(type, out int value) && Enum.IsDefined(typeof(EventType), type)) return (EventType)value;
+        if (int.TryParse(type, out int value) && Enum.IsDefined(typeof(EventType), value)) return (EventType)value;
         // When nothing parses, the default EventType value is returned instead of throwing.
         return enumValue;
     }

@@ -19,6 +19,12 @@ public class Filter<T> : Event, IFilter
     /// <see cref="Kernel.WebAPI.WebAPIFilterToken.Token"/>
     public string TokenGuid { get; set; }
 
+    public Filter(string pluginModuleName, string eventName, FilterCallback<T> filterCallback, int priority = 10, bool serializeResult = true) : base(pluginModuleName, eventName, priority)
+    {
+        FilterCallback = filterCallback;
+        SerializeResult = serializeResult;
+    }
+
     /// <summary>
     /// Ejecuta el filtro del plugin.
     /// </summary>

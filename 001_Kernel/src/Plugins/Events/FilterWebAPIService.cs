@@ -46,7 +46,7 @@ public class FilterWebAPIService<T> : Filter<T>, IEventWebAPIService
     /// <param name="pluginEvent"></param>
     /// <param name="priority"></param>
     /// <param name="serializeResult"></param>
-    public FilterWebAPIService(KernelAPI kernelAPI, [DisallowNull] ModuleService moduleService, FilterCallback<T> filterCallback, [DisallowNull] IEvent pluginEvent, int priority = 10, bool serializeResult = true) : this(kernelAPI, moduleService, pluginEvent.EventName, filterCallback, priority, serializeResult)
+    public FilterWebAPIService(KernelAPI kernelAPI, [DisallowNull] ModuleService moduleService, FilterCallback<T> filterCallback, [DisallowNull] IEvent pluginEvent, int priority = 10, bool serializeResult = true) : this(kernelAPI, moduleService, pluginEvent.PluginModuleName, filterCallback, priority, serializeResult)
     {
     }
 

@@ -1,4 +1,3 @@
-using Kernel.Helpers;
 
 namespace Kernel.Plugins.Events;
 
