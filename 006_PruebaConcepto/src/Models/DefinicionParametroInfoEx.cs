@@ -1,6 +1,5 @@
 namespace PruebaConcepto.Models;
 
-using DevExpress.Blazor;
 
 using Kernel.Helpers.Extensions;
 

@@ -1,5 +1,4 @@
 namespace PruebaConcepto.Reports {
-    using DevExpress.XtraReports.UI;
     
     /// <summary>
     /// Report whose layout, bindings and data source are all defined in the .vsrepx layout resource

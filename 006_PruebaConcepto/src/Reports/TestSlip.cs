@@ -1,9 +1,6 @@
 #pragma warning disable 1591
 
 namespace PruebaConcepto.Reports {
-    using DevExpress.XtraReports.UI;
-    using DevExpress.DataAccess.Json;
-    using DevExpress.XtraReports.UI.CrossTab;
     
     public class TestSlip : DevExpress.XtraReports.UI.XtraReport {
         private DevExpress.XtraReports.UI.TopMarginBand TopMargin;

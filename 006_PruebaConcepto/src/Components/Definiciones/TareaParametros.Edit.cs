@@ -1,4 +1,3 @@
-using DevExpress.Blazor;
 using Kernel.Enumeradores;
 using Kernel.Helpers.Extensions;
 using Modelos;

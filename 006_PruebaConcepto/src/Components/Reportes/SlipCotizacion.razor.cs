@@ -1,5 +1,3 @@
-using DevExpress.Blazor.Reporting;
-using DevExpress.XtraReports.UI;
 using Microsoft.AspNetCore.Components;
 using PruebaConcepto.Models;
 

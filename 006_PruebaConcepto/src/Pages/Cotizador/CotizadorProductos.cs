@@ -3,7 +3,6 @@ using CompilerCore.Database;
 using CompilerCore.Expressions;
 using CompilerCore.FormDefinition;
 using CompilerCore.Statements;
-using DevExpress.Blazor;
 using static Kernel.Helpers.Helpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Logging;

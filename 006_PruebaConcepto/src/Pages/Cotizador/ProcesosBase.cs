@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using DevExpress.DataProcessing;
 using Kernel.Helpers;
 using static Kernel.Helpers.Helpers;
 using Microsoft.AspNetCore.Components;

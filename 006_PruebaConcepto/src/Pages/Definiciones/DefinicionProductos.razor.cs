@@ -1,4 +1,3 @@
-using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using PruebaConcepto.Models;
