@@ -1,5 +1,4 @@
 using DevExpress.Blazor;
-using PruebaConcepto.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
