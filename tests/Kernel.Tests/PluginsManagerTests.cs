@@ -1,69 +1,174 @@
-using System.Text.Json;
+using System.Net.Http.Json;
 using Kernel.Core;
-using Kernel.Plugins;
+using Kernel.Core.Security;
 using Kernel.Plugins.Events;
-using Kernel.WebAPI;
-using Microsoft.AspNetCore.Hosting;
+using Kernel.WebApp;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.TestHost;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Diagnostics.HealthChecks;
+using static Kernel.Tests.Entorno;
+using Action = Kernel.Plugins.Events.Action;
 
 namespace Kernel.Tests;
-
-/// <summary>
-/// Plugin de prueba: una acción y un filtro que la prueba ejecuta por la API del kernel.
-/// </summary>
-public class PluginPrueba(API.Services kernelAPI, string pluginPath) : PluginModuleBase<PluginPrueba>(kernelAPI, pluginPath)
-{
-    protected override void SetupEvents()
-    {
-        Actions.Add(this.CreateAction("Saludado", args => ((List<string>)args[0]).Add("Hola")));
-        Filters.Add(this.CreateFilter<string>("Saludo", args => "Hola " + args[0], serializeResult: false));
-    }
-
-    protected override bool InstallPlugin() => true;
-
-    protected override void UninstallPlugin() { }
-}
-
-public class StartupPrueba(IConfiguration configuration) : StartupWebAPI<StartupPrueba>(configuration);
 
 public class PluginsManagerTests
 {
     [Fact]
     public async Task StartPlugins_InstalaYActivaElPluginDePluginsJson()
     {
-        var carpeta = Directory.CreateTempSubdirectory("kernel").FullName;
-        var plugin = Path.Combine(carpeta, "Plugins", "Prueba", Path.GetFileName(typeof(PluginPrueba).Assembly.Location));
-        Directory.CreateDirectory(Path.GetDirectoryName(plugin));
-        File.Copy(typeof(PluginPrueba).Assembly.Location, plugin);
-        var nombre = typeof(PluginPrueba).FullName;
-        File.WriteAllText(Path.Combine(carpeta, "Plugins.json"),
-            $$"""{"Plugins":[{"PluginName":"{{nombre}}","PluginPath":{{JsonSerializer.Serialize(plugin)}},"IsInstalled":true}]}""");
+        using var entorno = new Entorno();
+        using var host = await entorno.Iniciar<StartupPrueba>();
+        var api = host.Services.GetRequiredService<API.Services>();
 
-        var directorio = Directory.GetCurrentDirectory();
-        Directory.SetCurrentDirectory(carpeta);
-        try
-        {
-            using var host = await new HostBuilder()
-                .ConfigureWebHost(web => web.UseTestServer().UseStartup<StartupPrueba>())
-                .StartAsync();
-            var api = host.Services.GetRequiredService<API.Services>();
+        Assert.Equal("Hola Ana", api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+        var saludos = new List<string>();
+        api.DoAction(Nombre + ".Saludado", [saludos]);
+        Assert.Equal(["Hola"], saludos);
 
-            Assert.Equal("Hola Ana", api.DoFilter<string>(nombre + ".Saludo", ["Ana"]));
-            var saludos = new List<string>();
-            api.DoAction(nombre + ".Saludado", [saludos]);
-            Assert.Equal(["Hola"], saludos);
+        // El manifiesto del plugin, generado en el primer inicio, pasa sus eventos a Plugins.json.
+        var guardado = entorno.Guardados()[0];
+        Assert.True(guardado.GetProperty("IsInstalled").GetBoolean());
+        Assert.True(guardado.GetProperty("IsActivated").GetBoolean());
+        Assert.Contains(guardado.GetProperty("PluginEventAttributes").EnumerateArray(), x => x.GetProperty("FullEventName").GetString() == Nombre + ".Saludo");
+    }
 
-            var guardado = JsonDocument.Parse(File.ReadAllText("Plugins.json")).RootElement.GetProperty("Plugins")[0];
-            Assert.True(guardado.GetProperty("IsInstalled").GetBoolean());
-            Assert.True(guardado.GetProperty("IsActivated").GetBoolean());
-        }
-        finally
-        {
-            Directory.SetCurrentDirectory(directorio);
-            Directory.Delete(carpeta, true);
-        }
+    [Fact]
+    public async Task AdministracionDePlugins_InstalaDesactivaActivaYDesinstala()
+    {
+        using var entorno = new Entorno(listado: false);
+        Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(entorno.Plugin), "Properties"));
+        File.WriteAllText(Path.Combine(Path.GetDirectoryName(entorno.Plugin), "Properties", Nombre + ".Manifest.json"),
+            $$"""{"PluginName":"{{Nombre}}","PluginPath":"Kernel.Tests.dll"}""");
+        entorno.EscribirPluginsJson(entorno.Entrada(false), "Lista.json");
+        using var host = await entorno.Iniciar<StartupPrueba>(new() { ["PluginsPath"] = Path.Combine(entorno.Carpeta, "Instalados") });
+        var api = host.Services.GetRequiredService<API.Services>();
+        var servicios = host.Services.GetRequiredService<IKernelApp>().ServiceCollection;
+        using var scope = host.Services.CreateScope();
+        var administrador = scope.ServiceProvider.GetRequiredService<Plugins.Services>();
+        var instalado = Path.Combine(entorno.Carpeta, "Instalados", "Kernel.Tests", "Kernel.Tests.dll");
+        (string, bool, bool) Guardado() => entorno.Guardados().EnumerateArray()
+            .Select(x => (x.GetProperty("PluginPath").GetString(), x.GetProperty("IsInstalled").GetBoolean(), x.GetProperty("IsActivated").GetBoolean())).Single();
+
+        administrador.InstallPlugins(Path.Combine(entorno.Carpeta, "Lista.json"));
+        Assert.True(File.Exists(instalado));
+        Assert.Equal((instalado, true, true), Guardado());
+        Assert.Equal("Hola Ana", api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+        Assert.Contains(servicios, x => x.ImplementationType?.FullName == Nombre);
+
+        Assert.True(administrador.Deactivate(Nombre));
+        Assert.Equal((instalado, true, false), Guardado());
+        Assert.Null(api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+
+        Assert.True(administrador.Activate(Nombre));
+        Assert.Equal((instalado, true, true), Guardado());
+        Assert.Equal("Hola Ana", api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+
+        administrador.Uninstall(Nombre);
+        Assert.False(Directory.Exists(Path.GetDirectoryName(instalado)));
+        Assert.Empty(entorno.Guardados().EnumerateArray());
+        Assert.Null(api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+        Assert.DoesNotContain(servicios, x => x.ImplementationType?.FullName == Nombre);
+    }
+
+    [Fact]
+    public async Task PluginsJson_ElProgramaTomaUnCambioDelArchivo()
+    {
+        using var entorno = new Entorno(instalado: false);
+        using var host = await entorno.Iniciar<StartupPrueba>();
+        var api = host.Services.GetRequiredService<API.Services>();
+        Assert.Null(api.FindEvent(Nombre, "Saludo", EventType.Filter));
+
+        entorno.EscribirPluginsJson(entorno.Entrada(true));
+        for (var i = 0; i < 100 && !File.ReadAllText("Plugins.json").Contains("\"IsActivated\": true"); i++)
+            await Task.Delay(100);
+
+        Assert.Equal("Hola Ana", api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+    }
+
+    [Fact]
+    public async Task Eventos_CorrenEnOrdenDePrioridadYPrevaleceLaDeLaConfiguracionDelPlugin()
+    {
+        // Plugins.json le pone prioridad 1 a la acción que el plugin agrega con 10.
+        using var entorno = new Entorno(atributos: $$"""[{"FullEventName":"{{Nombre}}.Saludado","EventType":"Action","Priority":1}]""");
+        using var host = await entorno.Iniciar<StartupPrueba>();
+        var api = host.Services.GetRequiredService<API.Services>();
+        var otro = new PluginPrueba(api, Path.Combine(entorno.Carpeta, "Otro.dll"));
+
+        api.AddAction(otro, Nombre, "Saludado", args => ((List<string>)args[0]).Add("Adiós"), 5);
+        var saludos = new List<string>();
+        api.DoAction(Nombre + ".Saludado", [saludos]);
+        Assert.Equal(["Hola", "Adiós"], saludos);
+
+        api.AddFilter<string>(otro, Nombre, "Saludo", args => ((string)args[0]).ToUpper(), 20, false);
+        Assert.Equal("HOLA ANA", api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+
+        var nuevo = new Action("Prueba", "Nuevo", args => ((List<string>)args[0]).Add("Nuevo"));
+        api.CreateAction("Prueba.Nuevo");
+        api.AddAction(otro, nuevo);
+        Assert.Same(nuevo, api.FindEvent("Prueba", "Nuevo", EventType.Action));
+        api.DeleteAction("Prueba.Nuevo", nuevo);
+        Assert.Null(api.FindEvent("Prueba", "Nuevo", EventType.Action));
+
+        api.RemoveFilter(Nombre + ".Saludo");
+        Assert.Null(api.FindEvent(Nombre, "Saludo", EventType.Filter));
+        Assert.Null(api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+    }
+
+    [Theory]
+    [InlineData(Secreto, "kernel", "app", 200, "\"Hola Ana\"")]
+    [InlineData("otro secreto de treinta y dos bytes o más", "kernel", "app", 401, "No autorizado")]
+    [InlineData(Secreto, "otro", "app", 401, "No autorizado")]
+    [InlineData(Secreto, "kernel", "otra", 401, "No autorizado")]
+    public async Task ServicioWeb_AtiendePorHttpConElJwtDelSecretoEmisorYAudienciaConfigurados(string secreto, string emisor, string audiencia, int estado, string respuesta)
+    {
+        using var entorno = new Entorno();
+        using var host = await entorno.Iniciar<StartupSegura>(Jwt);
+        var peticion = new HttpRequestMessage(HttpMethod.Post, "/Prueba/Saludar") { Content = JsonContent.Create(new { Params = "[\"Ana\"]" }) };
+        peticion.Headers.Add("X-Parameters-In-Body", "true");
+        peticion.Headers.Authorization = new("Bearer", Token(secreto, emisor, audiencia));
+
+        using var resultado = await host.GetTestClient().SendAsync(peticion);
+
+        Assert.Equal((estado, respuesta), ((int)resultado.StatusCode, await resultado.Content.ReadAsStringAsync()));
+    }
+
+    [Fact]
+    public async Task InicioDeSesion_ElAlmacenDeUsuariosRechazaAlUsuario()
+    {
+        using var entorno = new Entorno(listado: false);
+        using var host = await entorno.Iniciar<StartupSegura>(Jwt);
+        using var scope = host.Services.CreateScope();
+        scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext();
+
+        Assert.Null(await scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>().FindByNameAsync("ana"));
+    }
+
+    [Fact]
+    public async Task AplicacionWeb_LlamaAlServicioWebDelBackendYMuestraSuMenu()
+    {
+        using var backend = new Entorno();
+        using var webAPI = await backend.Iniciar<StartupSegura>(Jwt);
+        using var web = new Entorno();
+        using var webApp = await web.Iniciar<StartupWebApp>(new() { ["ServiceSettings:KernelWebAPIHost"] = "http://localhost/" },
+            x => x.ConfigureHttpClientDefaults(b => b.ConfigurePrimaryHttpMessageHandler(() => webAPI.GetTestServer().CreateHandler())));
+        var api = webApp.Services.GetRequiredService<API.Services>();
+        var sesion = new LoginToken { Guid = Guid.NewGuid().ToString(), AccessToken = Token() };
+        var vencida = new LoginToken { Guid = Guid.NewGuid().ToString(), AccessToken = Token(audiencia: "otra") };
+        webApp.Services.GetRequiredService<TokensManager>().AddToken(sesion);
+        webApp.Services.GetRequiredService<TokensManager>().AddToken(vencida);
+
+        Assert.Equal("Hola Ana", api.WepAPICallback<string>(sesion.Guid, "Prueba/Saludar", ["Ana"]));
+        Assert.Equal("Hola Ana", api.DoFilter<string>(Nombre + ".PruebaSaludar", [sesion, "Ana"]));
+        Assert.Equal("Saludar", api.FindMenu("Prueba", "Saludar").Text);
+        Assert.Equal("Hola mundo", api.DoMenuEvent<string>("Prueba", "Saludar", sesion));
+        api.DoAction(Nombre + ".PruebaAnotar", [sesion, Path.Combine(web.Carpeta, "Anotado.txt")]);
+        Assert.Equal("Hola", File.ReadAllText(Path.Combine(web.Carpeta, "Anotado.txt")));
+        // Un rechazo del backend da el valor por omisión; el chequeo de salud lo ve responder.
+        Assert.Null(api.WepAPICallback<string>(vencida.Guid, "Prueba/Saludar", ["Ana"]));
+        Assert.IsType<PluginsManagerWebApp>(webApp.Services.GetRequiredService<API.IHttpClientErrorPolicy>());
+        var salud = await webApp.Services.GetRequiredService<HealthCheckService>().CheckHealthAsync();
+        Assert.Equal(HealthStatus.Healthy, salud.Entries["KernelWebAPI"].Status);
     }
 }

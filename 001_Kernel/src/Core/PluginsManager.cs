@@ -424,8 +424,8 @@ namespace Kernel.Core
                 }
             }
             // A string caller gets a non-string result as JSON, so for example a result of 5
-            // returns "5". Other types are cast directly.
-            if (result?.GetType() != typeof(T))
+            // returns "5"; a null result stays null. Other types are cast directly.
+            if (result != null && result.GetType() != typeof(T))
             {
                 if (typeof(T) == typeof(string))
                     result = JsonSerializer.Serialize(result);
@@ -704,7 +704,7 @@ namespace Kernel.Core
                 foreach (var plugin in plugins)
                 {
                     Logger.LogInformation("RemoveServices para plugin {PluginName}", plugin.PluginName);
-                    plugin.RemoveServices(null);
+                    plugin.RemoveServices(KernelApp.ServiceCollection);
                     // Single plugins are removed and disposed one by one only for a named call.
                     // The whole-list case is cleared in bulk further down.
                     if (!string.IsNullOrEmpty(pluginName))
@@ -1164,11 +1164,10 @@ namespace Kernel.Core
         {
             Logger.LogInformation("OnConfigurationChanged Start; Plugins={Count}", PluginConfigurationList.Count);
 
-            // The reinstall uses the list loaded before the change, and the list is re-read from
-            // the file only afterwards.
-            ProcessCommand(Command.Install, null);
-
+            // The list is re-read from the changed file first, so the reinstall follows it.
             LoadPluginConfigurationList();
+
+            ProcessCommand(Command.Install, null);
             Logger.LogInformation("OnConfigurationChanged End; Plugins={Count}", PluginConfigurationList.Count);
         }
 

@@ -107,6 +107,7 @@ public static class ServicesExtensions
         // Resolving IHttpClientErrorPolicy yields the web-app plugins manager, which must be
         // registered as well; AddCommonKernelServices below registers it.
         services.AddTransient<IHttpClientErrorPolicy>(x => x.GetRequiredService<KernelWebApp.PluginsManagerWebApp>()); // Se implementa lógica que depende del framework.
+        services.AddSingleton<Core.Security.TokensManager>(); // Las sesiones que HttpClientServices envía al backend.
         StartupExtensions.AddHttpClient<API.HttpClientServices>(services, startup);
         return AddCommonKernelServices<TStartup, KernelWebApp.IKernelWebApp, KernelWebApp.PluginsManagerWebApp>(services, startup);
     }

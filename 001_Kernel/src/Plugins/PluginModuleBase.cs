@@ -248,7 +248,7 @@ namespace Kernel.Plugins
         }
 
         /// <summary>
-        /// When the file is missing, a new manifest is written, but this call still returns null.
+        /// When the file is missing, a new manifest is written and returned (null if that fails).
         /// </summary>
         public virtual Manifest GetManifest()
         {
@@ -261,7 +261,7 @@ namespace Kernel.Plugins
             else
                 GenerateManifiest();
 
-            return null;
+            return Manifest;
         }
 
         public virtual void Install()
@@ -399,10 +399,6 @@ namespace Kernel.Plugins
         /// </summary>
         protected virtual void SetupClass()
         {
-            // Without the host no manifest is loaded, so Manifest keeps whatever was set before.
-            if (APIServices != null)
-                SetManifest(GetManifest(), false);
-
             SetupEvents();
 
             // SetupEvents may add null entries; they are dropped before anything iterates the
@@ -419,6 +415,11 @@ namespace Kernel.Plugins
                 var webService = new WebService(filter.ModuleService, filter);
                 PluginWebServices.Add(webService);
             }
+
+            // After the events, so a manifest generated now lists them. Without the host no
+            // manifest is loaded, so Manifest keeps whatever was set before.
+            if (APIServices != null)
+                SetManifest(GetManifest(), false);
         }
 
         /// <summary>

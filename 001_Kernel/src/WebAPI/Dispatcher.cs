@@ -48,18 +48,21 @@ public class Dispatcher(PluginsManagerWebAPI pluginsManager, ILogger<Dispatcher>
     }
 
     /// <summary>
-    /// Cada parámetro llega como texto JSON: en el cuerpo {"Params": "[…]"} cuando la cabecera
-    /// X-Parameters-In-Body lo indica, o uno por valor de la cabecera Parameters.
+    /// Los parámetros llegan en el cuerpo {"Params": "[…]"} cuando la cabecera X-Parameters-In-Body
+    /// lo indica, o como texto JSON, uno por valor de la cabecera Parameters.
     /// </summary>
     private static async Task<object[]> ReadParametersAsync(HttpRequest request)
     {
         if (request.Headers["X-Parameters-In-Body"] == "true")
         {
-            using var body = await JsonDocument.ParseAsync(request.Body);
-            var parameters = body.RootElement.GetProperty("Params").GetString();
-            using var list = JsonDocument.Parse(parameters);
-            return list.RootElement.EnumerateArray().Select(x => (object)x.GetRawText()).ToArray();
+            // HttpClientServices lo manda en camelCase ({"params": …}); se lee sin distinguir mayúsculas.
+            var body = await request.ReadFromJsonAsync<ParametersBody>();
+            using var list = JsonDocument.Parse(body.Params);
+            // Un texto llega como tal (el filtro que lo envía ya lo serializó si así lo pide); lo demás como JSON.
+            return list.RootElement.EnumerateArray().Select(x => (object)(x.ValueKind == JsonValueKind.String ? x.GetString() : x.GetRawText())).ToArray();
         }
         return request.Headers["Parameters"].Select(x => (object)x).ToArray();
     }
+
+    private record ParametersBody(string Params);
 }

@@ -20,8 +20,9 @@ public class ActionWebAPIService : Action, IEventWebAPIService
 
     public override void DoAction(object[] args)
     {
-        // The local callback runs first. If it throws, the web API callback is not made.
-        base.DoAction(args);
+        // The local callback, if any, runs first. If it throws, the web API callback is not made.
+        if (ActionCallback != null)
+            base.DoAction(args);
         // The service path is "Module/Service", e.g. "Sales/Invoice" for Module "Sales" and
         // Service "Invoice".
         _kernelAPI.WepAPICallback<object>(TokenGuid, this.ModuleService.Module + "/" + this.ModuleService.Service, args);

@@ -98,9 +98,8 @@ public static class EventExtensions
             // is silently not registered but the WebService is still returned.
             pluginModule.Actions?.Add(pluginModule.CreateAction(moduleService.EventName, actionCallback, priority));
             var pluginModuleName = pluginModule is IPluginExtension pluginExtension ? pluginExtension.PluginModuleName : pluginModule.PluginName;
-            // The lookup searches filters, not the action just added, so the WebService carries
-            // whatever filter already uses this event name.
-            return new WebService(moduleService, pluginModule.FindFilter(moduleService.EventName, pluginModuleName));
+            // The WebService carries the action just added under this event name.
+            return new WebService(moduleService, pluginModule.FindAction(moduleService.EventName, pluginModuleName));
         }
         return null;
     }

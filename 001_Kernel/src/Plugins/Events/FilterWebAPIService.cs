@@ -59,13 +59,14 @@ public class FilterWebAPIService<T> : Filter<T>, IEventWebAPIService
     /// <inheritdoc/>
     public override object DoFilter(object[] args)
     {
+        // With no local callback the API is called once, with the arguments received.
+        if (FilterCallback.Equals(new FilterCallback<T>(InvokeFilter)))
+            return base.DoFilter(args);
         // The local callback runs first and its result becomes the single argument sent to the
         // API.
         var newArgs = base.DoFilter(args);
         // For example, a result of 5 is sent as the JSON string "5" when SerializeResult is true.
         if (SerializeResult) newArgs = JsonSerializer.Serialize(newArgs);
-        // When the callback is InvokeFilter, the API is called twice: once inside the base call
-        // and once here with its output.
         return InvokeFilter(new[] { newArgs });
     }
 }
