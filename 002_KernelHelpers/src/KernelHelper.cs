@@ -11,14 +11,14 @@ namespace Kernel.Helpers;
 public static class KernelHelper
 {
     /// <summary>
-    /// Opciones de serialización: con sangría, sin distinguir mayúsculas al leer y enums como texto.
+    /// Opciones de serialización: con sangría y sin distinguir mayúsculas al leer. Los enums van como
+    /// número, como los leen las opciones por defecto de quien deserializa.
     /// </summary>
     public static JsonSerializerOptions SerializerOptions { get; } = new()
     {
         WriteIndented = true,
         PropertyNameCaseInsensitive = true,
-        Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
-        Converters = { new JsonStringEnumConverter() }
+        Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
     };
 
     /// <summary>

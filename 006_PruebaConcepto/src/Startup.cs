@@ -2,6 +2,7 @@ using DevExpress.Blazor.Reporting;
 using Infraestructura.Data;
 using Infraestructura.Extensions;
 using Kernel.WebAPI;
+using PruebaConcepto.Services;
 using TablasReferencia.Data;
 
 namespace PruebaConcepto;
@@ -19,6 +20,9 @@ public class Startup(IConfiguration configuration) : StartupWebAPI<Startup>(conf
         services.AddDevExpressBlazorReporting();
         services.ConfigureDbContext<ValvitoDbContext>(Configuration);
         services.ConfigureDbContext<TablasReferenciaDbContext>(Configuration);
+        // Guardan estado entre llamadas del circuito, así que uno por circuito.
+        services.AddScoped<CotizadorService>();
+        services.AddScoped<ValvitoService>();
     }
 
     public override void Configure(IApplicationBuilder app, IWebHostEnvironment env, ILogger<Startup> logger, Kernel.API.Services kernelAPIServices,

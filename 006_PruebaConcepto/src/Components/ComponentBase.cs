@@ -34,7 +34,7 @@ public abstract class ComponentBase<T> : Microsoft.AspNetCore.Components.Compone
  /// <summary>
  /// Nuevo Stopwatch
  /// </summary>
- protected Helpers.NEStopwatch TotalElapsedTime { get; set; } = Helpers.NEStopwatch.StartNew();
+ protected Kernel.Helpers.Helpers.NEStopwatch TotalElapsedTime { get; set; } = Kernel.Helpers.Helpers.NEStopwatch.StartNew();
  /// <summary>
  /// Indica si el componente está ocupado
  /// </summary>
@@ -51,7 +51,7 @@ public abstract class ComponentBase<T> : Microsoft.AspNetCore.Components.Compone
  /// </summary>
  protected override void OnInitialized()
  {
-  TotalElapsedTime = Helpers.NEStopwatch.StartNew();
+  TotalElapsedTime = Kernel.Helpers.Helpers.NEStopwatch.StartNew();
   Initialized = true;
   IsBussy = true;
   Logger.LogTrace("OnInitialized para {Name}", typeof(T).Name);

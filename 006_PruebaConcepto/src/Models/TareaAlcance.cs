@@ -1,7 +1,4 @@
-using Infraestructura.Helper;
-using Modelos.BDModels;
 using System.Collections.Generic;
-using static Modelos.Helper.Enums;
 
 namespace PruebaConcepto.Models
 {

@@ -1,6 +1,3 @@
-using Modelos.BDModels;
-using static Modelos.Helper.Enums;
-
 namespace PruebaConcepto.Models
 {
     /// <summary>

@@ -1,7 +1,5 @@
-using Modelos.BDModels;
 using System;
 using System.ComponentModel.DataAnnotations;
-using static Modelos.Helper.Enums;
 
 namespace PruebaConcepto.Models
 {
@@ -56,7 +54,7 @@ namespace PruebaConcepto.Models
         [Display(Name = "Descripción")]
         public string Descripcion { get; set; }
         [Required]
-        [Range(typeof(Modelos.Tipo), "Numerico", "Fecha", ErrorMessage = "Debe seleccionar un tipo de dato")]
+        [Range(typeof(Modelos.Tipo), "Numerico", "Mascara", ErrorMessage = "Debe seleccionar un tipo de dato")]
         public Modelos.Tipo Tipo { get; set; }
         public bool Entrada { get; set; }
         public bool Salida { get; set; }

@@ -79,9 +79,9 @@ namespace PruebaConcepto.Services
                    
                     _logger.LogInformation("Fase3 tomó {Watch}", watch);
 
-                    switch ((Infraestructura.Models.POCO.ReglaTipo)regla.ReglaTipoId)
+                    switch ((Models.ReglaTipo)regla.ReglaTipoId)
                     {
-                        case Infraestructura.Models.POCO.ReglaTipo.Funcion:
+                        case Models.ReglaTipo.Funcion:
                             switch ((TipoAlcance)regla.AlcanceTipoId)
                             {
                                 case TipoAlcance.Individual:
@@ -102,21 +102,21 @@ namespace PruebaConcepto.Services
 
                             break;
 
-                        case Infraestructura.Models.POCO.ReglaTipo.ProcedimientoLectura:
+                        case Models.ReglaTipo.ProcedimientoLectura:
                             EjecutarReglaSP(regla);
                             break;
 
-                        case Infraestructura.Models.POCO.ReglaTipo.MetodoLectura:
+                        case Models.ReglaTipo.MetodoLectura:
                             EjecutarReglaMetodoLectura(regla);
                             break;
 
-                        case Infraestructura.Models.POCO.ReglaTipo.SLIP:
+                        case Models.ReglaTipo.SLIP:
                             // A SLIP rule runs nothing, it only asks the caller to show the slip.
                             // Later rules in the list still run.
                             mostrarSlip = true;
                             break;
 
-                        case Infraestructura.Models.POCO.ReglaTipo.Validacion:
+                        case Models.ReglaTipo.Validacion:
                             break;
 
                         default:

@@ -186,6 +186,280 @@ namespace PruebaConcepto.Services
                 throw new ArgumentNullException(nameof(parametroListaId));
             }
         }
+
+        /// <summary>
+        /// Filas producto → plan → amparo del registro maestro (los productos del paquete, o el
+        /// producto), una por amparo, con la definición de proceso del producto en el workflow.
+        /// </summary>
+        public List<Dato> GetDatos(EntityInfo masterRecord, EntityInfo entityInfo, int workflowId)
+        {
+            var esPaquete = masterRecord.Entity == Entity.Paquete;
+            List<int> productoIds = esPaquete
+                ? [.. _valvitoDbContext.PaqueteProducto.Where(x => x.PaqueteId == masterRecord.RecordId).Select(x => x.ProductoId)]
+                : [masterRecord.RecordId];
+            var workflow = _valvitoDbContext.Workflow.Where(x => x.WorkflowId == workflowId).Select(x => x.Nombre).FirstOrDefault();
+
+            return [.. _valvitoDbContext.PlanAmparo
+                .Where(x => productoIds.Contains(x.Plan.ProductoId))
+                .Select(x => new
+                {
+                    x.Plan.ProductoId, Producto = x.Plan.Producto.Nombre, x.PlanId, Plan = x.Plan.Nombre, x.AmparoId, Amparo = x.Amparo.Nombre,
+                    DefinicionProceso = x.Plan.Producto.Definicion.SelectMany(d => d.DefinicionProceso).Where(d => d.WorkflowId == workflowId)
+                        .Select(d => new { d.Nombre, Proceso = d.Proceso.Nombre }).FirstOrDefault()
+                })
+                .AsEnumerable()
+                .Select(x => new Dato(entityInfo, workflowId, workflow, x.ProductoId, x.Producto, x.PlanId, x.Plan, x.AmparoId, x.Amparo,
+                    x.DefinicionProceso?.Nombre, x.DefinicionProceso?.Proceso)
+                {
+                    PaqueteId = esPaquete ? masterRecord.RecordId : -1,
+                    Paquete = esPaquete ? masterRecord.Nombre : ""
+                })];
+        }
+
+        /// <summary>
+        /// Definiciones de proceso de la entidad (paquete, producto o plan) en el workflow; los
+        /// amparos no tienen.
+        /// </summary>
+        public List<DatosProceso> GetDatoProcesos(EntityInfo masterRecord, EntityInfo entityInfo, int workflowId)
+        {
+            var id = entityInfo.RecordId;
+            var definicionesProceso = _valvitoDbContext.DefinicionProceso.Where(x => x.WorkflowId == workflowId);
+            definicionesProceso = entityInfo.Entity switch
+            {
+                Entity.Paquete => definicionesProceso.Where(x => x.Definicion.PaqueteId == id),
+                Entity.Producto => definicionesProceso.Where(x => x.Definicion.ProductoId == id && x.Definicion.PlanId == null),
+                Entity.Plan => definicionesProceso.Where(x => x.Definicion.PlanId == id),
+                _ => definicionesProceso.Where(x => false)
+            };
+
+            return [.. definicionesProceso.OrderBy(x => x.Nombre)
+                .Select(x => new { x.DefinicionProcesoId, x.Nombre, x.ProcesoId, Proceso = x.Proceso.Nombre })
+                .AsEnumerable()
+                .Select(x => new DatosProceso(masterRecord, id, entityInfo.Nombre, x.DefinicionProcesoId, x.Nombre, x.ProcesoId, x.Proceso))];
+        }
+
+        /// <summary>
+        /// Tareas de una definición de proceso con sus parámetros y reglas, por alcance y
+        /// agrupación.
+        /// </summary>
+        public List<TareaProceso> GetTareaProcesos(int definicionProcesoId, int workflowId, List<int> productosKey)
+        {
+            var parametros = _valvitoDbContext.DefinicionParametro
+                .Where(x => x.DefinicionTarea.DefinicionProcesoId == definicionProcesoId)
+                .OrderBy(x => x.Posicion)
+                .Select(x => new TareaProcesoAux(x.DefinicionAgrupacionId, x.DefinicionTareaId, x.DefinicionTarea.Nombre, x.DefinicionParametroId, x.Nombre, x.Descripcion,
+                    x.Entrada, x.Salida, x.Identificador, x.AlcanceTipoId, x.AlcanceTipo.Nombre, x.DefinicionAgrupacion.Nombre, (Modelos.Tipo)x.TipoId, x.Captura, x.Presentacion,
+                    x.Posicion, (Consolidacion)x.ConsolidacionTipoId, x.Formato, x.ParametroListaId, x.RegexValidacion))
+                .ToList();
+            var reglas = _valvitoDbContext.DefinicionRegla
+                .Where(x => x.DefinicionTarea.DefinicionProcesoId == definicionProcesoId)
+                .OrderBy(x => x.Orden)
+                .Select(x => new
+                {
+                    TareaId = x.DefinicionTareaId, x.AlcanceTipoId, x.DefinicionAgrupacionId, Alcance = x.AlcanceTipo.Nombre, NombreAlcance = x.DefinicionAgrupacion.Nombre,
+                    TareaRegla = new TareaRegla(x.DefinicionReglaId, x.Nombre, x.Regla)
+                })
+                .ToList();
+
+            // Un alcance por tipo y agrupación, tenga parámetros, reglas o ambos.
+            List<TareaAlcance> GetAlcances(int tareaId) => [.. parametros.Where(x => x.TareaId == tareaId)
+                .Select(x => (x.AlcanceTipoId, x.DefinicionAgrupacionId, x.Alcance, x.NombreAlcance))
+                .Concat(reglas.Where(x => x.TareaId == tareaId).Select(x => (x.AlcanceTipoId, x.DefinicionAgrupacionId, x.Alcance, x.NombreAlcance)))
+                .Distinct()
+                .OrderBy(x => x.AlcanceTipoId).ThenBy(x => x.NombreAlcance)
+                .Select(a => new TareaAlcance(a.AlcanceTipoId, a.DefinicionAgrupacionId, a.NombreAlcance is null ? a.Alcance : $"{a.Alcance}: {a.NombreAlcance}",
+                    [.. parametros.Where(x => x.TareaId == tareaId && x.AlcanceTipoId == a.AlcanceTipoId && x.DefinicionAgrupacionId == a.DefinicionAgrupacionId)
+                        .Select(x => new TareaParametro(x.DefinicionParametroId, x.Parametro, x.Identificador, x.DescripcionParametro, x.Tipo, x.Entrada, x.Salida,
+                            x.Captura ?? false, x.Presentacion, x.Posicion, x.Consolidacion, x.Formato, x.ParametroListaId, x.RegexValidacion))],
+                    [.. reglas.Where(x => x.TareaId == tareaId && x.AlcanceTipoId == a.AlcanceTipoId && x.DefinicionAgrupacionId == a.DefinicionAgrupacionId)
+                        .Select(x => x.TareaRegla)]))];
+
+            return [.. _valvitoDbContext.DefinicionTarea
+                .Where(x => x.DefinicionProcesoId == definicionProcesoId && x.DefinicionProceso.WorkflowId == workflowId)
+                .OrderBy(x => x.Nombre)
+                .Select(x => new { x.DefinicionTareaId, x.Nombre })
+                .AsEnumerable()
+                .Select(x => new TareaProceso(x.DefinicionTareaId, x.Nombre, GetAlcances(x.DefinicionTareaId)))];
+        }
+
+        /// <summary>
+        /// Pasos del workflow en orden, una fila por paso y producto con las tareas que el producto
+        /// ejecuta en el paso. Con definicionProcesoId -1 (paquete) cuentan las tareas de todos los
+        /// productos; si no, las de esa definición de proceso.
+        /// </summary>
+        public List<TareaPasoInfo> GetTareasPasos(int definicionProcesoId, int workflowId, List<int> productoIds)
+        {
+            var tareas = _valvitoDbContext.TareaPaso
+                .Where(x => x.Paso.WorkflowId == workflowId && (definicionProcesoId == -1 || x.DefinicionTarea.DefinicionProcesoId == definicionProcesoId))
+                .Select(x => new
+                {
+                    x.PasoId, Tarea = x.DefinicionTarea.Nombre,
+                    ProductoId = x.DefinicionTarea.DefinicionProceso.Definicion.ProductoId ?? (int?)x.DefinicionTarea.DefinicionProceso.Definicion.Plan.ProductoId
+                })
+                .ToList();
+
+            return [.. from paso in OrdenarTareasPasos(GetPasosWorkflow(workflowId)).DistinctBy(x => x.RecordId)
+                       from productoId in productoIds
+                       select paso with
+                       {
+                           ProductoId = productoId,
+                           Tarea = string.Join(", ", tareas.Where(x => x.PasoId == paso.RecordId && x.ProductoId == productoId).Select(x => x.Tarea))
+                       }];
+        }
+
+        /// <summary>
+        /// Pasos del workflow, una fila por transición de salida (DestinoId 0 si no tiene); las
+        /// transiciones con condición falsa van de últimas. OrigenId es el paso de la primera
+        /// transición que llega, 0 si ninguna llega.
+        /// </summary>
+        private List<TareaPasoInfo> GetPasosWorkflow(int workflowId)
+        {
+            return [.. _valvitoDbContext.Paso
+                .Where(x => x.WorkflowId == workflowId)
+                .OrderBy(x => x.PasoId)
+                .Select(x => new
+                {
+                    x.PasoId, x.Nombre, x.TipoPasoId,
+                    OrigenId = x.TransicionPasoFinal.OrderBy(t => t.TransicionId).Select(t => t.PasoInicialId).FirstOrDefault(),
+                    DestinoIds = x.TransicionPasoInicial.OrderBy(t => t.CondicionResultado == false).ThenBy(t => t.TransicionId).Select(t => t.PasoFinalId).ToList()
+                })
+                .AsEnumerable()
+                .SelectMany(x => x.DestinoIds.DefaultIfEmpty(0)
+                    .Select(destinoId => new TareaPasoInfo(x.PasoId, x.Nombre, (Models.TipoPaso)x.TipoPasoId, x.OrigenId, destinoId)))];
+        }
+
+        /// <summary>
+        /// Workflow de la primera definición de proceso del producto; 0 si no tiene.
+        /// </summary>
+        public int GetWorkflowId(EntityInfo producto)
+        {
+            return _valvitoDbContext.DefinicionProceso
+                .Where(x => x.Definicion.ProductoId == producto.RecordId)
+                .OrderBy(x => x.DefinicionProcesoId)
+                .Select(x => x.WorkflowId)
+                .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Workflows de las definiciones de proceso del paquete o producto; con todos, un paquete
+        /// suma los workflows de sus productos.
+        /// </summary>
+        public List<EntityInfo> GetWorkflows(EntityInfo masterRecord, int workflowId, bool todos = false)
+        {
+            var id = masterRecord.RecordId;
+            var esPaquete = masterRecord.Entity == Entity.Paquete;
+            List<int> productoIds = esPaquete && todos
+                ? [.. _valvitoDbContext.PaqueteProducto.Where(x => x.PaqueteId == id).Select(x => x.ProductoId)]
+                : [];
+
+            return [.. _valvitoDbContext.DefinicionProceso
+                .Where(x => (esPaquete ? x.Definicion.PaqueteId == id : x.Definicion.ProductoId == id) || productoIds.Contains(x.Definicion.ProductoId ?? 0))
+                .Select(x => new { x.WorkflowId, x.Workflow.Nombre })
+                .Distinct()
+                .OrderBy(x => x.Nombre)
+                .AsEnumerable()
+                .Select(x => new EntityInfo(x.WorkflowId, x.Nombre, Entity.Proceso))];
+        }
+
+        /// <summary>
+        /// Productos del paquete por nombre, cada uno con sus planes.
+        /// </summary>
+        public List<ProductoPlan> GetProductosPlanes(int paqueteId)
+        {
+            var productos = _valvitoDbContext.PaqueteProducto
+                .Where(x => x.PaqueteId == paqueteId)
+                .OrderBy(x => x.Producto.Nombre)
+                .Select(x => new DatoGenerico(x.PaqueteId, x.Paquete.Nombre, x.ProductoId, x.Producto.Nombre))
+                .ToList();
+            var productoIds = productos.Select(x => x.ProductoId).ToList();
+            var planes = _valvitoDbContext.Plan.Where(x => productoIds.Contains(x.ProductoId)).OrderBy(x => x.Nombre).ToList();
+
+            return [.. productos.Select((x, index) => new ProductoPlan(x.ProductoId, x.NombreProducto, index,
+                [.. planes.Where(p => p.ProductoId == x.ProductoId).Select(p => new PlanInfo(p.PlanId, p.Nombre))]))];
+        }
+
+        /// <summary>
+        /// Arma el proceso de cotización: por cada workflow, sus pasos desde el inicio, las
+        /// transiciones y las tareas de las definiciones del paquete y de los productos y planes
+        /// escogidos, con los parámetros de esas tareas como identificadores por alcance (global,
+        /// individual y grupal por agrupación). Cada workflow empieza en el paso al que lleva el
+        /// inicio.
+        /// </summary>
+        public ProcesoInfo GetDefinicionParametros(string nombreProceso, int clienteId, int paqueteId, List<int> productoIds, List<int> planIds, List<int> workflowIds)
+        {
+            var procesoInfo = new ProcesoInfo(nombreProceso, clienteId, paqueteId, workflowIds, productoIds, planIds) { Workflows = [] };
+            foreach (var workflowId in workflowIds)
+            {
+                var tareasPasos = _valvitoDbContext.TareaPaso
+                    .Where(x => x.Paso.WorkflowId == workflowId && x.DefinicionTarea.DefinicionProceso.WorkflowId == workflowId)
+                    .Where(x => x.DefinicionTarea.DefinicionProceso.Definicion.PaqueteId == paqueteId
+                        || (x.DefinicionTarea.DefinicionProceso.Definicion.PlanId == null && productoIds.Contains(x.DefinicionTarea.DefinicionProceso.Definicion.ProductoId ?? 0))
+                        || planIds.Contains(x.DefinicionTarea.DefinicionProceso.Definicion.PlanId ?? 0))
+                    .Select(x => new { x.PasoId, x.DefinicionTareaId, x.DefinicionTarea.Nombre })
+                    .ToList();
+                var tareaIds = tareasPasos.Select(x => x.DefinicionTareaId).Distinct().ToList();
+
+                var pasosWorkflow = OrdenarTareasPasos(GetPasosWorkflow(workflowId));
+                var pasos = pasosWorkflow.DistinctBy(x => x.RecordId)
+                    .Select(x => new PasoInfo(x.RecordId, x.Paso, x.TipoPaso) { TareaIds = [.. tareasPasos.Where(t => t.PasoId == x.RecordId).Select(t => t.DefinicionTareaId)] })
+                    .ToList();
+                var transiciones = pasosWorkflow.Where(x => x.DestinoId > 0).Select(x => new PasoTransicionInfo(x.RecordId, x.DestinoId)).ToList();
+
+                // Una fila por parámetro, paso de su tarea y valor de su lista
+                var parametros = (from dpa in _valvitoDbContext.DefinicionParametro
+                                  join tpa in _valvitoDbContext.TareaPaso on dpa.DefinicionTareaId equals tpa.DefinicionTareaId
+                                  where tareaIds.Contains(dpa.DefinicionTareaId) && tpa.Paso.WorkflowId == workflowId
+                                      && (dpa.PlanAmparoId == null || planIds.Contains(dpa.PlanAmparo.PlanId))
+                                  from pva in _valvitoDbContext.ParametroValor.Where(v => v.ParametroListaId == dpa.ParametroListaId).DefaultIfEmpty()
+                                  select new TareaParametroInfo
+                                  {
+                                      Identificador = dpa.Identificador,
+                                      DefinicionParametro = dpa.Nombre,
+                                      Descripcion = dpa.Descripcion,
+                                      Tipo = (Modelos.Tipo)dpa.TipoId,
+                                      Alcance = (TipoAlcance)dpa.AlcanceTipoId,
+                                      PasoId = tpa.PasoId,
+                                      TipoPaso = (Models.TipoPaso)tpa.Paso.TipoPasoId,
+                                      DefinicionTareaId = dpa.DefinicionTareaId,
+                                      DefinicionParametroId = dpa.DefinicionParametroId,
+                                      Entrada = dpa.Entrada,
+                                      Salida = dpa.Salida,
+                                      Captura = dpa.Captura,
+                                      Presentacion = dpa.Presentacion,
+                                      Posicion = dpa.Posicion,
+                                      Consolidacion = (Consolidacion)dpa.ConsolidacionTipoId,
+                                      Formato = dpa.Formato,
+                                      RegexValidacion = dpa.RegexValidacion,
+                                      DefinicionAgrupacionId = dpa.DefinicionAgrupacionId,
+                                      DefinicionAgrupacion = dpa.DefinicionAgrupacion.Identificador,
+                                      DefinicionAgrupacionIdDestino = dpa.DefinicionAgrupacionIdDestino,
+                                      DefinicionAgrupacionDestino = dpa.DefinicionAgrupacionIdDestinoNavigation.Identificador,
+                                      ParametroLista = pva == null ? null : (int?)pva.ParametroListaId,
+                                      ParametroValor = pva.Valor
+                                  }).ToList();
+
+                var globales = new ListaIdentificadoresInfo();
+                var individuales = new ListaIdentificadoresInfo();
+                LlenarIdentificadores([.. parametros.Where(x => x.Alcance == TipoAlcance.Global)], globales, TipoAlcance.Global);
+                LlenarIdentificadores([.. parametros.Where(x => x.Alcance == TipoAlcance.Individual)], individuales, TipoAlcance.Individual);
+                var grupales = new Dictionary<GrupoInfo, ListaIdentificadoresInfo>();
+                foreach (var grupo in parametros.Where(x => x.Alcance == TipoAlcance.Grupal && x.DefinicionAgrupacionId != null).GroupBy(x => x.DefinicionAgrupacionId.Value).OrderBy(x => x.Key))
+                {
+                    var agrupacion = _valvitoDbContext.DefinicionAgrupacion.Find(grupo.Key);
+                    var identificadores = new ListaIdentificadoresInfo();
+                    LlenarIdentificadores([.. grupo], identificadores, TipoAlcance.Grupal);
+                    grupales.Add(new GrupoInfo(agrupacion.DefinicionAgrupacionId, agrupacion.Identificador, agrupacion.Nombre), identificadores);
+                }
+
+                var tareas = tareasPasos.DistinctBy(x => x.DefinicionTareaId).Select(x => new TareasPasosInfo(x.DefinicionTareaId, x.Nombre)).ToList();
+                procesoInfo.Workflows.Add(new WorkflowsInfo(workflowId, tareas, pasos, transiciones, globales, individuales, grupales)
+                {
+                    PasoId = transiciones.FirstOrDefault(x => x.PasoId == pasos.FirstOrDefault()?.PasoId)?.DestinoId ?? 0
+                });
+            }
+
+            return procesoInfo;
+        }
         #endregion
 
         #region Tablas de referencia
@@ -434,6 +708,22 @@ namespace PruebaConcepto.Services
                 .ToList();
 
             return configuracionList;
+        }
+
+        /// <summary>
+        /// Cargues de archivos, del más reciente al más antiguo, con el estado y el avance de su
+        /// proceso.
+        /// </summary>
+        public List<Pages.TablasReferencia.CargueArchivo> GetCargueArchivos()
+        {
+            return [.. (from archivo in _tablasReferenciaDbContext.Archivo
+                        join proceso in _tablasReferenciaDbContext.Proceso on (int?)archivo.ArchivoId equals proceso.Relacion1
+                        where proceso.ProcesoTipoId == (int)ProcesoTipo.Cargue
+                        orderby proceso.FechaInicio descending
+                        select new { archivo.ConfiguracionBD.Nombre, Archivo = archivo.Nombre, archivo.FechaCargue, Estado = proceso.ProcesoEstado.Nombre, proceso.ProcesoEstadoId, proceso.Porcentaje })
+                .AsEnumerable()
+                .Select(x => new Pages.TablasReferencia.CargueArchivo(x.Nombre, x.Archivo, x.FechaCargue, x.Estado, (ProcesoEstado)x.ProcesoEstadoId,
+                    GetPorcentaje(x.Porcentaje, (ProcesoEstado)x.ProcesoEstadoId)))];
         }
 
         /// <summary>
@@ -728,7 +1018,7 @@ namespace PruebaConcepto.Services
 
                 // The walk starts at the first item that is an Inicio step or has OrigenId 0. The
                 // first two entries are that step (Orden 0) and its destination (Orden 1000).
-                var tareaPasoInfoAux = tareasPasos.FirstOrDefault(t => t.TipoPaso == TipoPaso.Inicio || t.OrigenId == 0);
+                var tareaPasoInfoAux = tareasPasos.FirstOrDefault(t => t.TipoPaso == Models.TipoPaso.Inicio || t.OrigenId == 0);
                 pasosOrdenList = [
                     new PasoOrden((++orden) * 1000, tareaPasoInfoAux.RecordId),
                         new PasoOrden((++orden) * 1000, tareaPasoInfoAux.DestinoId)
@@ -814,7 +1104,7 @@ namespace PruebaConcepto.Services
         private record DatoGenerico(int PaqueteId, string NombrePaquete, int ProductoId, string NombreProducto);
 
         private record TareaProcesoAux(int? DefinicionAgrupacionId, int TareaId, string Tarea, int DefinicionParametroId, string? Parametro, string DescripcionParametro,
-            bool Entrada, bool Salida, string Identificador, int AlcanceTipoId, string Alcance, string NombreAlcance, Tipo Tipo, bool? Captura, bool Presentacion,
+            bool Entrada, bool Salida, string Identificador, int AlcanceTipoId, string Alcance, string NombreAlcance, Modelos.Tipo Tipo, bool? Captura, bool Presentacion,
             int Posicion, Consolidacion Consolidacion, string Formato, int? ParametroListaId, string? RegexValidacion);
     }
 }

@@ -1,5 +1,6 @@
 using PruebaConcepto.Helpers;
 using PruebaConcepto.Models;
+using PruebaConcepto.Interfaces;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

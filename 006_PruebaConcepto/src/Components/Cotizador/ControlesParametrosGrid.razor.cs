@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using DevExpress.Blazor;
-using Helpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -8,6 +7,7 @@ using Microsoft.JSInterop;
 using Modelos;
 using PruebaConcepto.Helpers;
 using PruebaConcepto.Models;
+using PruebaConcepto.Interfaces;
 using PruebaConcepto.Services;
 
 namespace PruebaConcepto.Components.Cotizador;

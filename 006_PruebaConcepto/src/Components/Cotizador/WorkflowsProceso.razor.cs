@@ -6,6 +6,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Modelos;
 using PruebaConcepto.Models;
+using PruebaConcepto.Interfaces;
 using PruebaConcepto.Pages;
 using PruebaConcepto.Services;
 using PruebaConcepto.Shared;
@@ -524,8 +525,7 @@ namespace PruebaConcepto.Components.Cotizador
                 {
                     ValvitoService.GuardarProceso(ProcesoInfo);
 
-                    // The owner's task is discarded, so its failures are not observed here.
-                    _ = (Owner as INotifyUpdate)?.NotifyStateHasChanged(this);
+                    (Owner as INotifyUpdate)?.NotifyStateHasChanged(this);
                     StateHasChanged();
                 }
             }
@@ -676,7 +676,7 @@ namespace PruebaConcepto.Components.Cotizador
                                     // When the step does not define the group, the next step is
                                     // checked, then any other step that references the group, to
                                     // find where its parameters live.
-                                    var pasoAux = ProcesoInfo.GetDefinicionParametroInfo(WorkflowsInfo, paso.PasoId, true, resultadoCondicion, verifyParameters: false, useDefaultValues: false);
+                                    var pasoAux = ProcesoInfo.GetDefinicionParametroInfo(WorkflowsInfo, paso.PasoId, true, resultadoCondicion, updateStatus: false, isProcessed: false);
 
                                     if (pasoAux.ParametrosGrupales.TryGetValue(grupoInfo, out var p))
                                     {
@@ -690,7 +690,7 @@ namespace PruebaConcepto.Components.Cotizador
 
                                     foreach (var pasoId in pasoIds)
                                     {
-                                        pasoAux = ProcesoInfo.GetDefinicionParametroInfo(WorkflowsInfo, pasoId, false, resultadoCondicion, verifyParameters: false, useDefaultValues: false);
+                                        pasoAux = ProcesoInfo.GetDefinicionParametroInfo(WorkflowsInfo, pasoId, false, resultadoCondicion, updateStatus: false, isProcessed: false);
                                         if (pasoAux.ParametrosGrupales.TryGetValue(grupoInfo, out var g))
                                         {
                                             parametros = g;

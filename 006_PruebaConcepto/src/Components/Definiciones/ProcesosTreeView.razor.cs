@@ -2,9 +2,7 @@ using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Logging;
-using PruebaConcepto.Components.Hemlit;
 using PruebaConcepto.Models;
-using PruebaConcepto.Repositorio;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,14 +1,7 @@
-using Kernel.Enumeradores;
 using Kernel.Helpers.Extensions;
 using Modelos;
-using PruebaConcepto.Components.Common;
-using PruebaConcepto.Data;
-using PruebaConcepto.Datos;
 using PruebaConcepto.Helpers;
-using PruebaConcepto.Helpers.Extensions;
-using PruebaConcepto.Infraestructura.Helpers.Logging;
 using PruebaConcepto.Models;
-using PruebaConcepto.Repositorio;
 using System;
 
 namespace PruebaConcepto.Components.Definiciones

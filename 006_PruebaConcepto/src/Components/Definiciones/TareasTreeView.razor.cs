@@ -41,7 +41,7 @@ public class TareasTreeView : ComponentBase<TareasTreeView>
                 Logger.LogTrace("DefinicionProcesosTreeView.Proceso changed from {oldValue} to {newValue}", alm, value);
                 alm = value;
                 TareaProcesos = null;
-                RefreshData();
+                RefreshData(false);
             }
         }
     }

@@ -49,7 +49,7 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
             {
                 alp = value;
                 PasoTareaInfos = null;
-                RefreshData();
+                RefreshData(false);
             }
         }
     }

@@ -43,7 +43,7 @@ public partial class CotizadorPaquetes : ProcesosBase<CotizadorPaquetes>
     //------------------------------
     #region CONSTRUCTOR
     //------------------------------
-    public CotizadorPaquetes() :base(ModuleId: 1, Titulo: "Cotización")
+    public CotizadorPaquetes() :base(1, "Cotización")
     {
     }
 

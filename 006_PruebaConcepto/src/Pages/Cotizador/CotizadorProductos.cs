@@ -1,15 +1,9 @@
-using CompilerCore.CustomOrder;
-using CompilerCore.Database;
-using CompilerCore.Expressions;
-using CompilerCore.FormDefinition;
-using CompilerCore.Statements;
 using static Kernel.Helpers.Helpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Logging;
 using PruebaConcepto.Components;
 using PruebaConcepto.Components.Cotizador;
 using PruebaConcepto.Components.Reportes;
-using PruebaConcepto.Core.Context;
 using PruebaConcepto.Models;
 using PruebaConcepto.Services;
 using System.Collections.Generic;

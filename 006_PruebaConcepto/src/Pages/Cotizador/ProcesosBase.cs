@@ -12,6 +12,7 @@ using Microsoft.Extensions.Logging;
 using Modelos;
 using PruebaConcepto.Controllers;
 using PruebaConcepto.Models;
+using PruebaConcepto.Interfaces;
 using PruebaConcepto.Reports.Models;
 using System.Text.Json;
 using System.IO;
@@ -277,6 +278,12 @@ namespace PruebaConcepto.Pages.Cotizador
 
             return identificadoresInfos;
         }
+
+        /// <summary>
+        /// Returns the first of the values EncuentreValores finds, or default when it finds none.
+        /// </summary>
+        private static TValue EncuentreValor<TValue>(ProcesoInfo procesoInfo, TipoAlcance tipoAlcance, string identificador, string nombreGrupo = null) =>
+            (EncuentreValores<TValue>(procesoInfo, tipoAlcance, identificador, nombreGrupo) ?? []).FirstOrDefault();
 
         /// <summary>
         /// Returns the values of the first parameter named identificador across the selected sets,

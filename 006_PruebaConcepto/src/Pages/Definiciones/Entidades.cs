@@ -5,8 +5,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
 using PruebaConcepto.Components;
 using PruebaConcepto.Components.Definiciones;
-using PruebaConcepto.Components.Valvito;
-using PruebaConcepto.Data;
 using PruebaConcepto.Models;
 using PruebaConcepto.Services;
 using System;

@@ -1,13 +1,10 @@
 using DevExpress.Blazor;
 using Infraestructura;
-using Kernel.Helpers;
-using Kernel.Modelos;
-using Kernel.Modelos.Query.Alm;
+using static Kernel.Helpers.Helpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.JSInterop;
-using TelreBex.Core.Modelos;
 using PruebaConcepto.Components;
 using PruebaConcepto.Models;
 using PruebaConcepto.Services;
@@ -171,7 +168,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
                 // The records are inserted even when the upload was canceled. Only the background
                 // load and the grid refresh are skipped in that case.
                 CargueArchivosParametros parametros = new();
-                // Inserto los registros de archivos y procesos en estado de “Espera”
+                // Inserto los registros de archivos y procesos en estado “Pendiente”
                 ValvitoService.CargueArchivos(TablaReferencia.Id, Archivos, canceled, out parametros.ArchivoIds, out parametros.ProcesoIds);
 
                 if (!canceled)
@@ -179,7 +176,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
                     // Inicio la carga por demás en un hilo aparte
                     Thread thread = new Thread(DoCargueArchivos);
                     // The thread is started before the list is re-read, so the new rows should
-                    // show in "Espera" or an early state.
+                    // show as "Pendiente" or an early state.
                     thread.Start(parametros);
                     CargueArchivosList = ValvitoService.GetCargueArchivos();
                 }
@@ -212,15 +209,13 @@ namespace PruebaConcepto.Pages.TablasReferencia
 
         private static string GetProcesoEstadoColor(CargueArchivo cargueArchivo)
         {
-            // Terminado and Finalizando share a color. Any other state yields an empty string,
-            // which leaves the color unset in the style.
+            // Completado and CompletadoConErrores share a color. Any other state yields an empty
+            // string, which leaves the color unset in the style.
             return cargueArchivo.ProcesoEstado switch
             {
-                ProcesoEstado.Espera => "darkorange",
-                ProcesoEstado.Procesando => "darkblue",
-                ProcesoEstado.Terminado or ProcesoEstado.Finalizando => "darkgreen",
-                ProcesoEstado.TerminadoError => "red",
-                ProcesoEstado.Cancelando => "indigo",
+                ProcesoEstado.Pendiente => "darkorange",
+                ProcesoEstado.Completado or ProcesoEstado.CompletadoConErrores => "darkgreen",
+                ProcesoEstado.Error => "red",
                 ProcesoEstado.Cancelado => "orangered",
                 _ => "",
             };

@@ -1,0 +1,90 @@
+using Bunit;
+using Infraestructura.Data;
+using Microsoft.AspNetCore.Components;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using PruebaConcepto.Components.Definiciones;
+using PruebaConcepto.Pages.Cotizador;
+using PruebaConcepto.Pages.Definiciones;
+using PruebaConcepto.Pages.TablasReferencia;
+using PruebaConcepto.Shared;
+using Xunit;
+
+namespace PruebaConcepto.Tests;
+
+/// <summary>
+/// Las pantallas del menú sobre la muestra de db/ (bash stubs/SqlServer/start.sh), con los servicios
+/// tal como el programa los registra (Program y Startup); cada pantalla va dentro del ErrorHandler
+/// que le da el layout.
+/// </summary>
+public class PantallasTests : BunitContext
+{
+    private static readonly IHost Programa = Program.CreateHostBuilder(["--AddFile=false"]).Build();
+    private readonly IServiceScope _scope = Programa.Services.CreateScope();
+
+    public PantallasTests()
+    {
+        Services.AddFallbackServiceProvider(_scope.ServiceProvider);
+        JSInterop.Mode = JSRuntimeMode.Loose;
+    }
+
+    private IRenderedComponent<ErrorHandler> Pantalla(Type pagina, int recordId = 0) =>
+        Render<ErrorHandler>(p => p.AddChildContent(b =>
+        {
+            b.OpenComponent(0, pagina);
+            if (recordId > 0) b.AddComponentParameter(1, "RecordId", recordId);
+            b.CloseComponent();
+        }));
+
+    [Theory]
+    [InlineData(typeof(DefinicionPaquetes), "Flota de vehículos")]
+    [InlineData(typeof(DefinicionProductos), "RC Extracontractual")]
+    [InlineData(typeof(CargueArchivos), "Vehiculos")]
+    [InlineData(typeof(ConsultaTablaReferencia), "Vehiculos")]
+    [InlineData(typeof(CrearTablaReferencia), "Crear tabla")]
+    [InlineData(typeof(CotizadorPaquetes), "Flota de vehículos")]
+    [InlineData(typeof(CotizadorProductos), "RC Contractual")]
+    public void CadaPantallaDelMenuAbreConLaMuestraEnSusListas(Type pagina, string muestra)
+    {
+        var pantalla = Pantalla(pagina);
+
+        pantalla.WaitForAssertion(() => Assert.Contains(muestra, pantalla.Markup));
+    }
+
+    [Fact]
+    public void ElProductoElegidoMuestraSuWorkflowYSusPlanes()
+    {
+        var pantalla = Pantalla(typeof(DefinicionProductos), recordId: 1);
+
+        pantalla.WaitForAssertion(() => Assert.Contains("Liquidación RCC", pantalla.Markup));
+        Assert.Equal(["Inicio", "Datos de la póliza", "Vehículos", "Liquidación", "Fin"],
+            pantalla.FindAll("table tbody tr").Select(f => f.Children[0].TextContent));
+        Assert.Contains("Plus", pantalla.Markup);
+    }
+
+    [Fact]
+    public void ParametrosGridGuardaLaFilaEditada()
+    {
+        var contexto = _scope.ServiceProvider.GetRequiredService<ValvitoDbContext>();
+        using var transaccion = contexto.Database.BeginTransaction();
+        var tarea = _scope.ServiceProvider.GetRequiredService<Services.ValvitoService>().GetTareaProcesos(2, 1, [1]).Single();
+        var alcance = tarea.TareaAlcance.Single();
+        var grid = Render<ParametrosGrid>(p => p.Add(x => x.TareaParametros, alcance.TareaParametros)
+            .Add(x => x.TareaId, tarea.TareaId).Add(x => x.AgrupacionId, alcance.AgrupacionId).Add(x => x.AlcanceId, alcance.AlcanceId));
+
+        grid.FindAll("a.fa-pencil-alt")[0].Click();
+        grid.FindAll("form input[type=text]")[2].Change("N2");
+        grid.Find("form").Submit();
+        grid.FindAll("button").Single(b => b.TextContent == "Guardar parámetros").Click();
+
+        contexto.ChangeTracker.Clear();
+        Assert.Equal("N2", contexto.DefinicionParametro.Single(x => x.DefinicionParametroId == 12).Formato);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        _scope.Dispose();
+        base.Dispose(disposing);
+    }
+}
