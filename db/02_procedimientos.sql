@@ -2,9 +2,9 @@
 
 -- Carga un archivo CSV en la tabla de referencia que describen cbd_configuracionbd y
 -- cco_configuracioncolumna. La primera línea nombra las columnas (cco_nombre o cco_nombrecampobd);
--- el separador es ';' si la primera línea lo tiene, si no ','. Cada línea que falla queda en
--- lca_logcargue y el proceso termina Completado (3) o CompletadoConErrores (4); borrar vacía la
--- tabla antes de cargar.
+-- el separador es ';' si la primera línea lo tiene, si no ','. Una línea con un valor que no cabe
+-- en su columna detiene el cargue con su número y mensaje (el programa deja el proceso en Error);
+-- si no, el proceso termina Completado (3). borrar vacía la tabla antes de cargar.
 CREATE PROCEDURE referencia.spcarguearchivo(
     archivoid integer, procesoid bigint, configuracionid integer, nombrearchivolog varchar,
     csv text, rutalog varchar, periodoinicio timestamp, periodofin timestamp, borrar boolean)
@@ -23,7 +23,6 @@ DECLARE
     valor text;
     posicion integer;
     numero integer;
-    errores integer := 0;
 BEGIN
     SELECT lower(cbd_nombretabla) INTO tabla FROM referencia.cbd_configuracionbd WHERE cbd_id = configuracionid;
     IF tabla IS NULL THEN
@@ -63,8 +62,7 @@ BEGIN
         BEGIN
             EXECUTE format('INSERT INTO referencia2.%I (%s) VALUES (%s)', tabla, columnas, valores);
         EXCEPTION WHEN OTHERS THEN
-            errores := errores + 1;
-            INSERT INTO referencia.lca_logcargue (lca_linea, lca_mensaje, arc_id) VALUES (lineas[numero], SQLERRM, archivoid);
+            RAISE EXCEPTION 'Línea %: %', numero, SQLERRM;
         END;
     END LOOP;
 
@@ -72,8 +70,7 @@ BEGIN
     SET arc_periodoinicio = periodoinicio, arc_periodofin = periodofin, arc_nombrelog = nullif(nombrearchivolog, '')
     WHERE arc_id = archivoid;
     UPDATE pro_proceso
-    SET pet_id = CASE WHEN errores = 0 THEN 3 ELSE 4 END, pro_porcentaje = 100, pro_fechafin = localtimestamp,
-        pro_descripcion = format('%s líneas con error', errores)
+    SET pet_id = 3, pro_porcentaje = 100, pro_fechafin = localtimestamp
     WHERE pro_id = procesoid;
 END $$;
 
@@ -105,7 +102,37 @@ BEGIN
         INSERT INTO clon VALUES ('pro', r.pro_id, id_nuevo);
         INSERT INTO producto.ppr_paqueteproducto (paq_id, pro_id) VALUES (nuevopaquete, id_nuevo);
     END LOOP;
+    CALL producto.spclonardefiniciones();
+END $$;
 
+-- Copia un producto (sin paquete) con un nombre nuevo, sus planes, amparos y definiciones, como
+-- sppaqueteclonar; nuevoproducto es el id del producto nuevo.
+CREATE PROCEDURE producto.spproductoclonar(producto integer, nuevonombre varchar, nuevadescripcion varchar, OUT nuevoproducto integer)
+LANGUAGE plpgsql AS $$
+BEGIN
+    DROP TABLE IF EXISTS pg_temp.clon;
+    CREATE TEMP TABLE clon (tabla text, viejo integer, nuevo integer);
+
+    INSERT INTO producto.pro_producto (pro_nombre, pro_descripcion, pro_diainiciovigencia, pro_horainiciovigencia,
+        pro_modalidadvigenciafija, pro_periodicidad, pro_periodicidadpago, pro_periodicidaddevengamiento,
+        pro_requieresarlaft, pro_formatospoliza, pti_id)
+    SELECT nuevonombre, nuevadescripcion, p.pro_diainiciovigencia, p.pro_horainiciovigencia,
+        p.pro_modalidadvigenciafija, p.pro_periodicidad, p.pro_periodicidadpago, p.pro_periodicidaddevengamiento,
+        p.pro_requieresarlaft, p.pro_formatospoliza, p.pti_id
+    FROM producto.pro_producto p WHERE p.pro_id = producto
+    RETURNING pro_id INTO nuevoproducto;
+    INSERT INTO clon VALUES ('pro', producto, nuevoproducto);
+    CALL producto.spclonardefiniciones();
+END $$;
+
+-- Copia, tras el paquete o el producto que la tabla temporal clon ya tiene (viejo → nuevo), los
+-- planes, amparos de los planes y definiciones; al final borra clon.
+CREATE PROCEDURE producto.spclonardefiniciones()
+LANGUAGE plpgsql AS $$
+DECLARE
+    r record;
+    id_nuevo integer;
+BEGIN
     FOR r IN SELECT p.* FROM producto.pla_plan p JOIN clon c ON c.tabla = 'pro' AND c.viejo = p.pro_id LOOP
         INSERT INTO producto.pla_plan (pla_nombre, pla_descripcion, pro_id)
         VALUES (r.pla_nombre, r.pla_descripcion, (SELECT c.nuevo FROM clon c WHERE c.tabla = 'pro' AND c.viejo = r.pro_id))

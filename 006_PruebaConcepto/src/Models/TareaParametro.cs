@@ -66,7 +66,7 @@ namespace PruebaConcepto.Models
         [Range(1, int.MaxValue, ErrorMessage = "La posición debe ser mayor a 0")]
         public int Posicion { get; set; }
         [Required]
-        [Range(typeof(Modelos.Consolidacion), "Ninguna", "Promedio", ErrorMessage = "Debe seleccionar un tipo de consolidación")]
+        [Range(typeof(Modelos.Consolidacion), "Ninguna", "CrearFila", ErrorMessage = "Debe seleccionar un tipo de consolidación")]
         public Modelos.Consolidacion Consolidacion { get; set; }
         public string? Formato { get; set; }
         public int? ParametroListaId { get; set; }

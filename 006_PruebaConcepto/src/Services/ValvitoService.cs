@@ -109,6 +109,7 @@ namespace PruebaConcepto.Services
         public void GuardarParametros(int tareaId, int alcanceId, int? definicionAgrupacionId, List<TareaParametro> data, List<TareaParametro> deletedItems)
         {
             var guardar = false;
+            var nuevos = new List<(TareaParametro Item, DefinicionParametro Fila)>();
 
             foreach (var item in data)
             {
@@ -148,6 +149,7 @@ namespace PruebaConcepto.Services
                         if (item.IsNewRow)
                         {
                             _valvitoDbContext.DefinicionParametro.Add(definicionParametro);
+                            nuevos.Add((item, definicionParametro));
                         }
                     }
                 }
@@ -166,8 +168,9 @@ namespace PruebaConcepto.Services
             if (guardar)
             {
                 _valvitoDbContext.SaveChanges();
-                // The change flags are cleared only after a successful save, so the grid can be
-                // submitted again without creating duplicate rows.
+                // The change flags are cleared only after a successful save, and new rows take
+                // their ids, so the grid can be submitted again without creating duplicate rows.
+                nuevos.ForEach(x => x.Item.DefinicionParametroId = x.Fila.DefinicionParametroId);
                 data.ForEach(item => item.IsChanged = item.IsNewRow = false);
             }
             // deletedItems is cleared even when nothing was saved.
@@ -175,7 +178,9 @@ namespace PruebaConcepto.Services
         }
 
         /// <summary>
-        /// This method only checks its arguments. A list id of 0 or less throws.
+        /// Saves the values of a parameter list as GuardarParametros saves a task's parameters:
+        /// changed rows are inserted or updated, rows in deletedItems are removed, all with a single
+        /// SaveChanges. A list id of 0 or less throws.
         /// </summary>
         public void GuardarParametrosValor(List<ParametroValorInfo> data, List<ParametroValorInfo> deletedItems, int parametroListaId)
         {
@@ -185,6 +190,33 @@ namespace PruebaConcepto.Services
             {
                 throw new ArgumentNullException(nameof(parametroListaId));
             }
+
+            var nuevos = new List<(ParametroValorInfo Item, ParametroValor Fila)>();
+            foreach (var item in data.Where(x => x.IsChanged))
+            {
+                // A row that no longer exists in the database is skipped without an error.
+                var parametroValor = item.IsNewRow
+                    ? new ParametroValor { ParametroListaId = parametroListaId }
+                    : _valvitoDbContext.ParametroValor.FirstOrDefault(x => x.ParametroValorId == item.ParametroValorId);
+                if (parametroValor is null) continue;
+
+                parametroValor.Nombre = item.Nombre;
+                parametroValor.Valor = item.Valor;
+                parametroValor.Descripcion = item.Descripcion;
+                if (item.IsNewRow)
+                {
+                    _valvitoDbContext.ParametroValor.Add(parametroValor);
+                    nuevos.Add((item, parametroValor));
+                }
+            }
+
+            var borrados = deletedItems.Select(x => x.ParametroValorId).ToList();
+            _valvitoDbContext.ParametroValor.RemoveRange(_valvitoDbContext.ParametroValor
+                .Where(x => x.ParametroListaId == parametroListaId && borrados.Contains(x.ParametroValorId)));
+
+            _valvitoDbContext.SaveChanges();
+            nuevos.ForEach(x => x.Item.ParametroValorId = x.Fila.ParametroValorId);
+            data.ForEach(item => item.IsChanged = item.IsNewRow = false);
         }
 
         /// <summary>
@@ -787,9 +819,9 @@ namespace PruebaConcepto.Services
         }
 
         /// <summary>
-        /// Only packages can be cloned, through producto.spPaqueteClonar. Any other entity returns
-        /// false without touching the database. The command timeout of 0 lets the clone run with no
-        /// time limit.
+        /// Packages are cloned through producto.spPaqueteClonar and products through
+        /// producto.spProductoClonar. Any other entity returns false without touching the
+        /// database. The command timeout of 0 lets the clone run with no time limit.
         /// </summary>
         public bool CopiarEntity(Entity entity, int recordId, string nombre, string descripcion)
         {
@@ -801,6 +833,7 @@ namespace PruebaConcepto.Services
                     spName = PRODUCTO;
                     break;
                 case Entity.Producto:
+                    spName = "spProductoClonar";
                     break;
             }
             if (string.IsNullOrEmpty(spName)) return false;
@@ -810,12 +843,12 @@ namespace PruebaConcepto.Services
             using var command = new SqlCommand($"producto.{spName}", _);
             command.CommandTimeout = 0;
             command.CommandType = CommandType.StoredProcedure;
-            command.Parameters.Add("@paquete", SqlDbType.Int).Value = recordId;
+            command.Parameters.Add($"@{entity}", SqlDbType.Int).Value = recordId;
             command.Parameters.Add("@nuevoNombre", SqlDbType.NVarChar).Value = nombre;
             command.Parameters.Add("@nuevaDescripcion", SqlDbType.NVarChar).Value = descripcion;
             var parNuevoPaquete = new SqlParameter()
             {
-                ParameterName = "@nuevoPaquete",
+                ParameterName = $"@nuevo{entity}",
                 SqlDbType = SqlDbType.Int,
                 Direction = ParameterDirection.Output
             };
@@ -865,20 +898,38 @@ namespace PruebaConcepto.Services
                         // loaded data open-ended.
                         miComando.Parameters.Add("@periodoFin", SqlDbType.DateTime).Value = new DateTime(2999, 12, 31);
                         miComando.Parameters.Add("@borrar", SqlDbType.Bit).Value = borrarAntiguos;
-                        CSql.Execute(miComando);
+                        try
+                        {
+                            CSql.Execute(miComando);
+                            // Only the first file loaded empties the table; the next ones add to it.
+                            borrarAntiguos = false;
+                        }
+                        catch (Exception ex)
+                        {
+                            // The file ends in Error and the next files are still loaded.
+                            MarqueError(ex);
+                        }
+                        // A skipped file got no ids in CargueArchivos, so only a loaded file
+                        // advances the index.
+                        index++;
                     }
-                    // The index advances even when a file is skipped. In CargueArchivos a skipped
-                    // file produced no ids, so after a skip the positions in the id lists and in
-                    // archivos no longer line up.
-                    index++;
                 }
             }
             catch (Exception ex)
             {
+                MarqueError(ex);
+            }
+            finally
+            {
+                _logger.LogTrace("Eliminando archivos de {path}", uploads);
+                KernelHelper.DeleteDirectoryContent(uploads);
+            }
+
+            // The process at the current index is marked as Error.
+            void MarqueError(Exception ex)
+            {
                 _logger.LogError(ex, "Error en CargueArchivos");
 
-                // The process at the current index is marked as Error. Any files after it in the
-                // list are not loaded, and their process rows keep the Pendiente state.
                 var procesoDb = _tablasReferenciaDbContext.Proceso.FirstOrDefault(x => x.ProcesoId == procesoIds[index]);
                 procesoDb.ProcesoEstadoId = (int)ProcesoEstado.Error;
                 // The message is cut to at most 254 characters. For example, a 300-character
@@ -887,11 +938,6 @@ namespace PruebaConcepto.Services
 
                 _tablasReferenciaDbContext.Proceso.Update(procesoDb);
                 _tablasReferenciaDbContext.SaveChanges();
-            }
-            finally
-            {
-                _logger.LogTrace("Eliminando archivos de {path}", uploads);
-                KernelHelper.DeleteDirectoryContent(uploads);
             }
         }
 

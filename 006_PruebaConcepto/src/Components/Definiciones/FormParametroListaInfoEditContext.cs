@@ -9,12 +9,13 @@ namespace PruebaConcepto.Components.Definiciones
         public FormParametroListaInfoEditContext(ParametroValorInfo dataItem)
         {
             DataItem = dataItem;
-            // A null item becomes a new blank one with id -1, marking it as not yet saved.
+            // A null item becomes a new blank one with id -1, marked as a new row not yet saved.
             if(dataItem == null )
             {
                 DataItem = new ParametroValorInfo()
                 {
-                    ParametroValorId = -1
+                    ParametroValorId = -1,
+                    IsNewRow = true
                 };
             }
             // Copies DataItem's values onto this object so edits go to the copy; DataItem itself

@@ -392,7 +392,7 @@ namespace PruebaConcepto.Components.Definiciones
                                         editorBuilder.AddAttribute(89, "ClearButtonDisplayMode", DataEditorClearButtonDisplayMode.Auto);
                                         editorBuilder.AddAttribute(90, "NullText", "Nombre del parámetro");
                                         editorBuilder.AddAttribute(91, "Text", EditContext.Nombre);
-                                        editorBuilder.AddAttribute(92, "TextChanged", EventCallback.Factory.Create<string>(this, value => EditContext.Nombre = value));
+                                        editorBuilder.AddAttribute(92, "TextChanged", EventCallback.Factory.Create<string>(this, value => { EditContext.Nombre = value; EditContext.IsChanged = true; }));
                                         editorBuilder.AddAttribute(93, "TextExpression", (Expression<Func<string>>)(() => EditContext.Nombre));
                                         editorBuilder.CloseComponent();
                                     }));
@@ -409,7 +409,7 @@ namespace PruebaConcepto.Components.Definiciones
                                         editorBuilder.AddAttribute(102, "ClearButtonDisplayMode", DataEditorClearButtonDisplayMode.Auto);
                                         editorBuilder.AddAttribute(103, "NullText", "Valor del parámetro");
                                         editorBuilder.AddAttribute(104, "Text", EditContext.Valor);
-                                        editorBuilder.AddAttribute(105, "TextChanged", EventCallback.Factory.Create<string>(this, value => EditContext.Valor = value));
+                                        editorBuilder.AddAttribute(105, "TextChanged", EventCallback.Factory.Create<string>(this, value => { EditContext.Valor = value; EditContext.IsChanged = true; }));
                                         editorBuilder.AddAttribute(106, "TextExpression", (Expression<Func<string>>)(() => EditContext.Valor));
                                         editorBuilder.CloseComponent();
                                     }));
@@ -427,7 +427,7 @@ namespace PruebaConcepto.Components.Definiciones
                                         editorBuilder.AddAttribute(116, "ClearButtonDisplayMode", DataEditorClearButtonDisplayMode.Auto);
                                         editorBuilder.AddAttribute(117, "NullText", "Descripción detallada del parámetro");
                                         editorBuilder.AddAttribute(118, "Text", EditContext.Descripcion);
-                                        editorBuilder.AddAttribute(119, "TextChanged", EventCallback.Factory.Create<string>(this, value => EditContext.Descripcion = value));
+                                        editorBuilder.AddAttribute(119, "TextChanged", EventCallback.Factory.Create<string>(this, value => { EditContext.Descripcion = value; EditContext.IsChanged = true; }));
                                         editorBuilder.AddAttribute(120, "TextExpression", (Expression<Func<string>>)(() => EditContext.Descripcion));
                                         editorBuilder.CloseComponent();
                                     }));

@@ -1,0 +1,154 @@
+using System.Transactions;
+using Bunit;
+using Infraestructura.Data;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using PruebaConcepto.Components.Definiciones;
+using PruebaConcepto.Models;
+using PruebaConcepto.Pages.Definiciones;
+using PruebaConcepto.Shared;
+using Xunit;
+
+namespace PruebaConcepto.Tests;
+
+/// <summary>
+/// Definición de paquetes y productos sobre la muestra de db/ (bash stubs/SqlServer/start.sh), con
+/// los servicios del programa; lo que escriben queda en una transacción que se deshace (la copia
+/// corre en su propia conexión, que Npgsql une a la transacción del TransactionScope).
+/// </summary>
+public class DefinicionesTests : BunitContext
+{
+    private static readonly IHost Programa = Program.CreateHostBuilder(["--AddFile=false"]).Build();
+    private readonly IServiceScope _scope = Programa.Services.CreateScope();
+    private readonly TransactionScope _transaccion = new(TransactionScopeAsyncFlowOption.Enabled);
+
+    public DefinicionesTests()
+    {
+        Services.AddFallbackServiceProvider(_scope.ServiceProvider);
+        JSInterop.Mode = JSRuntimeMode.Loose;
+    }
+
+    private ValvitoDbContext Contexto => _scope.ServiceProvider.GetRequiredService<ValvitoDbContext>();
+
+    private IRenderedComponent<ErrorHandler> Pantalla(Type pagina) =>
+        Render<ErrorHandler>(p => p.AddChildContent(b =>
+        {
+            b.OpenComponent(0, pagina);
+            b.AddComponentParameter(1, "RecordId", 1);
+            b.CloseComponent();
+        }));
+
+    /// <summary>Abre, en orden, los nodos del árbol con esos textos.</summary>
+    private static void Abrir(IRenderedComponent<ErrorHandler> pantalla, params string[] nodos)
+    {
+        foreach (var nodo in nodos)
+            pantalla.WaitForElements("li > div").First(d => d.Children.Length > 1 && d.Children[1].TextContent.Trim() == nodo).Children[0].Click();
+    }
+
+    [Fact]
+    public void ParametrosGridAdicionaEditaYEliminaUnParametroSinRecargar()
+    {
+        var tarea = _scope.ServiceProvider.GetRequiredService<Services.ValvitoService>().GetTareaProcesos(2, 1, [1]).Single();
+        var alcance = tarea.TareaAlcance.Single();
+        var grid = Render<ParametrosGrid>(p => p.Add(x => x.TareaParametros, alcance.TareaParametros)
+            .Add(x => x.TareaId, tarea.TareaId).Add(x => x.AgrupacionId, alcance.AgrupacionId).Add(x => x.AlcanceId, alcance.AlcanceId));
+        IEnumerable<Infraestructura.Models.POCO.DefinicionParametro> Nuevos() =>
+            Contexto.DefinicionParametro.Where(x => x.DefinicionTareaId == tarea.TareaId && x.Identificador == "TasaAplicada").ToList();
+        void Guardar()
+        {
+            grid.Find("form").Submit();
+            grid.FindAll("button").Single(b => b.TextContent == "Guardar parámetros").Click();
+            Contexto.ChangeTracker.Clear();
+        }
+
+        grid.Find("a.oi-plus").Click();
+        var campos = grid.FindAll("form input[type=text]");
+        campos[0].Change("Tasa aplicada");
+        campos[1].Change("TasaAplicada");
+        grid.Find("form textarea").Change("Tasa de la agrupación");
+        grid.FindAll("form select")[0].Change("1");
+        // Omitir: la consolidación que el catálogo tiene después de Promedio.
+        grid.FindAll("form select")[1].Change("8");
+        grid.Find("form input[type=number]").Change("3");
+        Guardar();
+        Assert.Equal((int)Modelos.Consolidacion.Omitir, Assert.Single(Nuevos()).ConsolidacionTipoId);
+
+        // La fila recién guardada se edita y se elimina sin recargar la pantalla.
+        grid.FindAll("a.fa-pencil-alt")[2].Click();
+        grid.FindAll("form input[type=text]")[2].Change("P4");
+        Guardar();
+        Assert.Equal("P4", Assert.Single(Nuevos()).Formato);
+
+        grid.FindAll("a.fa-times")[2].Click();
+        grid.FindAll("button").Single(b => b.TextContent == "Guardar parámetros").Click();
+        Contexto.ChangeTracker.Clear();
+        Assert.Empty(Nuevos());
+    }
+
+    [Fact]
+    public void ParametrosListaPopupGuardaLosValoresEditadosAdicionadosYEliminados()
+    {
+        var popup = Render<ParametrosListaPopup>(p => p.Add(x => x.EntityInfo, new EntityInfo(1, "Formas de pago", Entity.ParametroLista))
+            .Add(x => x.ShowPopup, true));
+        void Formulario(params string[] valores)
+        {
+            popup.FindAll("form input[type=text]")[0].Change(valores[0]);
+            popup.FindAll("form input[type=text]")[1].Change(valores[1]);
+            popup.Find("form textarea").Change(valores[2]);
+            Assert.Null(popup.Find("form button[type=submit]").GetAttribute("disabled"));
+            popup.Find("form").Submit();
+        }
+
+        popup.FindAll("a.fa-pencil-alt")[1].Click();
+        Formulario("Semestral", "Semestral vencido", "Pago semestral");
+        popup.Find("a.oi-plus").Click();
+        Formulario("Trimestral", "Trimestral", "Pago trimestral");
+        popup.FindAll("a.fa-times")[0].Click();
+        popup.FindAll("button").Single(b => b.TextContent == "Guardar").Click();
+
+        Assert.Equal([("Semestral", "Semestral vencido"), ("Trimestral", "Trimestral")],
+            Contexto.ParametroValor.Where(x => x.ParametroListaId == 1).OrderBy(x => x.Nombre).AsEnumerable().Select(x => (x.Nombre, x.Valor)));
+    }
+
+    [Theory]
+    [InlineData("function recargo() { Prima = Prima * 1.07; return true; }", "La regla se guardó exitosamente")]
+    [InlineData("function recargo() { Prima = Prima * ; return true; }", "La regla tiene errores: Syntax error")]
+    public void LaReglaDeLaTareaSeValidaYSoloSeGuardaSinErrores(string regla, string mensaje)
+    {
+        var original = Contexto.DefinicionRegla.Single(x => x.DefinicionReglaId == 5).Regla;
+        var pantalla = Pantalla(typeof(DefinicionProductos));
+
+        Abrir(pantalla, "Tareas", "Liquidación RCC", "Grupal: Agrupación RC", "Reglas", "Recargo de la agrupación");
+        pantalla.Find("textarea").Change(regla);
+        pantalla.FindAll("button").Single(b => b.TextContent == "Validar y guardar regla").Click();
+
+        Assert.Contains(mensaje, pantalla.Find(".validation-message").TextContent);
+        Contexto.ChangeTracker.Clear();
+        Assert.Equal(mensaje.Contains("errores") ? original : regla, Contexto.DefinicionRegla.Single(x => x.DefinicionReglaId == 5).Regla);
+    }
+
+    [Theory]
+    [InlineData(typeof(DefinicionPaquetes), "Flota copia", "RC Contractual (Flota copia)")]
+    [InlineData(typeof(DefinicionProductos), "RC copia", "Liquidación RCC")]
+    public void LaCopiaQuedaConSuNombreYSuDefinicion(Type pagina, string nombre, string muestra)
+    {
+        var pantalla = Pantalla(pagina);
+
+        pantalla.WaitForElement("button[title^=Copiar]").Click();
+        pantalla.Find("input[maxlength='200']").Change(nombre);
+        pantalla.Find("textarea[maxlength='4000']").Change("Copia de prueba");
+        pantalla.FindAll("button").Single(b => b.TextContent.StartsWith("Copiar ")).Click();
+
+        var combo = pantalla.Find("select");
+        var opcion = combo.Children.Single(o => o.TextContent == nombre);
+        combo.Change(opcion.GetAttribute("value"));
+        pantalla.WaitForAssertion(() => Assert.Contains(muestra, pantalla.Markup));
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        _transaccion.Dispose();
+        _scope.Dispose();
+        base.Dispose(disposing);
+    }
+}
