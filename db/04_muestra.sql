@@ -1,6 +1,8 @@
 -- Muestra: un paquete de flota con dos productos (RC contractual y extracontractual), sus planes y
--- amparos, un workflow de cinco pasos, tareas con parámetros globales, grupales e individuales,
--- reglas de cada tipo y una tabla de referencia (referencia2.vehiculos) con su configuración.
+-- amparos, un workflow de cinco pasos (Vehículos es condicional), tareas con parámetros globales,
+-- grupales e individuales, reglas de cada tipo y una tabla de referencia (referencia2.vehiculos)
+-- con su configuración. La definición del paquete vale también para el plan Plus de RC
+-- extracontractual, que así se cotiza solo con la póliza y los vehículos.
 
 INSERT INTO producto.paq_paquete (paq_id, paq_nombre, paq_descripcion) VALUES
     (1, 'Flota de vehículos', 'Responsabilidad civil para flotas de transporte de pasajeros');
@@ -14,7 +16,8 @@ INSERT INTO producto.ppr_paqueteproducto (ppr_id, paq_id, pro_id) VALUES (1, 1, 
 INSERT INTO producto.pla_plan (pla_id, pla_nombre, pla_descripcion, pro_id) VALUES
     (1, 'Básico', 'Plan básico de RC contractual', 1),
     (2, 'Plus', 'Plan plus de RC contractual', 1),
-    (3, 'Básico', 'Plan básico de RC extracontractual', 2);
+    (3, 'Básico', 'Plan básico de RC extracontractual', 2),
+    (4, 'Plus', 'Plan plus de RC extracontractual', 2);
 
 INSERT INTO producto.amp_amparo (amp_id, amp_nombre, amp_descripcion) VALUES
     (1, 'Muerte accidental', 'Muerte accidental de pasajeros'),
@@ -22,7 +25,7 @@ INSERT INTO producto.amp_amparo (amp_id, amp_nombre, amp_descripcion) VALUES
     (3, 'Daños a bienes de terceros', 'Daños materiales a bienes de terceros');
 
 INSERT INTO producto.pam_planamparo (pam_id, pam_esprincipal, pla_id, amp_id) VALUES
-    (1, true, 1, 1), (2, true, 2, 1), (3, false, 2, 2), (4, true, 3, 3);
+    (1, true, 1, 1), (2, true, 2, 1), (3, false, 2, 2), (4, true, 3, 3), (5, true, 4, 3);
 
 INSERT INTO producto.pli_parametrolista (pli_id, pli_nombre, pli_descripcion) VALUES
     (1, 'Formas de pago', 'Formas de pago de la prima');
@@ -38,17 +41,19 @@ INSERT INTO workflow.upa_ubicacionpaso (upa_id, ubi_id, wub_id) VALUES (1, 1, 1)
 INSERT INTO workflow.pas_paso (pas_id, pas_nombre, pas_descripcion, tpp_id, rol_id, upa_id, wor_workflowid) VALUES
     (1, 'Inicio', 'Inicio de la cotización', 1, 1, 1, 1),
     (2, 'Datos de la póliza', 'Tomador, vigencia y forma de pago', 4, 1, 1, 1),
-    (3, 'Vehículos', 'Vehículos de la flota', 4, 1, 1, 1),
+    (3, 'Vehículos', 'Vehículos de la flota', 3, 1, 1, 1),
     (4, 'Liquidación', 'Primas por producto', 4, 1, 1, 1),
     (5, 'Fin', 'Fin de la cotización', 2, 1, 1, 1);
 
-INSERT INTO workflow.tra_transicion (tra_id, tra_nombre, tra_descripcion, tra_salida, pas_idinicial, pas_idfinal) VALUES
-    (1, 'Iniciar', 'Inicio a datos de la póliza', false, 1, 2),
-    (2, 'Continuar', 'Datos de la póliza a vehículos', false, 2, 3),
-    (3, 'Liquidar', 'Vehículos a liquidación', false, 3, 4),
-    (4, 'Terminar', 'Liquidación a fin', true, 4, 5);
+-- Vehículos sigue a liquidación si su regla da verdadero, y a fin si da falso.
+INSERT INTO workflow.tra_transicion (tra_id, tra_nombre, tra_descripcion, tra_salida, tra_condicionresultado, pas_idinicial, pas_idfinal) VALUES
+    (1, 'Iniciar', 'Inicio a datos de la póliza', false, NULL, 1, 2),
+    (2, 'Continuar', 'Datos de la póliza a vehículos', false, NULL, 2, 3),
+    (3, 'Liquidar', 'Vehículos a liquidación', false, true, 3, 4),
+    (4, 'Terminar', 'Liquidación a fin', true, NULL, 4, 5),
+    (5, 'Suscripción', 'Vehículos a fin: la flota pasa del valor asegurable', true, false, 3, 5);
 
-INSERT INTO producto.def_definicion (def_id, paq_id, pro_id) VALUES (1, 1, NULL), (2, NULL, 1), (3, NULL, 2);
+INSERT INTO producto.def_definicion (def_id, paq_id, pro_id, pla_id) VALUES (1, 1, NULL, 4), (2, NULL, 1, NULL), (3, NULL, 2, NULL);
 
 INSERT INTO producto.dpr_definicionproceso (dpr_id, dpr_nombre, dpr_descripcion, def_id, prc_id, wor_id) VALUES
     (1, 'Cotización flota', 'Cotización del paquete', 1, 1, 1),
@@ -78,26 +83,29 @@ INSERT INTO producto.dpa_definicionparametro (dpa_id, dpa_nombre, dpa_descripcio
     (6, 'Prima total', 'Prima de todos los vehículos', 'PrimaSeleccionadaTotal', 5, false, true, false, true, 'N0', 6, 1, 1, 2, NULL, NULL, NULL, NULL),
     (7, 'Placa', 'Placa del vehículo', 'Placa', 3, true, false, true, true, NULL, 1, 2, 3, 1, NULL, NULL, NULL, 1),
     (8, 'Zona', 'Zona de circulación', 'Zona', 3, true, false, true, true, NULL, 2, 2, 3, 1, NULL, NULL, NULL, 1),
-    (9, 'Clasificación', 'Clasificación por capacidad de pasajeros', 'ClasificacionCapacidadPasajeros', 3, true, false, true, true, NULL, 3, 2, 3, 1, NULL, 1, NULL, 1),
+    (9, 'Clasificación', 'Clasificación por capacidad de pasajeros', 'ClasificacionCapacidadPasajeros', 3, true, true, true, true, NULL, 3, 2, 3, 6, NULL, 1, NULL, 1),
     (10, 'Valor asegurado', 'Valor asegurado del vehículo', 'ValorAsegurado', 5, true, false, true, true, 'N0', 4, 2, 3, 1, NULL, NULL, NULL, 2),
     (11, 'Prima', 'Prima del vehículo', 'Prima', 5, false, true, false, true, 'N0', 5, 2, 3, 2, NULL, 1, NULL, NULL),
-    (12, 'Clasificación', 'Clasificación por capacidad de pasajeros', 'ClasificacionCapacidadPasajeros', 3, true, false, false, true, NULL, 1, 3, 2, 1, 1, NULL, NULL, NULL),
-    (13, 'Prima', 'Prima de la agrupación', 'Prima', 5, true, true, false, true, 'N0', 2, 3, 2, 2, 1, NULL, NULL, NULL);
+    (12, 'Clasificación', 'Clasificación por capacidad de pasajeros', 'ClasificacionCapacidadPasajeros', 3, true, true, false, true, NULL, 1, 3, 2, 1, 1, NULL, NULL, NULL),
+    (13, 'Prima', 'Prima de la agrupación', 'Prima', 5, true, true, false, true, 'N0', 2, 3, 2, 2, 1, NULL, NULL, NULL),
+    (14, 'Prima total', 'Prima del vehículo que suma la prima total', 'PrimaSeleccionadaTotal', 5, false, true, false, false, 'N0', 6, 2, 3, 2, NULL, NULL, NULL, NULL);
 
 -- Reglas de cada tipo (rti): Función global, individual y grupal, procedimiento de lectura,
--- método de lectura, SLIP y validación.
+-- método de lectura, SLIP y validación. La regla de Vehículos, paso condicional, decide el paso
+-- siguiente; el método de lectura no tiene clase en el programa (las pruebas traen la suya) y deja
+-- sus filas en su propia colección.
 INSERT INTO producto.dre_definicionregla (dre_id, dre_nombre, dre_descripcion, dre_regla, dre_orden, att_id, atp_id, dag_id, dta_id, uti_id, rti_id) VALUES
     (1, 'Vigencia', 'El fin de la vigencia parte del inicio', 'function vigencia() { FechaFin = FechaInicio; return true; }', 1, 3, 1, NULL, 1, 1, 1),
     (2, 'Vigencia válida', 'El inicio no es posterior al fin', 'function valida() { return FechaInicio <= FechaFin; }', 2, 3, 1, NULL, 1, 1, 5),
     (3, 'Vehículos del tomador', 'Lee los vehículos del tomador de la tabla de referencia',
         '{"procedure":"producto.spVehiculosTomador","paramList":[{"name":"tomador","scope":"global","parameter":"IdTomador"}],"scope":"individual","output":[{"field":"Placa","property":"Placa"},{"field":"Zona","property":"Zona"},{"field":"ValorAsegurado","property":"ValorAsegurado"}]}',
-        1, 3, 3, NULL, 2, 1, 2),
-    (4, 'Prima por vehículo', 'Dos por ciento del valor asegurado, diez por ciento más en zona rural',
-        'function prima() { Prima = ValorAsegurado * 0.02; if (Zona == ''Rural'') Prima = Prima * 1.1; return true; }', 2, 1, 3, NULL, 2, 1, 1),
+        3, 3, 3, NULL, 1, 1, 2),
+    (4, 'Prima por vehículo', 'Dos por ciento del valor asegurado, diez por ciento más en zona rural; la flota pasa a liquidación si no vale más de dos mil millones',
+        'function prima() { Prima = ValorAsegurado * 0.02; if (Zona == ''Rural'') Prima = Prima * 1.1; PrimaSeleccionadaTotal = Prima; return Sumar(''ValorAsegurado'') <= 2000000000; }', 2, 1, 3, NULL, 2, 1, 1),
     (5, 'Recargo de la agrupación', 'Cinco por ciento de recargo sobre la prima de la agrupación',
         'function recargo() { Prima = Prima * 1.05; return true; }', 1, 1, 2, 1, 3, 1, 1),
     (6, 'Tarifas de la agrupación', 'Lee las tarifas de la agrupación con un método .NET',
-        '{"class":"Tarifas.LecturaTarifas","method":"Leer","paramList":[],"scope":"grupal","collection":"AgrupacionRC","output":[{"field":"Tasa","property":"Tasa"}]}',
+        '{"class":"Tarifas.LecturaTarifas","method":"Leer","paramList":[],"scope":"grupal","collection":"TarifasRC","output":[{"field":"Tasa","property":"Tasa"}]}',
         2, 2, 2, 1, 3, 2, 3),
     (7, 'Slip', 'Muestra el slip de la cotización', 'SlipCotizacion', 1, 1, 1, NULL, 4, 1, 4);
 

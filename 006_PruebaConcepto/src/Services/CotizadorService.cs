@@ -586,7 +586,7 @@ namespace PruebaConcepto.Services
                 foreach (ParametrosReglas parametroConsolidar in parametrosConsolidar)
                 {
                     bool ejecucion = true;
-                    List<dynamic> columna = listaFilas.SelectMany(x => x as IDictionary<string, dynamic>).Where(y => y.Key == parametroConsolidar.Identificador).Select(i => i.Value).ToList();
+                    List<object> columna = listaFilas.SelectMany(x => x as IDictionary<string, dynamic>).Where(y => y.Key == parametroConsolidar.Identificador).Select(i => i.Value).ToList();
 
                     switch (parametroConsolidar.Consolidacion)
                     {
@@ -717,7 +717,7 @@ namespace PruebaConcepto.Services
                 // Values of one identifier across all rows, flattened from the dynamic
                 // dictionaries. Rows lacking the key add nothing, so Average divides only by the
                 // rows that have it.
-                List<dynamic> columna = listaFilasIndividual.SelectMany(x => x as IDictionary<string, dynamic>).Where(y => y.Key == parametroConsolidar.Identificador).Select(i => i.Value).ToList();
+                List<object> columna = listaFilasIndividual.SelectMany(x => x as IDictionary<string, dynamic>).Where(y => y.Key == parametroConsolidar.Identificador).Select(i => i.Value).ToList();
 
                 //Dada la consolidación que tiene configurada el parametro se realiza la consolidación
                 switch (parametroConsolidar.Consolidacion)
@@ -959,8 +959,8 @@ namespace PruebaConcepto.Services
         }
 
         /// <summary>
-        /// Columns with consolidation Ninguno are both selected and grouped by, and the other
-        /// columns are aggregated under their own name. For example, Placa (Ninguno) and Prima
+        /// Columns with consolidation Ninguna or AgruparPor are both selected and grouped by, and the
+        /// other columns are aggregated under their own name. For example, Placa (Ninguno) and Prima
         /// (Suma) give SELECT [Placa], SUM([Prima]) AS [Prima] FROM #datosAgrupar GROUP BY [Placa].
         /// With no Ninguno column there is no GROUP BY and the result is one row.
         /// </summary>
@@ -982,11 +982,9 @@ namespace PruebaConcepto.Services
                 switch (par.Consolidacion)
                 {
                     case Modelos.Consolidacion.Ninguna:
+                    case Modelos.Consolidacion.AgruparPor:
                         agregado = columna;
-                        // sep is shared with the column list, so the group-by list can start with
-                        // a comma when Ninguno is not the first column.
-                        grupos += string.Format("{0} {1}", sep, agregado);
-                        sep = ",";
+                        grupos += string.Format("{0} {1}", grupos == "" ? "" : ",", agregado);
                         break;
 
                     case Modelos.Consolidacion.Conteo:
@@ -1117,7 +1115,8 @@ namespace PruebaConcepto.Services
             {
                 case Modelos.Tipo.Booleano: return typeof(bool);
                 case Modelos.Tipo.Fecha: return typeof(DateTime);
-                case Modelos.Tipo.Numerico: return typeof(double);
+                case Modelos.Tipo.Numerico:
+                case Modelos.Tipo.Moneda: return typeof(double);
                 case Modelos.Tipo.Texto: return typeof(string);
             }
 

@@ -156,6 +156,7 @@ namespace PruebaConcepto.Components.Cotizador
             switch (item.Tipo)
             {
                 case Modelos.Tipo.Numerico:
+                case Modelos.Tipo.Moneda:
                     // The format is recomputed on every render and stored on the item; the date
                     // editor below reads the same Formato field.
                     item.Formato = ParametrosHelper.GetItemFormato(item);

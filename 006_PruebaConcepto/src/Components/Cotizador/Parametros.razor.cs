@@ -55,16 +55,16 @@ namespace PruebaConcepto.Components.Cotizador
 				{
 					// Reads the cascading ProcesoInfo, so a final step rendered outside its
 					// cascade throws here.
-					if (ProcesoInfo.ProcesoTerminado)
+					if (!ProcesoInfo.ProcesoTerminado)
 					{
 						text = "Generar Slip";
 					}
 					else
 					{
 						text = "Fin de proceso";
-						// This getter has side effects: rendering the label of an unfinished final
-						// step disables the step and hides the button, so CanProcessParameters
-						// turns false from then on.
+						// This getter has side effects: rendering the label of a finished process
+						// disables the step and hides the button, so CanProcessParameters turns
+						// false from then on.
 						Paso.IsEnabled = false;
 						ShowVerifyParametersButton = false;
 					}

@@ -334,7 +334,7 @@ namespace PruebaConcepto.Components.Cotizador
                 // On the inline path DoVerifyParameters saves through UpdateStatus, and the
                 // process is also saved here directly. This means two saves per submission.
                 DoVerifyParameters(paso, true, out bool mostrarSlip);
-                WorkflowsInfo.MostrarSlip = mostrarSlip;
+                WorkflowsInfo.MostrarSlip |= mostrarSlip;
                 ValvitoService.GuardarProceso(ProcesoInfo);
 
             }
@@ -348,7 +348,7 @@ namespace PruebaConcepto.Components.Cotizador
             // updateStatus is false here because the worker's progress event triggers UpdateStatus
             // instead, which avoids a double refresh.
             DoVerifyParameters(e.Argument as DefinicionParametroInfoEx, false, out bool mostrarSlip);
-            WorkflowsInfo.MostrarSlip = mostrarSlip;
+            WorkflowsInfo.MostrarSlip |= mostrarSlip;
             if(sender is BackgroundWorker worker)
             {
                 worker.ReportProgress(100);
@@ -368,7 +368,7 @@ namespace PruebaConcepto.Components.Cotizador
                 return;
             }
             DoVerifyParameters(paso, true, out bool mostrarSlip);
-            WorkflowsInfo.MostrarSlip = mostrarSlip;
+            WorkflowsInfo.MostrarSlip |= mostrarSlip;
         }
 
         protected void DoVerifyParameters(DefinicionParametroInfoEx paso, bool updateStatus, out bool mostrarSlip)

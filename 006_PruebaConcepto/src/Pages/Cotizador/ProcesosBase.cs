@@ -176,7 +176,7 @@ namespace PruebaConcepto.Pages.Cotizador
                 .Distinct()
                 .ToList();
 
-            var usoVehiculos = EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorVehiculo, "UsoVehiculo")
+            var usoVehiculos = (EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorVehiculo, "UsoVehiculo") ?? [])
                 .Distinct()
                 .ToList();
 
