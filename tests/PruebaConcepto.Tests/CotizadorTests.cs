@@ -2,12 +2,10 @@ using Bunit;
 using Infraestructura.Data;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
 using Modelos;
 using PruebaConcepto.Models;
 using PruebaConcepto.Pages.Cotizador;
 using PruebaConcepto.Services;
-using PruebaConcepto.Shared;
 using Xunit;
 
 namespace PruebaConcepto.Tests
@@ -17,17 +15,9 @@ namespace PruebaConcepto.Tests
     /// paso a paso con las tareas de la muestra, y la pantalla de paquetes de principio a fin. Las filas
     /// llevan las marcas que WorkflowsProceso les da desde las definiciones.
     /// </summary>
-    public class CotizadorTests : BunitContext
+    public class CotizadorTests : ProgramaContext
     {
-        private static readonly IHost Programa = Program.CreateHostBuilder(["--AddFile=false"]).Build();
-        private readonly IServiceScope _scope = Programa.Services.CreateScope();
         private static readonly GrupoInfo AgrupacionRC = new(1, "AgrupacionRC", "Agrupación RC");
-
-        public CotizadorTests()
-        {
-            Services.AddFallbackServiceProvider(_scope.ServiceProvider);
-            JSInterop.Mode = JSRuntimeMode.Loose;
-        }
 
         private CotizadorService Cotizador => _scope.ServiceProvider.GetRequiredService<CotizadorService>();
 
@@ -120,7 +110,7 @@ namespace PruebaConcepto.Tests
         [Fact]
         public void LaPantallaDePaquetesCotizaLaMuestraHastaElSlip()
         {
-            var pantalla = Render<ErrorHandler>(p => p.AddChildContent<CotizadorPaquetes>());
+            var pantalla = Pantalla(typeof(CotizadorPaquetes));
             void Boton(string texto) => pantalla.WaitForAssertion(() => pantalla.FindAll("button").First(b => b.TextContent == texto && !b.HasAttribute("disabled")).Click());
             void Campo(string placeholder, string valor) => pantalla.Find($"[placeholder='{placeholder}']").Change(valor);
 
@@ -163,12 +153,6 @@ namespace PruebaConcepto.Tests
             var proceso = ProcesoInfo.Deserialize(_scope.ServiceProvider.GetRequiredService<ValvitoService>().GetRutaArchivosProcesos(guid, out _), null);
             Assert.True(proceso.ProcesoTerminado);
             Assert.Equal([9800000d], proceso.Workflows[0].ParametrosGlobales.Single(x => x.Identificador == "PrimaSeleccionadaTotal").Valores.Select(x => Math.Round((double)x, 6)));
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            _scope.Dispose();
-            base.Dispose(disposing);
         }
     }
 }

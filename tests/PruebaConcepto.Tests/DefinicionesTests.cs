@@ -2,7 +2,6 @@ using System.Transactions;
 using Bunit;
 using Infraestructura.Data;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
 using PruebaConcepto.Components.Definiciones;
 using PruebaConcepto.Models;
 using PruebaConcepto.Pages.Definiciones;
@@ -16,27 +15,11 @@ namespace PruebaConcepto.Tests;
 /// los servicios del programa; lo que escriben queda en una transacción que se deshace (la copia
 /// corre en su propia conexión, que Npgsql une a la transacción del TransactionScope).
 /// </summary>
-public class DefinicionesTests : BunitContext
+public class DefinicionesTests : ProgramaContext
 {
-    private static readonly IHost Programa = Program.CreateHostBuilder(["--AddFile=false"]).Build();
-    private readonly IServiceScope _scope = Programa.Services.CreateScope();
     private readonly TransactionScope _transaccion = new(TransactionScopeAsyncFlowOption.Enabled);
 
-    public DefinicionesTests()
-    {
-        Services.AddFallbackServiceProvider(_scope.ServiceProvider);
-        JSInterop.Mode = JSRuntimeMode.Loose;
-    }
-
     private ValvitoDbContext Contexto => _scope.ServiceProvider.GetRequiredService<ValvitoDbContext>();
-
-    private IRenderedComponent<ErrorHandler> Pantalla(Type pagina) =>
-        Render<ErrorHandler>(p => p.AddChildContent(b =>
-        {
-            b.OpenComponent(0, pagina);
-            b.AddComponentParameter(1, "RecordId", 1);
-            b.CloseComponent();
-        }));
 
     /// <summary>Abre, en orden, los nodos del árbol con esos textos.</summary>
     private static void Abrir(IRenderedComponent<ErrorHandler> pantalla, params string[] nodos)
@@ -116,7 +99,7 @@ public class DefinicionesTests : BunitContext
     public void LaReglaDeLaTareaSeValidaYSoloSeGuardaSinErrores(string regla, string mensaje)
     {
         var original = Contexto.DefinicionRegla.Single(x => x.DefinicionReglaId == 5).Regla;
-        var pantalla = Pantalla(typeof(DefinicionProductos));
+        var pantalla = Pantalla(typeof(DefinicionProductos), 1);
 
         Abrir(pantalla, "Tareas", "Liquidación RCC", "Grupal: Agrupación RC", "Reglas", "Recargo de la agrupación");
         pantalla.Find("textarea").Change(regla);
@@ -132,7 +115,7 @@ public class DefinicionesTests : BunitContext
     [InlineData(typeof(DefinicionProductos), "RC copia", "Liquidación RCC")]
     public void LaCopiaQuedaConSuNombreYSuDefinicion(Type pagina, string nombre, string muestra)
     {
-        var pantalla = Pantalla(pagina);
+        var pantalla = Pantalla(pagina, 1);
 
         pantalla.WaitForElement("button[title^=Copiar]").Click();
         pantalla.Find("input[maxlength='200']").Change(nombre);
@@ -148,7 +131,6 @@ public class DefinicionesTests : BunitContext
     protected override void Dispose(bool disposing)
     {
         _transaccion.Dispose();
-        _scope.Dispose();
         base.Dispose(disposing);
     }
 }

@@ -1,42 +1,20 @@
 using Bunit;
 using Infraestructura.Data;
-using Microsoft.AspNetCore.Components;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
 using PruebaConcepto.Components.Definiciones;
 using PruebaConcepto.Pages.Cotizador;
 using PruebaConcepto.Pages.Definiciones;
 using PruebaConcepto.Pages.TablasReferencia;
-using PruebaConcepto.Shared;
 using Xunit;
 
 namespace PruebaConcepto.Tests;
 
 /// <summary>
-/// Las pantallas del menú sobre la muestra de db/ (bash stubs/SqlServer/start.sh), con los servicios
-/// tal como el programa los registra (Program y Startup); cada pantalla va dentro del ErrorHandler
-/// que le da el layout.
+/// Las pantallas del menú sobre la muestra de db/.
 /// </summary>
-public class PantallasTests : BunitContext
+public class PantallasTests : ProgramaContext
 {
-    private static readonly IHost Programa = Program.CreateHostBuilder(["--AddFile=false"]).Build();
-    private readonly IServiceScope _scope = Programa.Services.CreateScope();
-
-    public PantallasTests()
-    {
-        Services.AddFallbackServiceProvider(_scope.ServiceProvider);
-        JSInterop.Mode = JSRuntimeMode.Loose;
-    }
-
-    private IRenderedComponent<ErrorHandler> Pantalla(Type pagina, int recordId = 0) =>
-        Render<ErrorHandler>(p => p.AddChildContent(b =>
-        {
-            b.OpenComponent(0, pagina);
-            if (recordId > 0) b.AddComponentParameter(1, "RecordId", recordId);
-            b.CloseComponent();
-        }));
-
     [Theory]
     [InlineData(typeof(DefinicionPaquetes), "Flota de vehículos")]
     [InlineData(typeof(DefinicionProductos), "RC Extracontractual")]
@@ -80,11 +58,5 @@ public class PantallasTests : BunitContext
 
         contexto.ChangeTracker.Clear();
         Assert.Equal("N2", contexto.DefinicionParametro.Single(x => x.DefinicionParametroId == 12).Formato);
-    }
-
-    protected override void Dispose(bool disposing)
-    {
-        _scope.Dispose();
-        base.Dispose(disposing);
     }
 }

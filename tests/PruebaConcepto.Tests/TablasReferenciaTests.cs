@@ -2,12 +2,10 @@ using Bunit;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
 using PruebaConcepto.Controllers;
 using PruebaConcepto.Models;
 using PruebaConcepto.Pages.TablasReferencia;
 using PruebaConcepto.Services;
-using PruebaConcepto.Shared;
 using TablasReferencia.Data;
 using Xunit;
 
@@ -17,17 +15,9 @@ namespace PruebaConcepto.Tests;
 /// Tablas de referencia (crear, cargar, consultar) sobre la base de db/ (bash stubs/SqlServer/start.sh), con los
 /// servicios tal como el programa los registra; cada prueba crea su propia tabla y la borra con sus registros al final.
 /// </summary>
-public class TablasReferenciaTests : BunitContext
+public class TablasReferenciaTests : ProgramaContext
 {
-    private static readonly IHost Programa = Program.CreateHostBuilder(["--AddFile=false"]).Build();
-    private readonly IServiceScope _scope = Programa.Services.CreateScope();
     private readonly string _tabla = "Prueba" + Guid.NewGuid().ToString("N")[..8];
-
-    public TablasReferenciaTests()
-    {
-        Services.AddFallbackServiceProvider(_scope.ServiceProvider);
-        JSInterop.Mode = JSRuntimeMode.Loose;
-    }
 
     private ValvitoService Servicio => _scope.ServiceProvider.GetRequiredService<ValvitoService>();
 
@@ -46,9 +36,6 @@ public class TablasReferenciaTests : BunitContext
             Contexto.Database.ExecuteSqlRaw($"INSERT INTO referencia2.{_tabla} (zona, valor, vigencia) VALUES ({fila})");
         return Contexto.ConfiguracionBD.Single(x => x.NombreTabla == _tabla).ConfiguracionBDId;
     }
-
-    private IRenderedComponent<ErrorHandler> Pantalla<T>() where T : Microsoft.AspNetCore.Components.IComponent =>
-        Render<ErrorHandler>(p => p.AddChildContent<T>());
 
     /// <summary>Sube el archivo como DxUpload: en trozos de 16 bytes a UploadController.UploadChunkFile.</summary>
     private void Subir(string nombre, string contenido)
@@ -71,7 +58,7 @@ public class TablasReferenciaTests : BunitContext
     [Fact]
     public void CrearTablaCreaLaTablaEnReferencia2YLaRegistraParaCargueYConsulta()
     {
-        var pantalla = Pantalla<CrearTablaReferencia>();
+        var pantalla = Pantalla(typeof(CrearTablaReferencia));
         pantalla.Find("input[placeholder='Nombre de la tabla']").Change(_tabla);
 
         foreach (var (nombre, tipo, nulos) in new[] { ("Zona", "0", false), ("Valor", "3", true), ("Vigencia", "2", true), ("Zona", "1", true) })
@@ -118,7 +105,7 @@ public class TablasReferenciaTests : BunitContext
     public void ConsultaListaLasFilasYLasEditaAgregaYElimina()
     {
         CrearTabla("'Norte', 10.5, '2024-01-31'", "'Sur', 20, '2024-02-01'");
-        var pantalla = Pantalla<ConsultaTablaReferencia>();
+        var pantalla = Pantalla(typeof(ConsultaTablaReferencia));
         var fuente = pantalla.FindAll("select")[0].Children.Single(x => x.TextContent == _tabla).GetAttribute("value");
         pantalla.FindAll("select")[0].Change(fuente);
         pantalla.FindAll("button").Single(b => b.TextContent == "Consultar").Click();
@@ -153,7 +140,6 @@ public class TablasReferenciaTests : BunitContext
             DELETE FROM referencia.fda_fuentedatos WHERE fda_nombre = '{_tabla}';
             DROP TABLE IF EXISTS referencia2.{_tabla};
             """);
-        _scope.Dispose();
         base.Dispose(disposing);
     }
 }
