@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Security.Claims;
 using System.Text;
 using System.Text.Json;
@@ -20,7 +21,7 @@ using Microsoft.IdentityModel.Tokens;
 namespace Kernel.Tests;
 
 /// <summary>
-/// Plugin de prueba. En la Web API publica /Prueba/Saludar, que pide sesión, y /Prueba/Anotar; en
+/// Plugin de prueba. En la Web API publica /Prueba/Saludar, que pide sesión, /Prueba/Anotar y /Prueba/Cultura; en
 /// la aplicación web tiene el filtro y la acción que llaman a esos servicios, y un menú.
 /// </summary>
 public class PluginPrueba(API.Services kernelAPI, string pluginPath) : PluginModuleBase<PluginPrueba>(kernelAPI, pluginPath, "Prueba")
@@ -30,6 +31,7 @@ public class PluginPrueba(API.Services kernelAPI, string pluginPath) : PluginMod
         Actions.Add(this.CreateAction("Saludado", args => ((List<string>)args[0]).Add("Hola")));
         Filters.Add(this.CreateFilter<string>("Saludo", args => "Hola " + args[0], serializeResult: false));
         PluginWebServices.Add(this.CreateFilterAndWebService<string>("Saludar", args => "Hola " + (args.Length > 0 ? args[0] : "mundo"), permissionId: 1));
+        PluginWebServices.Add(this.CreateFilterAndWebService<string>("Cultura", args => CultureInfo.CurrentCulture.Name, permissionId: -1));
         Filters.Add(this.CreateFilterWebAPIService<string>("Prueba", "Saludar", 1, "PruebaSaludar", null));
         MenuInfos.Add(this.CreateMenuInfo("Prueba", "Saludar", 1, "PruebaSaludar", "Saludar", 1, null));
         PluginWebServices.Add(this.CreateActionAndWebService(new ModuleService("Prueba", "Anotar"), args => File.WriteAllText((string)args[0], "Hola")));

@@ -1,4 +1,5 @@
 using System.Net.Http.Json;
+using Kernel.API;
 using Kernel.Core;
 using Kernel.Core.Security;
 using Kernel.Plugins.Events;
@@ -114,6 +115,7 @@ public class PluginsManagerTests
         api.RemoveFilter(Nombre + ".Saludo");
         Assert.Null(api.FindEvent(Nombre, "Saludo", EventType.Filter));
         Assert.Null(api.DoFilter<string>(Nombre + ".Saludo", ["Ana"]));
+        Assert.Equal(0, api.DoFilter<int>(Nombre + ".Saludo", ["Ana"]));
     }
 
     [Theory]
@@ -160,6 +162,8 @@ public class PluginsManagerTests
         webApp.Services.GetRequiredService<TokensManager>().AddToken(vencida);
 
         Assert.Equal("Hola Ana", api.WepAPICallback<string>(sesion.Guid, "Prueba/Saludar", ["Ana"]));
+        // Get manda los argumentos en la cabecera y llegan al servicio como en el cuerpo.
+        Assert.Equal("Hola Ana", webApp.Services.CreateScope().ServiceProvider.GetRequiredService<HttpClientServices>().Get<string>("Prueba/Saludar", ["Ana", 7], sesion.Guid));
         Assert.Equal("Hola Ana", api.DoFilter<string>(Nombre + ".PruebaSaludar", [sesion, "Ana"]));
         Assert.Equal("Saludar", api.FindMenu("Prueba", "Saludar").Text);
         Assert.Equal("Hola mundo", api.DoMenuEvent<string>("Prueba", "Saludar", sesion));
@@ -170,5 +174,9 @@ public class PluginsManagerTests
         Assert.IsType<PluginsManagerWebApp>(webApp.Services.GetRequiredService<API.IHttpClientErrorPolicy>());
         var salud = await webApp.Services.GetRequiredService<HealthCheckService>().CheckHealthAsync();
         Assert.Equal(HealthStatus.Healthy, salud.Entries["KernelWebAPI"].Status);
+        // La cookie de cultura rige la petición al servicio web.
+        var cultura = new HttpRequestMessage(HttpMethod.Get, "/Prueba/Cultura");
+        cultura.Headers.Add("Cookie", ".AspNetCore.Culture=c=en|uic=en");
+        Assert.Equal("\"en\"", await (await webAPI.GetTestClient().SendAsync(cultura)).Content.ReadAsStringAsync());
     }
 }

@@ -430,7 +430,7 @@ namespace Kernel.Core
                 if (typeof(T) == typeof(string))
                     result = JsonSerializer.Serialize(result);
             }
-            return (T)result;
+            return result == null ? default : (T)result;
         }
 
         /// <summary>

@@ -53,15 +53,19 @@ public class Dispatcher(PluginsManagerWebAPI pluginsManager, ILogger<Dispatcher>
     /// </summary>
     private static async Task<object[]> ReadParametersAsync(HttpRequest request)
     {
+        string parameters;
         if (request.Headers["X-Parameters-In-Body"] == "true")
         {
             // HttpClientServices lo manda en camelCase ({"params": …}); se lee sin distinguir mayúsculas.
             var body = await request.ReadFromJsonAsync<ParametersBody>();
-            using var list = JsonDocument.Parse(body.Params);
-            // Un texto llega como tal (el filtro que lo envía ya lo serializó si así lo pide); lo demás como JSON.
-            return list.RootElement.EnumerateArray().Select(x => (object)(x.ValueKind == JsonValueKind.String ? x.GetString() : x.GetRawText())).ToArray();
+            parameters = body.Params;
         }
-        return request.Headers["Parameters"].Select(x => (object)x).ToArray();
+        else
+            // HTTP une los valores de la cabecera en una línea separada por comas: juntos son una lista JSON.
+            parameters = "[" + string.Join(",", request.Headers["Parameters"].ToArray()) + "]";
+        using var list = JsonDocument.Parse(parameters);
+        // Un texto llega como tal (el filtro que lo envía ya lo serializó si así lo pide); lo demás como JSON.
+        return list.RootElement.EnumerateArray().Select(x => (object)(x.ValueKind == JsonValueKind.String ? x.GetString() : x.GetRawText())).ToArray();
     }
 
     private record ParametersBody(string Params);

@@ -144,6 +144,12 @@ public class StartupWebAPI<TStartup> : Startup<TStartup>, IKernelWebAPI where TS
 
         app.UseHttpsRedirection();
 
+        // Registered before startup so plugins are shut down when the host stops.
+        applicationLifetime.ApplicationStopping.Register(EndApplication);
+
+        // Adds request localization, which must run before routing and the endpoints, then starts the plugins.
+        StartApplication(app);
+
         // Routing must precede authentication and authorization, and those must precede endpoint
         // mapping, or endpoint metadata is not seen.
         app.UseRouting();
@@ -160,11 +166,6 @@ public class StartupWebAPI<TStartup> : Startup<TStartup>, IKernelWebAPI where TS
 
         if (this is IListenerHandler)
             app.UseWebAPIListener();
-
-        // Registered before startup so plugins are shut down when the host stops.
-        applicationLifetime.ApplicationStopping.Register(EndApplication);
-
-        StartApplication(app);
     }
 
     #endregion Public Methods
