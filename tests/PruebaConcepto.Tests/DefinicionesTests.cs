@@ -99,7 +99,10 @@ public class DefinicionesTests : ProgramaContext
     public void LaReglaDeLaTareaSeValidaYSoloSeGuardaSinErrores(string regla, string mensaje)
     {
         var original = Contexto.DefinicionRegla.Single(x => x.DefinicionReglaId == 5).Regla;
-        var pantalla = Pantalla(typeof(DefinicionProductos), 1);
+        var pantalla = Pantalla(typeof(DefinicionProductos), 2);
+        // Al cambiar de producto, el workflow muestra el proceso del producto escogido.
+        pantalla.WaitForElement("select").Change("0");
+        pantalla.WaitForAssertion(() => Assert.Contains("Liquidación RCC", pantalla.Find("table").TextContent));
 
         Abrir(pantalla, "Tareas", "Liquidación RCC", "Grupal: Agrupación RC", "Reglas", "Recargo de la agrupación");
         pantalla.Find("textarea").Change(regla);
@@ -113,13 +116,19 @@ public class DefinicionesTests : ProgramaContext
     [Theory]
     [InlineData(typeof(DefinicionPaquetes), "Flota copia", "RC Contractual (Flota copia)")]
     [InlineData(typeof(DefinicionProductos), "RC copia", "Liquidación RCC")]
+    [InlineData(typeof(CopiarProductos), "RC copia", "RC copia")]
     public void LaCopiaQuedaConSuNombreYSuDefinicion(Type pagina, string nombre, string muestra)
     {
         var pantalla = Pantalla(pagina, 1);
 
-        pantalla.WaitForElement("button[title^=Copiar]").Click();
-        pantalla.Find("input[maxlength='200']").Change(nombre);
-        pantalla.Find("textarea[maxlength='4000']").Change("Copia de prueba");
+        // /CopiarProductos copia sin diálogo: solo pide el nombre.
+        if (pagina == typeof(CopiarProductos)) pantalla.WaitForElement("input").Change(nombre);
+        else
+        {
+            pantalla.WaitForElement("button[title^=Copiar]").Click();
+            pantalla.Find("input[maxlength='200']").Change(nombre);
+            pantalla.Find("textarea[maxlength='4000']").Change("Copia de prueba");
+        }
         pantalla.FindAll("button").Single(b => b.TextContent.StartsWith("Copiar ")).Click();
 
         var combo = pantalla.Find("select");

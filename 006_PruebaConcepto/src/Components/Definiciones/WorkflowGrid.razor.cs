@@ -38,16 +38,20 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
     public ProcesoEntityInfo Proceso { get; set; }
 
     private List<DatosProceso> alp;
+    private ProcesoEntityInfo _procesoCargado;
     [Parameter]
     public List<DatosProceso> DatoProcesos
     {
         get => alp;
         set
         {
-            // Only a new list instance resets the rows and triggers a reload.
-            if (alp != value)
+            // A new list instance, or a new process (Proceso is set before this parameter), resets
+            // the rows and triggers a reload. A tree node re-rendered with its old template gives
+            // the new list with the old process; the process then comes with the same list.
+            if (alp != value || _procesoCargado != Proceso)
             {
                 alp = value;
+                _procesoCargado = Proceso;
                 PasoTareaInfos = null;
                 RefreshData(false);
             }

@@ -49,7 +49,21 @@ namespace PruebaConcepto.Pages.Definiciones
 
         protected void CopiarProducto()
         {
-            Logger.LogTrace("CopiarProducto. RecordId={RecordId}; NombreProducto={NombreProducto}", RecordId, NombreProducto);
+            try
+            {
+                Logger.LogTrace("CopiarProducto. RecordId={RecordId}; NombreProducto={NombreProducto}", RecordId, NombreProducto);
+                // The page has no description field, so the new name is also the description.
+                if (ValvitoService.CopiarEntity(Entity.Producto, RecordId, NombreProducto, NombreProducto))
+                {
+                    NombreProducto = string.Empty;
+                    // Reloads the product list so the combo box shows the copy.
+                    SetupData(true);
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorHandler.ProcessError(ex.Message, "Error en el proceso");
+            }
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
