@@ -2,6 +2,7 @@ using Bunit;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
+using PruebaConcepto.Components.TablasReferencia;
 using PruebaConcepto.Controllers;
 using PruebaConcepto.Models;
 using PruebaConcepto.Pages.TablasReferencia;
@@ -25,15 +26,15 @@ public class TablasReferenciaTests : ProgramaContext
 
     private List<string> Consulta(string sql) => [.. Contexto.Database.SqlQueryRaw<string>(sql)];
 
-    private List<string> Filas() => Consulta($"SELECT concat_ws(' ', zona, valor, to_char(vigencia, 'DD/MM/YYYY')) AS \"Value\" FROM referencia2.{_tabla} ORDER BY 1");
+    private List<string> Filas() => Consulta($"SELECT concat_ws(' ', zona, valor, to_char(fechavigencia, 'DD/MM/YYYY')) AS \"Value\" FROM referencia2.{_tabla} ORDER BY 1");
 
     private int CrearTabla(params string[] filas)
     {
         Servicio.CrearTablaReferencia(_tabla, [new(1) { Nombre = "Zona", Longitud = 20 },
             new(2) { Nombre = "Valor", TipoColumna = TipoColumna.Flotante, PermitirNulos = true },
-            new(3) { Nombre = "Vigencia", TipoColumna = TipoColumna.Fecha, PermitirNulos = true }]);
+            new(3) { Nombre = "Fecha Vigencia", TipoColumna = TipoColumna.Fecha, PermitirNulos = true }]);
         foreach (var fila in filas)
-            Contexto.Database.ExecuteSqlRaw($"INSERT INTO referencia2.{_tabla} (zona, valor, vigencia) VALUES ({fila})");
+            Contexto.Database.ExecuteSqlRaw($"INSERT INTO referencia2.{_tabla} (zona, valor, fechavigencia) VALUES ({fila})");
         return Contexto.ConfiguracionBD.Single(x => x.NombreTabla == _tabla).ConfiguracionBDId;
     }
 
@@ -87,9 +88,16 @@ public class TablasReferenciaTests : ProgramaContext
     {
         var configuracionId = CrearTabla("'Vieja', 1, NULL");
         Subir("mala.csv", "Zona;Valor\r\nEste;1\r\nOeste;dos\r\n");
-        Subir("buena.csv", "Zona;Valor;Vigencia\r\nNorte;10,5;31/01/2024\r\nSur;20;01/02/2024\r\n");
+        Subir("buena.csv", "Zona;Valor;Fecha Vigencia\r\nNorte;10,5;31/01/2024\r\nSur;20;01/02/2024\r\n");
         // Un archivo que no llegó no recibe ids, y los siguientes conservan los suyos.
         List<ArchivoInfo> archivos = [new("falta.csv", 1), new("mala.csv", 25), new("buena.csv", 60)];
+        // Cancelar una carga no deja cancelada la siguiente: al abrir de nuevo, Aceptar la entrega sin cancelar.
+        List<bool> cancelado = [];
+        var carga = Render<UploadFile>(p => p.Add(x => x.Visible, true).Add(x => x.ProcessCompleted, (_, c) => cancelado.Add(c)));
+        carga.FindAll("button").Single(b => b.TextContent == "Cancelar").Click();
+        carga.Render(p => p.Add(x => x.Visible, true));
+        carga.FindAll("button").Single(b => b.TextContent == "Aceptar").Click();
+        Assert.Equal([true, false], cancelado);
 
         Servicio.CargueArchivos(configuracionId, archivos, false, out var archivoIds, out var procesoIds);
         Servicio.EjecuteCargueArchivos(configuracionId, archivos, true, archivoIds, procesoIds);
@@ -104,7 +112,7 @@ public class TablasReferenciaTests : ProgramaContext
     [Fact]
     public void ConsultaListaLasFilasYLasEditaAgregaYElimina()
     {
-        CrearTabla("'Norte', 10.5, '2024-01-31'", "'Sur', 20, '2024-02-01'");
+        CrearTabla("'Norte', 10.5, '2024-01-31'", "'Sur', 20, '2024-02-01'", "'Oeste', NULL, NULL");
         var pantalla = Pantalla(typeof(ConsultaTablaReferencia));
         var fuente = pantalla.FindAll("select")[0].Children.Single(x => x.TextContent == _tabla).GetAttribute("value");
         pantalla.FindAll("select")[0].Change(fuente);
@@ -117,17 +125,24 @@ public class TablasReferenciaTests : ProgramaContext
         pantalla.FindAll("button").Single(b => b.TextContent == "Cerrar").Click();
         pantalla.FindAll("tbody tr a.fa-pencil-alt")[0].Click();
         pantalla.Find(popup + "input[type=text]").Change("Norte editada");
+        pantalla.Find(popup + "input[type=number]").Change("123456789");
         pantalla.FindAll("button").Single(b => b.TextContent == "Aceptar").Click();
+        // Una fila con valores NULL se ve y se edita.
+        pantalla.FindAll("tbody tr").Single(x => x.TextContent.Contains("Oeste")).QuerySelector("a.fa-search")!.Click();
+        pantalla.FindAll("button").Single(b => b.TextContent == "Cerrar").Click();
+        pantalla.FindAll("tbody tr").Single(x => x.TextContent.Contains("Oeste")).QuerySelector("a.fa-pencil-alt")!.Click();
+        pantalla.Find(popup + "input[type=text]").Change("Oeste editada");
+        pantalla.FindAll("button").Single(b => b.TextContent == "Aceptar").Click();
+        // La fila nueva toma la fecha de hoy en "Fecha Vigencia", que no se escribe.
         pantalla.Find("a.oi-plus").Click();
         pantalla.Find(popup + "input[type=text]").Change("Centro");
-        pantalla.Find(popup + "input[type=number]").Change("30");
-        pantalla.Find(popup + "input[type=date]").Change("2024-03-01");
+        pantalla.Find(popup + "input[type=number]").Change("95000000.5");
         pantalla.FindAll("button").Single(b => b.TextContent == "Aceptar").Click();
         pantalla.FindAll("tbody tr").Single(x => x.TextContent.Contains("Sur")).QuerySelector("a.fa-times")!.Click();
         pantalla.FindAll("button").Single(b => b.TextContent == "Si").Click();
 
-        Assert.Equal(["Centro 30 01/03/2024", "Norte editada 10.5 31/01/2024"], Filas());
-        Assert.Equal(2, pantalla.FindAll("tbody tr").Count);
+        Assert.Equal([$"Centro 95000000.5 {DateTime.Today:dd/MM/yyyy}", "Norte editada 123456789 31/01/2024", "Oeste editada"], Filas());
+        Assert.Equal(3, pantalla.FindAll("tbody tr").Count);
     }
 
     protected override void Dispose(bool disposing)

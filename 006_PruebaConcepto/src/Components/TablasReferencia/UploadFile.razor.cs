@@ -41,10 +41,11 @@ namespace PruebaConcepto.Components.TablasReferencia
                     if (value)
                     {
                         Logger.LogTrace("Visible");
-                        // Opening always starts with empty lists, so files from an earlier session
-                        // never reach ProcessCompleted.
+                        // Opening always starts with empty lists and not cancelled, so files and a
+                        // cancellation from an earlier session never reach ProcessCompleted.
                         PendingFiles = [];
                         ProcessedFiles = [];
+                        Canceled = false;
                     }
                     else
                     {

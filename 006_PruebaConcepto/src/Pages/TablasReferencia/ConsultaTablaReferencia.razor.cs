@@ -148,10 +148,10 @@ namespace PruebaConcepto.Pages.TablasReferencia
                     default:
                         break;
                 }
-                // Every configured column gets a default, even when it is left out of the select;
-                // a type not listed gets null. NombreCampoBD must be unique within the table or
-                // Add throws.
-                RegistroDefault.Add(cbd.NombreCampoBD, tempRes);
+                // Every configured column gets a default under its display name Nombre, the key the
+                // form and the insert read, even when it is left out of the select; a type not
+                // listed gets null. Nombre must be unique within the table or Add throws.
+                RegistroDefault.Add(cbd.Nombre, tempRes);
                 // Structure columns linked to a catalogue are left out of the select. A structure
                 // column with no catalogue is listed, and a datetime one is sent as text in
                 // dd/mm/yyyy form (style 103), so the grid receives a string for it, not a
@@ -193,11 +193,12 @@ namespace PruebaConcepto.Pages.TablasReferencia
             {
                 // Each row becomes an ExpandoObject keyed by the result column names, which are
                 // the aliases Nombre plus the key name. The grid, the edit form and the update all
-                // look values up by these names.
+                // look values up by these names. A NULL value becomes null, not DBNull, so the
+                // editors start it empty, as zero or as today.
                 IDictionary<string, object> expandoObject = new System.Dynamic.ExpandoObject();
                 foreach (DataColumn r in Resultado.Columns)
                 {
-                    expandoObject.Add(r.ToString(), item[r.ColumnName]);
+                    expandoObject.Add(r.ToString(), item.IsNull(r) ? null : item[r]);
                 }
                 resul.Add(expandoObject);
             }
@@ -430,12 +431,12 @@ namespace PruebaConcepto.Pages.TablasReferencia
                     Registro[llave] = valorNuevo;
                     break;
                 case (int)PruebaConcepto.Models.TipoColumna.Entero:
-                    // A value that does not parse keeps the old one. A float is boxed as float
-                    // although the form edits it as double.
+                    // A value that does not parse keeps the old one. A Flotante is kept as double,
+                    // as the column and the form's editor are.
                     Registro[llave] = int.TryParse(valorNuevo, out int a) ? int.Parse(valorNuevo) : Registro[llave];
                     break;
                 case (int)PruebaConcepto.Models.TipoColumna.Flotante:
-                    Registro[llave] = float.TryParse(valorNuevo, out float b) ? float.Parse(valorNuevo) : Registro[llave];
+                    Registro[llave] = double.TryParse(valorNuevo, out double b) ? double.Parse(valorNuevo) : Registro[llave];
                     break;
                 // Dates are not handled here; the date editor writes into Registro itself.
                 case (int)PruebaConcepto.Models.TipoColumna.Fecha:
