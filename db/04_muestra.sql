@@ -2,7 +2,9 @@
 -- amparos, un workflow de cinco pasos (Vehículos es condicional), tareas con parámetros globales,
 -- grupales e individuales, reglas de cada tipo y una tabla de referencia (referencia2.vehiculos)
 -- con su configuración. La definición del paquete vale también para el plan Plus de RC
--- extracontractual, que así se cotiza solo con la póliza y los vehículos.
+-- extracontractual, que así se cotiza solo con la póliza y los vehículos. El plan Plus de RC
+-- contractual trae en su propia definición la póliza y los vehículos (prima por pasajero); en el
+-- paquete, escoger ese plan suma esas tareas a las del paquete (sus campos salen dos veces).
 
 INSERT INTO producto.paq_paquete (paq_id, paq_nombre, paq_descripcion) VALUES
     (1, 'Flota de vehículos', 'Responsabilidad civil para flotas de transporte de pasajeros');
@@ -53,26 +55,29 @@ INSERT INTO workflow.tra_transicion (tra_id, tra_nombre, tra_descripcion, tra_sa
     (4, 'Terminar', 'Liquidación a fin', true, NULL, 4, 5),
     (5, 'Suscripción', 'Vehículos a fin: la flota pasa del valor asegurable', true, false, 3, 5);
 
-INSERT INTO producto.def_definicion (def_id, paq_id, pro_id, pla_id) VALUES (1, 1, NULL, 4), (2, NULL, 1, NULL), (3, NULL, 2, NULL);
+INSERT INTO producto.def_definicion (def_id, paq_id, pro_id, pla_id) VALUES (1, 1, NULL, 4), (2, NULL, 1, NULL), (3, NULL, 2, NULL), (4, NULL, NULL, 2);
 
 INSERT INTO producto.dpr_definicionproceso (dpr_id, dpr_nombre, dpr_descripcion, def_id, prc_id, wor_id) VALUES
     (1, 'Cotización flota', 'Cotización del paquete', 1, 1, 1),
     (2, 'Cotización RC contractual', 'Cotización del producto RCC', 2, 1, 1),
-    (3, 'Cotización RC extracontractual', 'Cotización del producto RCE', 3, 1, 1);
+    (3, 'Cotización RC extracontractual', 'Cotización del producto RCE', 3, 1, 1),
+    (4, 'Cotización RC contractual Plus', 'Póliza y vehículos del plan Plus de RCC', 4, 1, 1);
 
 INSERT INTO producto.dta_definiciontarea (dta_id, dta_nombre, dta_descripcion, dpr_id) VALUES
     (1, 'Datos de la póliza', 'Captura del tomador y la vigencia', 1),
     (2, 'Vehículos', 'Captura de los vehículos', 1),
     (3, 'Liquidación RCC', 'Prima de RC contractual por agrupación', 2),
-    (4, 'Liquidación RCE', 'Prima de RC extracontractual', 3);
+    (4, 'Liquidación RCE', 'Prima de RC extracontractual', 3),
+    (5, 'Datos de la póliza RCC', 'Captura del tomador y la vigencia', 4),
+    (6, 'Vehículos RCC', 'Captura de los vehículos y sus pasajeros', 4);
 
-INSERT INTO producto.tpa_tareapaso (tpa_id, pas_id, dta_id) VALUES (1, 2, 1), (2, 3, 2), (3, 4, 3), (4, 4, 4);
+INSERT INTO producto.tpa_tareapaso (tpa_id, pas_id, dta_id) VALUES (1, 2, 1), (2, 3, 2), (3, 4, 3), (4, 4, 4), (5, 2, 5), (6, 3, 6);
 
 INSERT INTO producto.dag_definicionagrupacion (dag_id, dag_nombre, dag_descripcion, dag_identificador) VALUES
     (1, 'Agrupación RC', 'Vehículos agrupados por clasificación de capacidad', 'AgrupacionRC'),
     (2, 'Agrupación RCE', 'Vehículos de RC extracontractual', 'AgrupacionRCE');
 
--- Parámetros: globales (tarea 1), individuales (tarea 2) y grupales (tarea 3, AgrupacionRC).
+-- Parámetros: globales (tareas 1 y 5), individuales (tareas 2 y 6) y grupales (tarea 3, AgrupacionRC).
 INSERT INTO producto.dpa_definicionparametro (dpa_id, dpa_nombre, dpa_descripcion, dpa_identificador, tip_id,
     dpa_entrada, dpa_salida, dpa_captura, dpa_presentacion, dpa_formato, dpa_posicion, dta_id, atp_id, cti_id, dag_id, dag_iddestino, pli_id, cca_id) VALUES
     (1, 'Tomador', 'Nombre del tomador', 'Tomador', 3, true, false, true, true, NULL, 1, 1, 1, 1, NULL, NULL, NULL, 1),
@@ -88,12 +93,29 @@ INSERT INTO producto.dpa_definicionparametro (dpa_id, dpa_nombre, dpa_descripcio
     (11, 'Prima', 'Prima del vehículo', 'Prima', 5, false, true, false, true, 'N0', 5, 2, 3, 2, NULL, 1, NULL, NULL),
     (12, 'Clasificación', 'Clasificación por capacidad de pasajeros', 'ClasificacionCapacidadPasajeros', 3, true, true, false, true, NULL, 1, 3, 2, 1, 1, NULL, NULL, NULL),
     (13, 'Prima', 'Prima de la agrupación', 'Prima', 5, true, true, false, true, 'N0', 2, 3, 2, 2, 1, NULL, NULL, NULL),
-    (14, 'Prima total', 'Prima del vehículo que suma la prima total', 'PrimaSeleccionadaTotal', 5, false, true, false, false, 'N0', 6, 2, 3, 2, NULL, NULL, NULL, NULL);
+    (14, 'Prima total', 'Prima del vehículo que suma la prima total', 'PrimaSeleccionadaTotal', 5, false, true, false, false, 'N0', 6, 2, 3, 2, NULL, NULL, NULL, NULL),
+    (15, 'Tomador', 'Nombre del tomador', 'Tomador', 3, true, false, true, true, NULL, 1, 5, 1, 1, NULL, NULL, NULL, 1),
+    (16, 'Identificación del tomador', 'NIT o cédula del tomador', 'IdTomador', 3, true, false, true, true, NULL, 2, 5, 1, 1, NULL, NULL, NULL, 1),
+    (17, 'Inicio de vigencia', 'Fecha de inicio de la vigencia', 'FechaInicio', 4, true, false, true, true, 'dd/MM/yyyy', 3, 5, 1, 1, NULL, NULL, NULL, 3),
+    (18, 'Fin de vigencia', 'Fecha de fin de la vigencia', 'FechaFin', 4, false, true, false, true, 'dd/MM/yyyy', 4, 5, 1, 1, NULL, NULL, NULL, 3),
+    (19, 'Forma de pago', 'Forma de pago de la prima', 'FormaPago', 3, true, false, true, true, NULL, 5, 5, 1, 1, NULL, NULL, 1, 4),
+    (20, 'Prima RC contractual', 'Prima de RC contractual de todos los vehículos', 'PrimaSeleccionadaRCC', 5, false, true, false, true, 'N0', 6, 5, 1, 2, NULL, NULL, NULL, NULL),
+    (21, 'Prima total', 'Prima de todos los vehículos', 'PrimaSeleccionadaTotal', 5, false, true, false, true, 'N0', 7, 5, 1, 2, NULL, NULL, NULL, NULL),
+    (22, 'Placa', 'Placa del vehículo', 'Placa', 3, true, false, true, true, NULL, 1, 6, 3, 1, NULL, NULL, NULL, 1),
+    (23, 'Zona', 'Zona de circulación', 'Zona', 3, true, false, true, true, NULL, 2, 6, 3, 1, NULL, NULL, NULL, 1),
+    (24, 'Pasajeros', 'Número de pasajeros del vehículo', 'Pasajeros', 1, true, false, true, true, 'N0', 3, 6, 3, 1, NULL, NULL, NULL, 2),
+    (25, 'Clasificación', 'Clasificación por capacidad de pasajeros', 'ClasificacionCapacidadPasajeros', 3, false, true, false, true, NULL, 4, 6, 3, 6, NULL, 1, NULL, NULL),
+    (26, 'Valor asegurado', 'Valor asegurado del vehículo', 'ValorAsegurado', 5, true, false, true, true, 'N0', 5, 6, 3, 1, NULL, NULL, NULL, 2),
+    (27, 'Prima', 'Prima del vehículo', 'Prima', 5, false, true, false, true, 'N0', 6, 6, 3, 2, NULL, 1, NULL, NULL),
+    (28, 'Prima RC contractual', 'Prima del vehículo que suma la prima de RC contractual', 'PrimaSeleccionadaRCC', 5, false, true, false, false, 'N0', 7, 6, 3, 2, NULL, NULL, NULL, NULL),
+    (29, 'Prima total', 'Prima del vehículo que suma la prima total', 'PrimaSeleccionadaTotal', 5, false, true, false, false, 'N0', 8, 6, 3, 2, NULL, NULL, NULL, NULL);
 
 -- Reglas de cada tipo (rti): Función global, individual y grupal, procedimiento de lectura,
 -- método de lectura, SLIP y validación. La regla de Vehículos, paso condicional, decide el paso
 -- siguiente; el método de lectura no tiene clase en el programa (las pruebas traen la suya) y deja
--- sus filas en su propia colección.
+-- sus filas en su propia colección. Las reglas 8 a 11 son las de la póliza y los vehículos del plan
+-- Plus de RC contractual; la 12 pide el slip en la liquidación de RC contractual, con el alcance de
+-- sus otras reglas.
 INSERT INTO producto.dre_definicionregla (dre_id, dre_nombre, dre_descripcion, dre_regla, dre_orden, att_id, atp_id, dag_id, dta_id, uti_id, rti_id) VALUES
     (1, 'Vigencia', 'El fin de la vigencia parte del inicio', 'function vigencia() { FechaFin = FechaInicio; return true; }', 1, 3, 1, NULL, 1, 1, 1),
     (2, 'Vigencia válida', 'El inicio no es posterior al fin', 'function valida() { return FechaInicio <= FechaFin; }', 2, 3, 1, NULL, 1, 1, 5),
@@ -107,7 +129,16 @@ INSERT INTO producto.dre_definicionregla (dre_id, dre_nombre, dre_descripcion, d
     (6, 'Tarifas de la agrupación', 'Lee las tarifas de la agrupación con un método .NET',
         '{"class":"Tarifas.LecturaTarifas","method":"Leer","paramList":[],"scope":"grupal","collection":"TarifasRC","output":[{"field":"Tasa","property":"Tasa"}]}',
         2, 2, 2, 1, 3, 2, 3),
-    (7, 'Slip', 'Muestra el slip de la cotización', 'SlipCotizacion', 1, 1, 1, NULL, 4, 1, 4);
+    (7, 'Slip', 'Muestra el slip de la cotización', 'SlipCotizacion', 1, 1, 1, NULL, 4, 1, 4),
+    (8, 'Vigencia', 'El fin de la vigencia parte del inicio', 'function vigencia() { FechaFin = FechaInicio; return true; }', 1, 3, 1, NULL, 5, 1, 1),
+    (9, 'Vigencia válida', 'El inicio no es posterior al fin', 'function valida() { return FechaInicio <= FechaFin; }', 2, 3, 1, NULL, 5, 1, 5),
+    (10, 'Vehículos del tomador', 'Lee los vehículos del tomador de la tabla de referencia',
+        '{"procedure":"producto.spVehiculosTomador","paramList":[{"name":"tomador","scope":"global","parameter":"IdTomador"}],"scope":"individual","output":[{"field":"Placa","property":"Placa"},{"field":"Zona","property":"Zona"},{"field":"ValorAsegurado","property":"ValorAsegurado"}]}',
+        3, 3, 3, NULL, 5, 1, 2),
+    (11, 'Prima por pasajero', 'Veinticinco mil por pasajero, quince por ciento más en zona rural; más de 19 pasajeros es la otra clasificación; la flota pasa a liquidación si no vale más de dos mil millones',
+        'function primaPasajeros() { ClasificacionCapacidadPasajeros = ''Hasta 19''; if (Pasajeros > 19) ClasificacionCapacidadPasajeros = ''Más de 19''; Prima = Pasajeros * 25000; if (Zona == ''Rural'') Prima = Prima * 1.15; PrimaSeleccionadaRCC = Prima; PrimaSeleccionadaTotal = Prima; return Sumar(''ValorAsegurado'') <= 2000000000; }',
+        1, 1, 3, NULL, 6, 1, 1),
+    (12, 'Slip', 'Muestra el slip de la cotización', 'SlipCotizacion', 3, 1, 2, 1, 3, 1, 4);
 
 -- Tabla de referencia creada como la crea CrearTablaReferencia, con su configuración.
 CREATE TABLE referencia2.vehiculos (

@@ -12,7 +12,7 @@ namespace PruebaConcepto.Tests
 {
     /// <summary>
     /// La cotización sobre la muestra de db/ (bash stubs/SqlServer/start.sh): CotizadorService.ProcesarPaso
-    /// paso a paso con las tareas de la muestra, y la pantalla de paquetes de principio a fin. Las filas
+    /// paso a paso con las tareas de la muestra, y las pantallas de paquetes y productos de principio a fin. Las filas
     /// llevan las marcas que WorkflowsProceso les da desde las definiciones.
     /// </summary>
     public class CotizadorTests : ProgramaContext
@@ -105,10 +105,11 @@ namespace PruebaConcepto.Tests
         /// <summary>
         /// Un paquete de principio a fin en la pantalla, con los servicios del programa: la póliza, los
         /// vehículos del tomador en su grilla (uno borrado, los otros completados, uno nuevo y uno
-        /// pegado), la liquidación y el slip.
+        /// pegado), la liquidación y el slip; luego, en la pantalla de productos, RC contractual con el plan
+        /// Plus, cuyas reglas dan la prima por los pasajeros de cada vehículo.
         /// </summary>
         [Fact]
-        public void LaPantallaDePaquetesCotizaLaMuestraHastaElSlip()
+        public void LasPantallasDePaquetesYProductosCotizanLaMuestraHastaElSlip()
         {
             var pantalla = Pantalla(typeof(CotizadorPaquetes));
             void Boton(string texto) => pantalla.WaitForAssertion(() => pantalla.FindAll("button").First(b => b.TextContent == texto && !b.HasAttribute("disabled")).Click());
@@ -153,6 +154,33 @@ namespace PruebaConcepto.Tests
             var proceso = ProcesoInfo.Deserialize(_scope.ServiceProvider.GetRequiredService<ValvitoService>().GetRutaArchivosProcesos(guid, out _), null);
             Assert.True(proceso.ProcesoTerminado);
             Assert.Equal([9800000d], proceso.Workflows[0].ParametrosGlobales.Single(x => x.Identificador == "PrimaSeleccionadaTotal").Valores.Select(x => Math.Round((double)x, 6)));
+
+            // RC contractual con el plan Plus (la segunda opción) en la pantalla de productos.
+            pantalla = Pantalla(typeof(CotizadorProductos));
+            pantalla.WaitForElement("select").Change("0");
+            pantalla.FindAll("select")[1].Change("1");
+            Boton("Iniciar proceso");
+            Campo("Nombre del tomador", "Transportes Andinos");
+            Campo("NIT o cédula del tomador", "900123456");
+            pantalla.Find("input[type=date]").Change("2025-02-01");
+            pantalla.Find("form select").Change("0");
+            Boton("Procesar datos");
+            Boton("Vehículos");
+            foreach (var (fila, pasajeros) in new[] { (0, "15"), (1, "40"), (2, "19") })
+            {
+                pantalla.WaitForElements("a.fa-pencil-alt")[fila].Click();
+                Campo("Número de pasajeros del vehículo", pasajeros);
+                Boton("Aceptar");
+            }
+            Boton("Procesar datos");
+            Boton("Continuar");
+            Boton("Continuar");
+            Boton("Generar Slip");
+
+            // 375.000 y 475.000 urbanos hasta 19 pasajeros, 1.150.000 rural con 40; 5 % más por agrupación.
+            pantalla.WaitForAssertion(() => Assert.Contains(">2000000<", pantalla.Markup));
+            Assert.Contains(">892500<", pantalla.Markup);
+            Assert.Contains(">1207500<", pantalla.Markup);
         }
     }
 }
