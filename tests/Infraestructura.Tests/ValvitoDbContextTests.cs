@@ -53,7 +53,7 @@ public class ValvitoDbContextTests
 
         var reglas = contexto.DefinicionRegla.Where(r => r.ReglaTipoId == 1 || r.ReglaTipoId == 5).OrderBy(r => r.DefinicionReglaId).ToList();
 
-        Assert.Equal(4, reglas.Count);
+        Assert.Equal(7, reglas.Count);
         Assert.All(reglas, r => Assert.Equal(Compiler.State.Ok, Compiler.Compiler.Compile(r.Regla).State));
     }
 
