@@ -82,6 +82,18 @@ public class CompilerTests
         Assert.Equal(recargo, salida.TryGetValue("recargo", out var r) ? r : null);
     }
 
+    [Fact]
+    public void BloqueVacio_SeCompilaComoSentenciaSinInstrucciones()
+    {
+        var fila = new ExpandoObject() as IDictionary<string, object>;
+        fila["edad"] = 30;
+
+        var salida = Ejecutar("function (edad) { {} if (edad >= 18) {} else tarifa = 50; {} return 1; }", fila);
+
+        Assert.False(salida.ContainsKey("tarifa"));
+        Assert.Equal(1, salida["value"]);
+    }
+
     [Theory]
     [InlineData("function () { x = ; return x; }", "Syntax error, unexpected SEMICOLON")]
     [InlineData("function () { return !x; }", "Syntax error, unexpected NOT")]

@@ -62,7 +62,7 @@ public static class ProgramExtensions
                  }
                  // Arguments are: path template, minimum level, per-category levels, no JSON, 1
                  // GiB per file (1073741824 bytes), 31 retained files, and the output template.
-                 loggingBuilder.AddFile($"Logs/{{Date}}.log ", defaultLogLevel, logLevelFileLogger, false, 1073741824L, 31, "{Timestamp:o} [{Level:u3}] {Message} {NewLine}{Exception}");
+                 loggingBuilder.AddFile($"Logs/{{Date}}.log", defaultLogLevel, logLevelFileLogger, false, 1073741824L, 31, "{Timestamp:o} [{Level:u3}] {Message} {NewLine}{Exception}");
              }
          });
     }
@@ -100,7 +100,7 @@ public static class ProgramExtensions
                 }
             }
             // Uses the same file settings as the host-builder version above; keep the two in step.
-            builder.Logging.AddFile($"Logs/{{Date}}.log ", defaultLogLevel, logLevelFileLogger, false, 1073741824L, 31, "{Timestamp:o} [{Level:u3}] {Message} {NewLine}{Exception}");
+            builder.Logging.AddFile($"Logs/{{Date}}.log", defaultLogLevel, logLevelFileLogger, false, 1073741824L, 31, "{Timestamp:o} [{Level:u3}] {Message} {NewLine}{Exception}");
         }
 
         return builder;

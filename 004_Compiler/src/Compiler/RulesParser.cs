@@ -257,7 +257,7 @@ namespace Compiler
                     CurrentSemanticValue = ifstmt(ValueStack[ValueStack.Depth - 3], ValueStack[ValueStack.Depth - 1], empty());
                     break;
                 case 18:
-                    CurrentSemanticValue = empty();
+                    CurrentSemanticValue = new LexValue { Instructions = new List<Instruction>() };
                     break;
                 case 19:
                     CurrentSemanticValue = ValueStack[ValueStack.Depth - 2];
