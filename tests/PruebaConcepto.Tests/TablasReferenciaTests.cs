@@ -138,11 +138,45 @@ public class TablasReferenciaTests : ProgramaContext
         pantalla.Find(popup + "input[type=text]").Change("Centro");
         pantalla.Find(popup + "input[type=number]").Change("95000000.5");
         pantalla.FindAll("button").Single(b => b.TextContent == "Aceptar").Click();
+        // El número que no se escribe se guarda como el 0 que muestra el formulario.
+        pantalla.Find("a.oi-plus").Click();
+        Assert.Equal("0", pantalla.Find(popup + "input[type=number]").GetAttribute("value"));
+        pantalla.Find(popup + "input[type=text]").Change("Este");
+        pantalla.FindAll("button").Single(b => b.TextContent == "Aceptar").Click();
         pantalla.FindAll("tbody tr").Single(x => x.TextContent.Contains("Sur")).QuerySelector("a.fa-times")!.Click();
         pantalla.FindAll("button").Single(b => b.TextContent == "Si").Click();
 
-        Assert.Equal([$"Centro 95000000.5 {DateTime.Today:dd/MM/yyyy}", "Norte editada 123456789 31/01/2024", "Oeste editada"], Filas());
-        Assert.Equal(3, pantalla.FindAll("tbody tr").Count);
+        Assert.Equal([$"Centro 95000000.5 {DateTime.Today:dd/MM/yyyy}", $"Este 0 {DateTime.Today:dd/MM/yyyy}", "Norte editada 123456789 31/01/2024", "Oeste editada"], Filas());
+        Assert.Equal(4, pantalla.FindAll("tbody tr").Count);
+    }
+
+    [Fact]
+    public void ConsultaPaginaLasFilasQueNoCabenEnUnaPaginaDe15()
+    {
+        CrearTabla([.. Enumerable.Range(1, 16).Select(i => $"'Zona{i:00}', {i}, NULL")]);
+        var pantalla = Pantalla(typeof(ConsultaTablaReferencia));
+        var fuente = pantalla.FindAll("select")[0].Children.Single(x => x.TextContent == _tabla).GetAttribute("value");
+        pantalla.FindAll("select")[0].Change(fuente);
+        pantalla.FindAll("button").Single(b => b.TextContent == "Consultar").Click();
+        Assert.Equal(15, pantalla.FindAll("tbody tr").Count);
+
+        pantalla.FindAll("a").Single(a => a.TextContent == "›").Click();
+        Assert.Contains("Zona16", Assert.Single(pantalla.FindAll("tbody tr")).TextContent);
+    }
+
+    [Fact]
+    public void CrearTablaInlineEmpiezaConSusFilasYLaEdicionConservaLoQueNoCambia()
+    {
+        var pantalla = Render<CrearTablaReferenciaInline>();
+        Assert.Equal(Enumerable.Range(1, 10), pantalla.Instance.FilasTabla.Select(x => x.FilaTablaId));
+
+        pantalla.Find("input[placeholder='Nombre de la tabla de referencia a crear']").Change(_tabla);
+        pantalla.FindAll("tbody tr a.fa-pencil-alt")[1].Click();
+        pantalla.Find("tbody tr input[type=text]").Change("Otra");
+        pantalla.FindAll("a").Single(a => a.TextContent == "Guardar").Click();
+
+        var fila = pantalla.Instance.FilasTabla[1];
+        Assert.Equal((2, "Otra", TipoColumna.Entero), (fila.FilaTablaId, fila.Nombre, fila.TipoColumna));
     }
 
     protected override void Dispose(bool disposing)

@@ -286,8 +286,8 @@ namespace PruebaConcepto.Pages.TablasReferencia
                 Dictionary<string, object> actual = new Dictionary<string, object>();
                 foreach (var item in regDef)
                 {
-                    // A new row starts with the current time in date columns and null everywhere
-                    // else; the defaults from ConsultaTabla only decide the type. Because the keys
+                    // A new row starts with the current time in date columns, with the zero the
+                    // form shows in number columns and null everywhere else. Because the keys
                     // come from a dictionary, TryAdd always succeeds here.
                     object def = GetDefaultValue(item.Value);
                     if (!actual.TryAdd(item.Key, def))
@@ -307,7 +307,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
             {
                 return DateTime.Now;
             }
-            return null;
+            return stype == typeof(int) || stype == typeof(double) ? source : null;
         }
 
         private void AsignarValoresPopUp(IDictionary<string, object> parametro, bool esNuevo, bool esEditable)
@@ -532,9 +532,8 @@ namespace PruebaConcepto.Pages.TablasReferencia
                 builder.AddAttribute(41, "RowClick", new Action<DataGridRowClickEventArgs<dynamic>>(OnRowClick));
                 builder.AddAttribute(42, "HorizontalScrollBarMode", ScrollBarMode.Auto);
                 builder.AddAttribute(43, "VerticalScrollBarMode", ScrollBarMode.Auto);
-                // The pager appears only when there are more than 20 rows, although a page holds
-                // 15.
-                builder.AddAttribute(44, "ShowPager", DataSource.Count > 20);
+                // The pager appears once the rows fill more than one page of 15.
+                builder.AddAttribute(44, "ShowPager", DataSource.Count > 15);
                 builder.AddAttribute(45, "SelectionMode", DataGridSelectionMode.OptimizedMultipleSelection);
                 builder.AddAttribute(46, "VerticalScrollableHeight", 400);
                 builder.AddAttribute(47, "PagerNavigationMode", PagerNavigationMode.Auto);

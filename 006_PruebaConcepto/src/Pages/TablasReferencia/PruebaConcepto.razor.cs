@@ -55,13 +55,13 @@ namespace PruebaConcepto.Pages.TablasReferencia
 
     for (int i = 0; i < 10; i++)
     {
-        new Models.FilaTabla(i + 1)
+        FilasTabla.Add(new Models.FilaTabla(i + 1)
         {
             Nombre = $"Nombre{i}",
             TipoColumna = TiposColumna[i % (TiposColumna.Count - 1)],
             PermitirNulos = i % 2 == 0 
 
-        };
+        });
     }
 
   }
@@ -85,7 +85,10 @@ namespace PruebaConcepto.Pages.TablasReferencia
     var myDataItem = FilasTabla.FirstOrDefault(x => x.Nombre == dataItem.Nombre);
     if (myDataItem is not null)
     {
-      var newDataItem = CreateDataItem<Models.FilaTabla>(newValues);
+      // newValues holds only the edited fields, so they are laid over the row's current values.
+      var valores = CreateRowData(myDataItem);
+      foreach (var valor in newValues) valores[valor.Key] = valor.Value;
+      var newDataItem = CreateDataItem<Models.FilaTabla>(valores);
       UpdateDataItem(myDataItem, newDataItem);
     }
   }
@@ -147,9 +150,9 @@ namespace PruebaConcepto.Pages.TablasReferencia
   }
   Models.FilaTabla CreateNewRow()
   {
-    // The new id is the current maximum plus one; ids 1 to 10 give 11. Max throws when FilasTabla
-    // is empty.
-    var newRow = new Models.FilaTabla(FilasTabla.Max(x => x.FilaTablaId) + 1);
+    // The new id is the current maximum plus one; ids 1 to 10 give 11, and an empty FilasTabla
+    // gives 1.
+    var newRow = new Models.FilaTabla(FilasTabla.Select(x => x.FilaTablaId).DefaultIfEmpty().Max() + 1);
     var values = CreateRowData(newRow);
     OnRowInserting(values);
     return newRow;
