@@ -138,16 +138,11 @@ public class TablasReferenciaTests : ProgramaContext
         pantalla.Find(popup + "input[type=text]").Change("Centro");
         pantalla.Find(popup + "input[type=number]").Change("95000000.5");
         pantalla.FindAll("button").Single(b => b.TextContent == "Aceptar").Click();
-        // El número que no se escribe se guarda como el 0 que muestra el formulario.
-        pantalla.Find("a.oi-plus").Click();
-        Assert.Equal("0", pantalla.Find(popup + "input[type=number]").GetAttribute("value"));
-        pantalla.Find(popup + "input[type=text]").Change("Este");
-        pantalla.FindAll("button").Single(b => b.TextContent == "Aceptar").Click();
         pantalla.FindAll("tbody tr").Single(x => x.TextContent.Contains("Sur")).QuerySelector("a.fa-times")!.Click();
         pantalla.FindAll("button").Single(b => b.TextContent == "Si").Click();
 
-        Assert.Equal([$"Centro 95000000.5 {DateTime.Today:dd/MM/yyyy}", $"Este 0 {DateTime.Today:dd/MM/yyyy}", "Norte editada 123456789 31/01/2024", "Oeste editada"], Filas());
-        Assert.Equal(4, pantalla.FindAll("tbody tr").Count);
+        Assert.Equal([$"Centro 95000000.5 {DateTime.Today:dd/MM/yyyy}", "Norte editada 123456789 31/01/2024", "Oeste editada"], Filas());
+        Assert.Equal(3, pantalla.FindAll("tbody tr").Count);
     }
 
     [Fact]

@@ -286,8 +286,8 @@ namespace PruebaConcepto.Pages.TablasReferencia
                 Dictionary<string, object> actual = new Dictionary<string, object>();
                 foreach (var item in regDef)
                 {
-                    // A new row starts with the current time in date columns, with the zero the
-                    // form shows in number columns and null everywhere else. Because the keys
+                    // A new row starts with the current time in date columns and null everywhere
+                    // else; the defaults from ConsultaTabla only decide the type. Because the keys
                     // come from a dictionary, TryAdd always succeeds here.
                     object def = GetDefaultValue(item.Value);
                     if (!actual.TryAdd(item.Key, def))
@@ -307,7 +307,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
             {
                 return DateTime.Now;
             }
-            return stype == typeof(int) || stype == typeof(double) ? source : null;
+            return null;
         }
 
         private void AsignarValoresPopUp(IDictionary<string, object> parametro, bool esNuevo, bool esEditable)
