@@ -10,6 +10,7 @@ using Kernel.WebAPI;
 using Kernel.WebApp;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -21,8 +22,9 @@ using Microsoft.IdentityModel.Tokens;
 namespace Kernel.Tests;
 
 /// <summary>
-/// Plugin de prueba. En la Web API publica /Prueba/Saludar, que pide sesión, /Prueba/Anotar y /Prueba/Cultura; en
-/// la aplicación web tiene el filtro y la acción que llaman a esos servicios, y un menú.
+/// Plugin de prueba. En la Web API publica /Prueba/Saludar, /Prueba/Privado, que pide el permiso 1, /Prueba/Usuario,
+/// /Prueba/Anotar y /Prueba/Cultura; en la aplicación web tiene el filtro y la acción que llaman a esos servicios, y
+/// un menú. El filtro Instancia devuelve el propio plugin.
 /// </summary>
 public class PluginPrueba(API.Services kernelAPI, string pluginPath) : PluginModuleBase<PluginPrueba>(kernelAPI, pluginPath, "Prueba")
 {
@@ -30,7 +32,10 @@ public class PluginPrueba(API.Services kernelAPI, string pluginPath) : PluginMod
     {
         Actions.Add(this.CreateAction("Saludado", args => ((List<string>)args[0]).Add("Hola")));
         Filters.Add(this.CreateFilter<string>("Saludo", args => "Hola " + args[0], serializeResult: false));
-        PluginWebServices.Add(this.CreateFilterAndWebService<string>("Saludar", args => "Hola " + (args.Length > 0 ? args[0] : "mundo"), permissionId: 1));
+        Filters.Add(this.CreateFilter<IPluginModule>("Instancia", args => this, serializeResult: false));
+        PluginWebServices.Add(this.CreateFilterAndWebService<string>("Saludar", args => "Hola " + (args.Length > 0 ? args[0] : "mundo")));
+        PluginWebServices.Add(this.CreateFilterAndWebService<string>("Privado", args => "Secreto", permissionId: 1));
+        PluginWebServices.Add(this.CreateFilterAndWebService<string>("Usuario", args => APIServices.ApplicationServices.GetRequiredService<IHttpContextAccessor>().HttpContext.User.Identity?.Name));
         PluginWebServices.Add(this.CreateFilterAndWebService<string>("Cultura", args => CultureInfo.CurrentCulture.Name, permissionId: -1));
         Filters.Add(this.CreateFilterWebAPIService<string>("Prueba", "Saludar", 1, "PruebaSaludar", null));
         MenuInfos.Add(this.CreateMenuInfo("Prueba", "Saludar", 1, "PruebaSaludar", "Saludar", 1, null));

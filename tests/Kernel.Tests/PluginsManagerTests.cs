@@ -1,14 +1,19 @@
+using System.Data;
 using System.Net.Http.Json;
 using Kernel.API;
 using Kernel.Core;
 using Kernel.Core.Security;
+using Kernel.Plugins;
 using Kernel.Plugins.Events;
 using Kernel.WebApp;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
+using Microsoft.Extensions.Logging.Abstractions;
+using NE.Seguridad.Servicios.Security;
 using static Kernel.Tests.Entorno;
 using Action = Kernel.Plugins.Events.Action;
 
@@ -33,6 +38,31 @@ public class PluginsManagerTests
         Assert.True(guardado.GetProperty("IsInstalled").GetBoolean());
         Assert.True(guardado.GetProperty("IsActivated").GetBoolean());
         Assert.Contains(guardado.GetProperty("PluginEventAttributes").EnumerateArray(), x => x.GetProperty("FullEventName").GetString() == Nombre + ".Saludo");
+    }
+
+    [Fact]
+    public async Task StartPlugins_DeNuevoLiberaLosPluginsQueReemplaza()
+    {
+        using var entorno = new Entorno();
+        using var host = await entorno.Iniciar<StartupPrueba>();
+        var api = host.Services.GetRequiredService<API.Services>();
+        var anterior = api.DoFilter<IPluginModule>(Nombre + ".Instancia", []);
+
+        host.Services.GetRequiredService<PluginsManager>().StartPlugins();
+
+        Assert.NotSame(anterior, api.DoFilter<IPluginModule>(Nombre + ".Instancia", []));
+        Assert.False(anterior.IsActivated);
+        Assert.Empty(anterior.Filters);
+    }
+
+    [Fact]
+    public void RemoveServices_QuitaElServicioRegistradoQueDescribeOtroDescriptor()
+    {
+        var servicios = new ServiceCollection().AddScoped<IPluginModule, PluginPrueba>();
+
+        servicios.RemoveServices([ServiceDescriptor.Scoped(typeof(IPluginModule), typeof(PluginPrueba))]);
+
+        Assert.Empty(servicios);
     }
 
     [Fact]
@@ -119,21 +149,26 @@ public class PluginsManagerTests
     }
 
     [Theory]
-    [InlineData(Secreto, "kernel", "app", 200, "\"Hola Ana\"")]
-    [InlineData("otro secreto de treinta y dos bytes o más", "kernel", "app", 401, "No autorizado")]
-    [InlineData(Secreto, "otro", "app", 401, "No autorizado")]
-    [InlineData(Secreto, "kernel", "otra", 401, "No autorizado")]
-    public async Task ServicioWeb_AtiendePorHttpConElJwtDelSecretoEmisorYAudienciaConfigurados(string secreto, string emisor, string audiencia, int estado, string respuesta)
+    [InlineData(Secreto, "kernel", "app", "\"ana\"")]
+    [InlineData("otro secreto de treinta y dos bytes o más", "kernel", "app", "null")]
+    [InlineData(Secreto, "otro", "app", "null")]
+    [InlineData(Secreto, "kernel", "otra", "null")]
+    public async Task ServicioWeb_AtiendePorHttpConElJwtDelSecretoEmisorYAudienciaConfigurados(string secreto, string emisor, string audiencia, string usuario)
     {
         using var entorno = new Entorno();
         using var host = await entorno.Iniciar<StartupSegura>(Jwt);
-        var peticion = new HttpRequestMessage(HttpMethod.Post, "/Prueba/Saludar") { Content = JsonContent.Create(new { Params = "[\"Ana\"]" }) };
-        peticion.Headers.Add("X-Parameters-In-Body", "true");
-        peticion.Headers.Authorization = new("Bearer", Token(secreto, emisor, audiencia));
+        async Task<(int, string)> Llamar(string servicio)
+        {
+            var peticion = new HttpRequestMessage(HttpMethod.Post, "/Prueba/" + servicio) { Content = JsonContent.Create(new { Params = "[\"Ana\"]" }) };
+            peticion.Headers.Add("X-Parameters-In-Body", "true");
+            peticion.Headers.Authorization = new("Bearer", Token(secreto, emisor, audiencia));
+            using var resultado = await host.GetTestClient().SendAsync(peticion);
+            return ((int)resultado.StatusCode, await resultado.Content.ReadAsStringAsync());
+        }
 
-        using var resultado = await host.GetTestClient().SendAsync(peticion);
-
-        Assert.Equal((estado, respuesta), ((int)resultado.StatusCode, await resultado.Content.ReadAsStringAsync()));
+        Assert.Equal((200, usuario), await Llamar("Usuario"));
+        // El permiso 1 pide un usuario con esa operación; el inicio de sesión de aquí no conoce a nadie.
+        Assert.Equal((401, "No autorizado"), await Llamar("Privado"));
     }
 
     [Fact]
@@ -144,7 +179,25 @@ public class PluginsManagerTests
         using var scope = host.Services.CreateScope();
         scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext();
 
-        Assert.Null(await scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>().FindByNameAsync("ana"));
+        var usuarios = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>();
+
+        Assert.Null(await usuarios.FindByNameAsync("ana"));
+        // El id es el del usuario de seguridad, el mismo en cada búsqueda.
+        Assert.Equal("7", await usuarios.GetUserIdAsync(new ApplicationUser("ana", new NEUser { Id = 7 })));
+    }
+
+    [Fact]
+    public void Seguridad_UnaConexionNuevaNoCierraLaQueOtraPeticionUsa()
+    {
+        var cadena = Environment.GetEnvironmentVariable("ConnectionStrings__DefaultConnection") ?? "Host=localhost;Database=cotizador;Username=cotizador;Password=cotizador";
+        var configuracion = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:SeguridadConnection"] = cadena }).Build();
+        using var seguridad = new NEUserManager(configuracion, NullLogger<NEUserManager>.Instance, new HttpContextAccessor());
+        using var primera = CConexion.Proveedor.Conexion();
+        primera.Open();
+
+        using var segunda = CConexion.Proveedor.Conexion();
+
+        Assert.Equal(ConnectionState.Open, primera.State);
     }
 
     [Fact]
@@ -162,15 +215,19 @@ public class PluginsManagerTests
         webApp.Services.GetRequiredService<TokensManager>().AddToken(vencida);
 
         Assert.Equal("Hola Ana", api.WepAPICallback<string>(sesion.Guid, "Prueba/Saludar", ["Ana"]));
-        // Get manda los argumentos en la cabecera y llegan al servicio como en el cuerpo.
-        Assert.Equal("Hola Ana", webApp.Services.CreateScope().ServiceProvider.GetRequiredService<HttpClientServices>().Get<string>("Prueba/Saludar", ["Ana", 7], sesion.Guid));
+        Assert.Equal("ana", api.WepAPICallback<string>(sesion.Guid, "Prueba/Usuario", []));
+        // Get manda los argumentos en la cabecera y llegan al servicio como en el cuerpo; sin sesión va sin token.
+        var cliente = webApp.Services.CreateScope().ServiceProvider.GetRequiredService<HttpClientServices>();
+        Assert.Equal("Hola Ana", cliente.Get<string>("Prueba/Saludar", ["Ana", 7], sesion.Guid));
+        Assert.Equal("Hola mundo", cliente.Get<string>("Prueba/Saludar", null));
         Assert.Equal("Hola Ana", api.DoFilter<string>(Nombre + ".PruebaSaludar", [sesion, "Ana"]));
         Assert.Equal("Saludar", api.FindMenu("Prueba", "Saludar").Text);
         Assert.Equal("Hola mundo", api.DoMenuEvent<string>("Prueba", "Saludar", sesion));
         api.DoAction(Nombre + ".PruebaAnotar", [sesion, Path.Combine(web.Carpeta, "Anotado.txt")]);
         Assert.Equal("Hola", File.ReadAllText(Path.Combine(web.Carpeta, "Anotado.txt")));
-        // Un rechazo del backend da el valor por omisión; el chequeo de salud lo ve responder.
-        Assert.Null(api.WepAPICallback<string>(vencida.Guid, "Prueba/Saludar", ["Ana"]));
+        // El backend no acepta el token vencido, y un rechazo suyo da el valor por omisión; el chequeo de salud lo ve responder.
+        Assert.Null(api.WepAPICallback<string>(vencida.Guid, "Prueba/Usuario", []));
+        Assert.Null(api.WepAPICallback<string>(sesion.Guid, "Prueba/Privado", ["Ana"]));
         Assert.IsType<PluginsManagerWebApp>(webApp.Services.GetRequiredService<API.IHttpClientErrorPolicy>());
         var salud = await webApp.Services.GetRequiredService<HealthCheckService>().CheckHealthAsync();
         Assert.Equal(HealthStatus.Healthy, salud.Entries["KernelWebAPI"].Status);

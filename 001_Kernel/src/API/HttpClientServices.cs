@@ -46,8 +46,8 @@ public class HttpClientServices
             tokenGuid,
             _settings.KernelWebAPIHost);
 
-        // Throws if no access token is found; a null tokenGuid returns null here, and reading
-        // token.AccessToken below then throws.
+        // Throws if no access token is found; a null tokenGuid returns null here, and the call
+        // then goes without a token.
         var token = VerifyLoginToken(tokenGuid);
         // Arguments travel in the body as a JSON "Params" string; with no arguments content stays
         // null and the POST carries no body.
@@ -55,7 +55,7 @@ public class HttpClientServices
 
         // Set after SetupHeaders, so the bearer header and the parameter headers belong to the
         // same call.
-        _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token.AccessToken);
+        _httpClient.DefaultRequestHeaders.Authorization = token == null ? null : new AuthenticationHeaderValue("Bearer", token.AccessToken);
 
         // Runs on the thread pool and blocks with Wait, so the async call cannot deadlock on a
         // captured context; a thrown KernelException reaches the caller wrapped in an
@@ -93,8 +93,8 @@ public class HttpClientServices
     } // End of WepAPICallback
 
     /// <summary>
-    /// With sendToken false, or tokenGuid null, no Authorization header is set here, so the one
-    /// left by the previous call is sent.
+    /// With sendToken false no Authorization header is set here, so the one left by the previous
+    /// call is sent; with tokenGuid null the call goes without one.
     /// </summary>
     public T Get<T>(string requestUri, object[]? args, string? tokenGuid = null, bool sendToken = true, bool throwException = true)
     {
@@ -105,7 +105,7 @@ public class HttpClientServices
         if (sendToken)
         {
             var token = VerifyLoginToken(tokenGuid);
-            _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token.AccessToken);
+            _httpClient.DefaultRequestHeaders.Authorization = token == null ? null : new AuthenticationHeaderValue("Bearer", token.AccessToken);
         }
 
         // The returned content is dropped because a GET has no body; the arguments go only in the
@@ -156,7 +156,7 @@ public class HttpClientServices
         if (sendToken)
         {
             var token = VerifyLoginToken(tokenGuid);
-            _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token.AccessToken);
+            _httpClient.DefaultRequestHeaders.Authorization = token == null ? null : new AuthenticationHeaderValue("Bearer", token.AccessToken);
         }
         // Arguments go in headers here because the body is taken by data.
         SetupHeaders<T>(args);
@@ -203,8 +203,7 @@ public class HttpClientServices
             _contextAccessor?.HttpContext?.User?.Identity?.Name,
             tokenGuid);
 
-        // A null tokenGuid returns null instead of throwing, so callers that still read
-        // AccessToken fail there.
+        // A null tokenGuid returns null instead of throwing, and the callers then send no token.
         if (tokenGuid == null) return null; // Caso del Get de Kernel.WebApp.Login
 
         LoginToken token = null;

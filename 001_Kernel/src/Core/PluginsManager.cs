@@ -711,7 +711,8 @@ namespace Kernel.Core
                     {
                         Logger.LogInformation("Removiendo el plugin {PluginName} de la lista de plugins", plugin.PluginName);
                         Plugins.Remove(plugin);
-                        var assembly = Assemblies.FirstOrDefault(x => x.Location == plugin.PluginPath);
+                        // Matched by the plugin type's assembly: one loaded in memory has no Location.
+                        var assembly = Assemblies.FirstOrDefault(x => x == plugin.Type.Assembly);
                         if (assembly != null)
                         {
                             Logger.LogInformation($"Remove del Assembly del plugin");
@@ -733,6 +734,13 @@ namespace Kernel.Core
                 }
                 if (string.IsNullOrEmpty(pluginName))
                 {
+                    // Each plugin stops notifying this manager and is disposed, as a named one is.
+                    foreach (var plugin in plugins)
+                    {
+                        plugin.NotifyUninstalled -= OnClearPlugin;
+                        plugin.NotifyChanged -= OnPluginChanged;
+                        plugin.Dispose();
+                    }
                     Plugins.Clear();
                     Assemblies.Clear();
                     MonitoringEnabled = false;
@@ -829,6 +837,10 @@ namespace Kernel.Core
 
             Logger.LogDebug("Los tipos encontrados son: {types}", types.Select(x => x.FullName));
             types.ForEach(pluginType => CreatePluginTypeInstance(loader, pluginType, assembly));
+            // A loader that gave no new plugin (its types were already loaded) is not kept, so it
+            // is released here.
+            if (!_pluginLoaders.Contains(loader))
+                loader.PluginLoader.Dispose();
             return true;
         }
 

@@ -30,9 +30,10 @@ public static class ServicesExtensions
             foreach (var descriptor in serviceDescriptors.ToList())
             {
                 // Duplicates are detected by implementation full name and service short name; a
-                // descriptor without an ImplementationType throws a NullReferenceException in this
-                // test.
-                if (!services.Any(x => x.ImplementationType?.FullName == descriptor.ImplementationType.FullName
+                // descriptor without an ImplementationType (a factory or an instance) only by
+                // itself.
+                if (!services.Any(x => descriptor.ImplementationType == null ? x == descriptor
+                    : x.ImplementationType?.FullName == descriptor.ImplementationType.FullName
                     && x.ServiceType?.Name == descriptor.ServiceType.Name))
                 {
                     try
@@ -62,12 +63,14 @@ public static class ServicesExtensions
         {
             foreach (var descriptor in serviceDescriptors.ToList())
             {
-                // The match check compares by name, but Remove takes the given descriptor
-                // instance, so nothing is removed unless that same instance is in the collection.
-                if (services.Any(x => x.ImplementationType?.FullName == descriptor.ImplementationType.FullName
-                    && x.ServiceType?.Name == descriptor.ServiceType.Name))
+                // The match is the same as when it was added, and the registered descriptor that
+                // matches is the one removed, whichever instance the caller passes.
+                var registered = services.FirstOrDefault(x => descriptor.ImplementationType == null ? x == descriptor
+                    : x.ImplementationType?.FullName == descriptor.ImplementationType.FullName
+                    && x.ServiceType?.Name == descriptor.ServiceType.Name);
+                if (registered != null)
                 {
-                    services.Remove(descriptor);
+                    services.Remove(registered);
                 }
             }
         }

@@ -573,6 +573,7 @@ namespace Kernel.Plugins
                 if (disposing)
                 {
                     // Código para hacer limpieza de las propiedades o campos administrados
+                    (PluginServices as IDisposable)?.Dispose();
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
                     GC.Collect();

@@ -70,7 +70,12 @@ public class NEUserManager : IDisposable
 		if (string.IsNullOrEmpty(userName) || pluginService == null)
 			return false;
 
-		return true;
+		// El usuario debe existir y tener entre sus operaciones el permiso del servicio.
+		if (!VerifyUser(userName, out var usuario))
+			return false;
+
+		usuario.FillData();
+		return usuario.Operations.Contains(pluginService.ModuleService.PermissionId);
 	}
 
 	private bool VerifyUser(string userName, out CUsuarioEx usuario)
@@ -95,8 +100,9 @@ public class NEUserManager : IDisposable
 
 	private SqlConnection SecurityConection()
 	{
-		_securityConection?.Close();
-		return _securityConection = new SqlConnection(_connectionString);
+		// Cada llamada tiene su propia conexión, y quien la pide la cierra: el proveedor es de todas
+		// las peticiones, así que cerrar la anterior cortaría la consulta de otra petición.
+		return new SqlConnection(_connectionString);
 	}
 
 	protected virtual void Dispose(bool disposing)

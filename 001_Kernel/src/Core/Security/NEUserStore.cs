@@ -22,7 +22,8 @@ public class NEUserStore(NEUserManager userManager) : UserStore
 	///<inheritdoc/>
 	public override Task<string> GetUserIdAsync(ApplicationUser user, CancellationToken cancellationToken)
 	{
-		return Task.FromResult(user.Id.ToString());
+		// El id del usuario de seguridad: IdentityUser pone un Guid nuevo en cada ApplicationUser.
+		return Task.FromResult(user.Usuario.Id.ToString());
 	}
 
 	///<inheritdoc/>
