@@ -28,7 +28,7 @@ namespace Kernel.Plugins
             // Returns null, not an empty list, when the list file does not exist.
             if (File.Exists(pluginsPath))
             {
-                var pluginsList = JsonSerializer.Deserialize<b<List<Configuration>>>(File.ReadAllText(pluginsPath))?.Plugins;
+                var pluginsList = JsonSerializer.Deserialize<b<List<Configuration>>>(File.ReadAllText(pluginsPath))?.Plugins ?? [];
                 var manifestInstalls = new List<ManifestInstall>();
                 foreach (var plugin in pluginsList)
                 {
@@ -238,24 +238,24 @@ namespace Kernel.Plugins
         public static string LoginToken { get; set; }
         public SpecflowTests()
         {
-            // The static configuration doubles as a "logged in" flag. Only the first instance
-            // reads appsettings.json and posts the login. Later instances reuse KernelWebAPIHost
-            // and LoginToken.
+            // The static configuration doubles as a "logged in" flag, set once the login has
+            // completed. Until then each instance reads appsettings.json and posts the login.
+            // Later instances reuse KernelWebAPIHost and LoginToken.
             if (_configuration == null)
             {
-                _configuration = new ConfigurationBuilder()
+                var configuration = new ConfigurationBuilder()
                   .SetBasePath(Directory.GetCurrentDirectory())
                   .AddJsonFile("appsettings.json", optional: false, reloadOnChange: true)
                   .Build();
 
                 LoginModel loginModel = new()
                 {
-                    UserName = _configuration.GetValue<string>("UserName", "admin"),
-                    Password = _configuration.GetValue<string>("Password", ""),
+                    UserName = configuration.GetValue<string>("UserName", "admin"),
+                    Password = configuration.GetValue<string>("Password", ""),
                     CultureName = "en"
                 };
 
-                KernelWebAPIHost = _configuration.GetValue<string>("ServiceSettings:KernelWebAPIHost", "");
+                KernelWebAPIHost = configuration.GetValue<string>("ServiceSettings:KernelWebAPIHost", "");
                 // Blocks the constructor until login completes. With ThrowOnAnyError, a failed
                 // login surfaces from Wait as an AggregateException.
                 Task.Run(async () =>
@@ -273,6 +273,7 @@ namespace Kernel.Plugins
                     // send nothing.
                     LoginToken = Newtonsoft.Json.JsonConvert.DeserializeObject<LoginToken>(r.Content)?.AccessToken;
                 }).Wait();
+                _configuration = configuration;
             }
         }
 

@@ -23,12 +23,13 @@ public class WebServiceFilter<T> : Filter<T>, IWebServiceFilter
     }
 
     /// <summary>
-    /// Copy constructor: rebuilds the base filter from the source, then copies the other
-    /// properties.
+    /// Copy constructor: rebuilds the base filter from the source, takes its module service, which
+    /// is read-only and so not copied as a property, then copies the other properties.
     /// </summary>
     public WebServiceFilter(WebServiceFilter<T> webServiceInfo) :
         base(webServiceInfo.PluginModuleName, webServiceInfo.EventName, webServiceInfo.FilterCallback, webServiceInfo.Priority, webServiceInfo.SerializeResult)
     {
+        ModuleService = webServiceInfo.ModuleService;
         this.CopyObjectProperties(webServiceInfo);
     }
 

@@ -21,10 +21,12 @@ public class WebService : Event, IEventWebAPIService
     }
 
     /// <summary>
-    /// Copy constructor: base fields first, then every remaining property from the source.
+    /// Copy constructor: base fields first, then the module service, which is read-only and so
+    /// not copied as a property, and every remaining property from the source.
     /// </summary>
     public WebService(WebService webServiceInfo) : base(webServiceInfo.PluginModuleName, webServiceInfo.EventName, webServiceInfo.Priority)
     {
+        ModuleService = webServiceInfo.ModuleService;
         this.CopyObjectProperties(webServiceInfo);
     }
 

@@ -27,12 +27,12 @@ public class EventTypeConverter : JsonConverter<EventType>
         }
 
         // Enum.TryParse accepts names and numeric strings, including numbers that match no defined
-        // member.
-        if (Enum.TryParse<EventType>(type, out var enumValue)) return enumValue;
+        // member, so the value must also be a defined member.
+        if (Enum.TryParse<EventType>(type, out var enumValue) && Enum.IsDefined(enumValue)) return enumValue;
 
         if (int.TryParse(type, out int value) && Enum.IsDefined(typeof(EventType), value)) return (EventType)value;
-        // When nothing parses, the default EventType value is returned instead of throwing.
-        return enumValue;
+        // When nothing parses (an unknown name, null or a fraction), the JSON is rejected.
+        throw new JsonException($"EventType inválido: {type}");
     }
 
     public override void Write(Utf8JsonWriter writer, EventType pluginRequestType, JsonSerializerOptions options) => writer.WriteStringValue(pluginRequestType.ToString());
