@@ -1,7 +1,10 @@
 using System.Transactions;
 using Bunit;
+using DevExpress.Blazor;
 using Infraestructura.Data;
+using Infraestructura.Models.POCO;
 using Microsoft.Extensions.DependencyInjection;
+using PruebaConcepto.Components;
 using PruebaConcepto.Components.Definiciones;
 using PruebaConcepto.Models;
 using PruebaConcepto.Pages.Definiciones;
@@ -91,6 +94,77 @@ public class DefinicionesTests : ProgramaContext
 
         Assert.Equal([("Semestral", "Semestral vencido"), ("Trimestral", "Trimestral")],
             Contexto.ParametroValor.Where(x => x.ParametroListaId == 1).OrderBy(x => x.Nombre).AsEnumerable().Select(x => (x.Nombre, x.Valor)));
+    }
+
+    [Fact]
+    public void ParametrosListaPopupNoAceptaDosFilasNuevasConElMismoNombre()
+    {
+        var popup = Render<ParametrosListaPopup>(p => p.Add(x => x.EntityInfo, new EntityInfo(1, "Formas de pago", Entity.ParametroLista))
+            .Add(x => x.ShowPopup, true));
+        foreach (var valor in new[] { "T1", "T2" })
+        {
+            popup.Find("a.oi-plus").Click();
+            popup.FindAll("form input[type=text]")[0].Change("Trimestral");
+            popup.FindAll("form input[type=text]")[1].Change(valor);
+            popup.Find("form").Submit();
+        }
+
+        Assert.Contains("Ya existe un parámetro con el nombre Trimestral", popup.Find(".validation-message").TextContent);
+        Assert.Equal("T1", Assert.Single(popup.Instance.Data, x => x.Nombre == "Trimestral").Valor);
+    }
+
+    [Fact]
+    public void ElArbolDeProcesosCambiaDeEntidadAntesDeTenerRegistroMaestro()
+    {
+        var arbol = Render<DefinicionProcesosTreeView>(p => p.Add(x => x.EntityInfo, new EntityInfo(1, "RC Contractual", Entity.Producto)));
+
+        arbol.Render(p => p.Add(x => x.EntityInfo, new EntityInfo(2, "RC Extracontractual", Entity.Producto)));
+
+        Assert.NotNull(arbol.Find(".spinner"));
+    }
+
+    [Fact]
+    public void UnRegistroMaestroSinGuardarQuedaSeleccionado()
+    {
+        var pagina = Render<CopiarProductos>(p => p.Add(x => x.RecordId, 1));
+        var nuevo = new EntityInfo(0, "Producto nuevo", Entity.Producto);
+
+        pagina.InvokeAsync(() => pagina.Instance.MasterRecord = nuevo);
+
+        Assert.Same(nuevo, pagina.Instance.MasterRecord);
+    }
+
+    [Fact]
+    public void LosAmparosDelPlanSonHojasDelArbol()
+    {
+        var pantalla = Pantalla(typeof(DefinicionProductos), 1);
+        pantalla.WaitForAssertion(() => Assert.Contains("Amparos", pantalla.Markup));
+
+        Abrir(pantalla, "Amparos");
+
+        var amparo = pantalla.FindAll("li > div").Single(d => d.Children.Length > 1 && d.Children[1].TextContent.Trim() == "Muerte accidental");
+        Assert.Empty(amparo.Children[0].TextContent);
+    }
+
+    [Fact]
+    public void ElWorkflowMuestraComoTextoLaRamaCompletaDespuesDeSuPaso()
+    {
+        // Si la regla de Vehículos da falso, el workflow sigue a Revisión y termina en Aprobación.
+        Paso Paso(string nombre) => new() { Nombre = nombre, Descripcion = nombre, TipoPasoId = 4, RolId = 1, UbicacionPasoId = 1, WorkflowId = 1 };
+        var revision = Paso("Revisión");
+        var aprobacion = Paso("Aprobación");
+        Contexto.Transicion.Single(x => x.TransicionId == 5).PasoFinal = revision;
+        Contexto.Transicion.Add(new Transicion { Nombre = "Aprobar", Descripcion = "Aprobar", PasoInicial = revision, PasoFinal = aprobacion });
+        Contexto.SaveChanges();
+
+        var pantalla = Pantalla(typeof(DefinicionProductos), 1);
+        pantalla.WaitForAssertion(() => Assert.Contains("Aprobación", pantalla.Find("table").TextContent));
+
+        Assert.Equal(["Inicio", "Datos de la póliza", "Vehículos", "Revisión", "Aprobación", "Liquidación", "Fin"],
+            pantalla.Find("table").QuerySelectorAll("tbody tr").Select(x => x.Children[0].TextContent));
+        var columnas = Render(pantalla.FindComponent<DxDataGrid<IDictionary<string, object>>>().Instance.Columns);
+        Assert.Equal(3, columnas.FindComponents<DxDataGridColumn>().Count);
+        Assert.Empty(columnas.FindComponents<DxDataGridDateEditColumn>());
     }
 
     [Theory]

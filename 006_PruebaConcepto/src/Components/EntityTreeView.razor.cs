@@ -259,20 +259,20 @@ namespace PruebaConcepto.Components
                 foreach (EntityInfo subEntity in GetSubEntity())
                 {
                     // Only the first child is expanded, and only when it is not a coverage. The
-                    // shared field is overwritten per child and ends holding the last child's
-                    // value.
-                    TreeViewNodeExpanded = ++position == 1 && subEntity.Entity < Entity.Amparo;
-                    // Coverages fall through to the else branch only if an entity kind greater
-                    // than Amparo exists.
-                    if (subEntity.Entity <= Entity.Amparo)
+                    // value is kept per child, so the nested fragment reads its own child's value
+                    // and the header node's TreeViewNodeExpanded is left alone.
+                    var expanded = ++position == 1 && subEntity.Entity < Entity.Amparo;
+                    // Coverages have no children of their own, so they take the else branch as
+                    // plain leaves.
+                    if (subEntity.Entity < Entity.Amparo)
                     {
                         builder.OpenComponent<DxTreeViewNode>(17);
                         builder.AddComponentParameter(18, "Text", subEntity.Nombre);
-                        builder.AddComponentParameter(19, "Expanded", TreeViewNodeExpanded);
+                        builder.AddComponentParameter(19, "Expanded", expanded);
                         builder.AddComponentParameter(20, "Nodes", (RenderFragment)(nodesBuilder =>
                         {
                             nodesBuilder.OpenComponent<DxTreeViewNode>(21);
-                            nodesBuilder.AddComponentParameter(22, "Expanded", TreeViewNodeExpanded);
+                            nodesBuilder.AddComponentParameter(22, "Expanded", expanded);
                             nodesBuilder.AddComponentParameter(23, "Template", (RenderFragment<ITreeViewNodeInfo>)(context => templateBuilder =>
                             {
                                 // Each child reuses this component, which gets the same Datos so

@@ -27,8 +27,7 @@ public abstract class PaginaBase<T> : ComponentBase<T> where T : ComponentBase
             if (_recordId != value)
             {
                 _recordId = value;
-                // A zero id means no record; it clears the master record, which in turn sets the
-                // id to zero again and stops there because the value no longer changes.
+                // A zero id means no record; it clears the master record.
                 if (value == 0)
                 {
                     MasterRecord = null;
@@ -47,8 +46,9 @@ public abstract class PaginaBase<T> : ComponentBase<T> where T : ComponentBase
                 Logger.LogTrace("PaginaBase.MasterRecord changed from {oldValue} to {newValue}",
                                  _masterRecord, value);
                 _masterRecord = value;
-                // Keeps the id in step with the record; a null record gives id zero.
-                RecordId = _masterRecord?.RecordId ?? 0;
+                // Keeps the id in step with the record; a null record gives id zero. The field is
+                // set directly, so a record with id zero (not yet saved) is not cleared again.
+                _recordId = _masterRecord?.RecordId ?? 0;
                 // Timing restarts on every new master record.
                 TotalElapsedTime = Kernel.Helpers.Helpers.NEStopwatch.StartNew();
                 MasterRecordChanged();

@@ -1117,7 +1117,9 @@ namespace PruebaConcepto.Services
                                 // the one just added, which keeps branch steps in walk order.
                                 index++;
                             }
-                            while (tareaPasoInfoAux2?.DestinoId > 0);
+                            // The branch's last step (destination 0) is placed too; the next pass
+                            // then finds no step and stops.
+                            while (tareaPasoInfoAux2 != null);
                         }
                     }
                 }

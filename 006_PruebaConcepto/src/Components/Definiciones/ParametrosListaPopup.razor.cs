@@ -166,11 +166,11 @@ namespace PruebaConcepto.Components.Definiciones
             // attempt does not stay on screen after the name is corrected.
             ResultMessage = string.Empty;
 
-            // The duplicate check skips the row whose ParametroValorId matches the one being
-            // edited, so an existing row can be saved under its own name. Names are compared with
+            // The duplicate check skips the row being edited (by reference, since unsaved rows all
+            // share id -1), so a row can be saved under its own name. Names are compared with
             // ==, which is exact and case-sensitive: "Tasa" and "tasa" are treated as different
             // names.
-            if (Data.Any(x => x.ParametroValorId != EditContext.ParametroValorId && x.Nombre == EditContext.Nombre))
+            if (Data.Any(x => x != EditContext.DataItem && x.Nombre == EditContext.Nombre))
             {
                 ResultMessage = $"Ya existe un parámetro con el nombre {EditContext.Nombre}";                
             }

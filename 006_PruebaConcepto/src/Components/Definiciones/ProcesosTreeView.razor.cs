@@ -101,12 +101,12 @@ namespace PruebaConcepto.Components.Definiciones
             }
 
             // TreeView is only captured once the tree has rendered, which requires DatoProcesos to
-            // be non-null.
+            // be non-null; until then there is nothing to collapse.
             if (stateHasChanged)
             {
                 // Collapsing first means the new data does not inherit the expansion state of the
                 // previous record.
-                TreeView.CollapseAll();
+                TreeView?.CollapseAll();
                 StateHasChanged();
             }
         }

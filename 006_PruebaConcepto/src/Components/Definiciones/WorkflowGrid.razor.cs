@@ -168,7 +168,7 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
             // instead of 350px.
             foreach (var campo in PasoTareaInfos.FirstOrDefault())
             {
-                builder.OpenComponent<DxDataGridDateEditColumn>(0);
+                builder.OpenComponent<DxDataGridColumn>(0);
                 builder.AddAttribute(1, "Field", campo.Key);
                 builder.AddAttribute(2, "Width", ++columna == 2 ? "100px" : "350px");
                 builder.CloseComponent();

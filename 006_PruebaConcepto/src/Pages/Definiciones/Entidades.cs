@@ -247,8 +247,8 @@ namespace PruebaConcepto.Pages.Definiciones
             // the package is resolved.
             if (WorkflowId > 0 && (_workflow == null || updateRecords))
             {
-                _workflow = Workflows.FirstOrDefault(x =>  x.RecordId == WorkflowId);
-                Workflow = _workflow;
+                var workflow = Workflows.FirstOrDefault(x =>  x.RecordId == WorkflowId);
+                Workflow = workflow;
             }
         }
 
