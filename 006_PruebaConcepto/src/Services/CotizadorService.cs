@@ -459,7 +459,7 @@ namespace PruebaConcepto.Services
                                 itemNombre.Tipo = (Modelos.Tipo)parametroAux.TipoId;
                                 if (parametroAux.DefinicionAgrupacion != null)
                                 {
-                                    itemNombre.DefinicionAgrupacion = parametroAux.DefinicionAgrupacion.Nombre;
+                                    itemNombre.DefinicionAgrupacion = parametroAux.DefinicionAgrupacion.Identificador;
                                     itemNombre.DefinicionAgrupacionId = parametroAux.DefinicionAgrupacion.DefinicionAgrupacionId;
                                 }
                                 if (parametroAux.DefinicionAgrupacionIdDestino.HasValue)
@@ -467,7 +467,7 @@ namespace PruebaConcepto.Services
                                     DefinicionAgrupacion? agrupacionDestino = _valvitoDbContext.DefinicionAgrupacion.Where(x => x.DefinicionAgrupacionId == parametroAux.DefinicionAgrupacionIdDestino).FirstOrDefault();
                                     if (agrupacionDestino != null)
                                     {
-                                        itemNombre.DefinicionAgrupacionDestino = agrupacionDestino.Nombre;
+                                        itemNombre.DefinicionAgrupacionDestino = agrupacionDestino.Identificador;
                                         itemNombre.DefinicionAgrupacionIdDestino = agrupacionDestino.DefinicionAgrupacionId;
                                     }
                                 }
@@ -851,7 +851,7 @@ namespace PruebaConcepto.Services
 
         /// <summary>
         /// Turns the grouped result into parameter rows. Each cell is checked against a group-scope
-        /// definition of this task and group name. When none is found, the cell keeps the type
+        /// definition of this task and group identifier. When none is found, the cell keeps the type
         /// inferred from its value and is not PasoActual, so it is never consolidated again. This
         /// runs one database query per cell, so the cost grows with rows times columns.
         /// </summary>
@@ -867,7 +867,7 @@ namespace PruebaConcepto.Services
                 foreach (string Column in nombres)
                 {
                     ParametrosReglas itemNombre = new ParametrosReglas();
-                    DefinicionParametro? parametroAux = _valvitoDbContext.DefinicionParametro.Where(x => x.Identificador == Column && x.DefinicionTareaId == Tareaid && x.AlcanceTipoId == (int)TipoAlcance.Grupal && x.DefinicionAgrupacion.Nombre == grupo).Include(y => y.DefinicionAgrupacion).Include(z => z.DefinicionAgrupacionIdDestinoNavigation).FirstOrDefault();
+                    DefinicionParametro? parametroAux = _valvitoDbContext.DefinicionParametro.Where(x => x.Identificador == Column && x.DefinicionTareaId == Tareaid && x.AlcanceTipoId == (int)TipoAlcance.Grupal && x.DefinicionAgrupacion.Identificador == grupo).Include(y => y.DefinicionAgrupacion).Include(z => z.DefinicionAgrupacionIdDestinoNavigation).FirstOrDefault();
                     // Cells that SQL returns as NULL arrive as DBNull.Value, which maps to
                     // Desconocido unless a definition is found.
                     itemNombre.Valor = fila[Column];
@@ -909,7 +909,7 @@ namespace PruebaConcepto.Services
                         itemNombre.Tipo = (Modelos.Tipo)parametroAux.TipoId;
                         if (parametroAux.DefinicionAgrupacion != null)
                         {
-                            itemNombre.DefinicionAgrupacion = parametroAux.DefinicionAgrupacion.Nombre;
+                            itemNombre.DefinicionAgrupacion = parametroAux.DefinicionAgrupacion.Identificador;
                             itemNombre.DefinicionAgrupacionId = parametroAux.DefinicionAgrupacion.DefinicionAgrupacionId;
                         }
                         if (parametroAux.DefinicionAgrupacionIdDestino.HasValue)
@@ -917,7 +917,7 @@ namespace PruebaConcepto.Services
                             DefinicionAgrupacion? agrupacionDestino = _valvitoDbContext.DefinicionAgrupacion.Where(x => x.DefinicionAgrupacionId == parametroAux.DefinicionAgrupacionIdDestino).FirstOrDefault();
                             if (agrupacionDestino != null)
                             {
-                                itemNombre.DefinicionAgrupacionDestino = agrupacionDestino.Nombre;
+                                itemNombre.DefinicionAgrupacionDestino = agrupacionDestino.Identificador;
                                 itemNombre.DefinicionAgrupacionIdDestino = agrupacionDestino.DefinicionAgrupacionId;
                             }
                         }
@@ -931,7 +931,7 @@ namespace PruebaConcepto.Services
             bool encontrado = false;
             foreach (KeyValuePair<GrupoInfo, List<ListaParametrosReglas>> keyValue in ListaVariablesCotizador.ParametrosGrupales)
             {
-                // The group is matched by Identificador, while the query above filters by Nombre.
+                // The group is matched by Identificador, as in the query above.
                 if (keyValue.Key.Identificador == grupo)
                 {
                     encontrado = true;
