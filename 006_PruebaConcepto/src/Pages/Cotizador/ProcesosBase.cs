@@ -192,12 +192,13 @@ namespace PruebaConcepto.Pages.Cotizador
             var listaZonas = string.Join(",", zonas.Distinct());
             var riesgos = new List<Riesgo>();
 
-            // Zones and uses are paired by position after Distinct, so each use needs a zone at
-            // the same index. A vehicle limit that is missing becomes 0.
+            // Zones and uses are paired by position after Distinct; a use with no zone at its
+            // index, as when the vehicles share one zone, takes the list of zones. A vehicle limit
+            // that is missing becomes 0.
             for (var i = 0; i < usoVehiculos.Count; i++)
             {
                 var limite = capacidadPasajero?.Count > i ? capacidadPasajero[i] : 0;
-                var riesgo = new Riesgo(zonas[i], usoVehiculos[i], limite);
+                var riesgo = new Riesgo(zonas.Count > i ? zonas[i] : listaZonas, usoVehiculos[i], limite);
                 riesgos.Add(riesgo);
             }
 
@@ -208,11 +209,12 @@ namespace PruebaConcepto.Pages.Cotizador
 
             var primasRc = EncuentreValores<double>(ProcesoInfo, TipoAlcance.PorGrupos, "Prima", "AgrupacionRC").ToList();
             var primasRce = EncuentreValores<double>(ProcesoInfo, TipoAlcance.PorGrupos, "Prima", "AgrupacionRCE")?.ToList();
-            var clasificacionRc = EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorGrupos, "ClasificacionCapacidadPasajeros", "AgrupacionRC").Distinct().ToList();
+            var clasificacionRc = EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorGrupos, "ClasificacionCapacidadPasajeros", "AgrupacionRC").ToList();
 
             var primaInfos = new List<PrimaInfo>();
             // Each passenger classification takes the RC and RCE premiums at the index where it
-            // first appears in the RC group. A missing RCE list gives 0.
+            // first appears in the RC group; the classifications are not de-duplicated, so that
+            // index is the row of the premium lists. A missing RCE list gives 0.
             foreach (var ruso in clasificacions)
             {
                 var indice = clasificacionRc.IndexOf(ruso);
