@@ -17,7 +17,8 @@ namespace PruebaConcepto.Pages.Cotizador
 		private EntityInfo _plan;
 		/// <summary>
 		/// Setting the same value does nothing. A new plan turns on the busy indicator, takes
-		/// RecordId from MasterRecord (0 when there is none) and enables the start button.
+		/// RecordId from MasterRecord (0 when there is none) and enables the start button; a null
+		/// plan disables it.
 		/// </summary>
 		public EntityInfo Plan
 		{
@@ -32,7 +33,7 @@ namespace PruebaConcepto.Pages.Cotizador
 					_plan = value;
 					IsBussy = true;
                     RecordId = MasterRecord?.RecordId ?? 0;
-                    CanProcessParameters = true;
+                    CanProcessParameters = value != null;
 				}
 			}
 		}
@@ -77,8 +78,10 @@ namespace PruebaConcepto.Pages.Cotizador
 			}
 			else
 			{
-				// With no product chosen, WorkflowId is set to -2.
+				// With no product chosen, WorkflowId is set to -2 and there is no plan to choose.
 				WorkflowId = -2;
+				Planes = null;
+				Plan = null;
 			}
 		}
 
