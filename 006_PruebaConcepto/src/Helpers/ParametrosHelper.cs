@@ -32,10 +32,10 @@ namespace PruebaConcepto.Helpers
         public static string GetItemFormato(ParametroInfoEx? item)
         {
             // Every non-currency item returns its format unchanged; a null item also enters this
-            // branch.
+            // branch and gives null.
             if (item?.Tipo != Tipo.Moneda)
             {
-                return item.Formato;
+                return item?.Formato;
             }
             string? itemFormat = item.Formato;
             // A COP definition forces "C0" before the checks below, so none of them can replace
@@ -87,11 +87,10 @@ namespace PruebaConcepto.Helpers
             var temp = source.Replace(" de ", "").Replace(" a ", "");
             temp = Regex.Replace(temp, @"[^0-9a-zA-Z]+", "", RegexOptions.Compiled);
 
-            // TrimStart removes every leading copy of that same digit, so "11abc" becomes "abc",
-            // but "12abc" becomes "2abc".
+            // TrimStart removes every leading digit, so "11abc" and "12abc" both become "abc".
             if (temp.Length > 0 && (temp[0] >= 48) && (temp[0] <= 57)) //Si el primer carácter es un número.
             {
-                temp = temp.TrimStart(temp[0]);
+                temp = temp.TrimStart("0123456789".ToCharArray());
             }
 
             return temp;

@@ -115,10 +115,9 @@ public class DefinicionParametroInfoEx : INotifyPropertyChanged, IDisposable
         {
             if (_isProcessed != value)
             {
-                // Handlers run before the field changes, so reading IsProcessed inside them still
-                // gives the old value.
-                OnPropertyChanged(this, new PropertyChangedEventArgs(nameof(IsProcessed)));
+                // The field changes before the handlers run, so they read the new value.
                 _isProcessed = value;
+                OnPropertyChanged(this, new PropertyChangedEventArgs(nameof(IsProcessed)));
             }
         }
     }

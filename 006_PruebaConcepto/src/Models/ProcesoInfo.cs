@@ -102,8 +102,9 @@ namespace PruebaConcepto.Models
                 var pasoTransicionInfo = resultadoCondicion ? pasoTransicionInfos.FirstOrDefault() : pasoTransicionInfos.LastOrDefault();
                 if (pasoTransicionInfo == null || pasoTransicionInfo.DestinoId == 0) return null;
 
-                // If no step has DestinoId this yields null and the next line throws.
+                // If no step has DestinoId the destination step is missing and null is returned.
                 pasoInfo = workflowsInfo.Pasos.FirstOrDefault(x => x.PasoId == pasoTransicionInfo.DestinoId);
+                if (pasoInfo is null) return null;
             }
 
             
