@@ -41,6 +41,28 @@ public class PantallasTests : ProgramaContext
         Assert.Contains("Plus", pantalla.Markup);
     }
 
+    /// <summary>
+    /// Cotizador de productos: el proceso se inicia solo con un producto y uno de sus planes elegidos.
+    /// </summary>
+    [Fact]
+    public void CotizadorProductosIniciaSoloConProductoYPlan()
+    {
+        var pantalla = Pantalla(typeof(CotizadorProductos));
+        void Elegir(int lista, string opcion) => pantalla.WaitForAssertion(() => pantalla.FindAll("select")[lista].Change(opcion));
+        void Iniciar(bool habilitado) => pantalla.WaitForAssertion(() =>
+            Assert.Equal(habilitado, !pantalla.FindAll("button").Single(b => b.TextContent == "Iniciar proceso").HasAttribute("disabled")));
+
+        Elegir(0, "0");
+        Elegir(1, "1");
+        Iniciar(true);
+        // Otro producto con dos planes deja el plan sin elegir.
+        Elegir(0, "1");
+        Iniciar(false);
+        Elegir(1, "0");
+        Elegir(0, "-1");
+        Iniciar(false);
+    }
+
     [Fact]
     public void ParametrosGridGuardaLaFilaEditada()
     {

@@ -1,3 +1,4 @@
+using Bunit;
 using Infraestructura.Data;
 using Infraestructura.Extensions;
 using Microsoft.AspNetCore.Hosting;
@@ -5,9 +6,14 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.EntityFrameworkCore;
+using Modelos;
+using PruebaConcepto.Helpers;
 using PruebaConcepto.Models;
+using PruebaConcepto.Pages.Cotizador;
+using PruebaConcepto.Reports.Models;
 using PruebaConcepto.Pages.TablasReferencia;
 using PruebaConcepto.Services;
+using System.Text.Json;
 using TablasReferencia.Data;
 using Xunit;
 
@@ -86,6 +92,72 @@ public class ServiciosTests : IDisposable
     }
 
     [Fact]
+    public void AlMarcarElPasoProcesadoQuienEscuchaLeeElValorNuevo()
+    {
+        var workflow = Servicio.GetDefinicionParametros("Cotización", -1, 1, [1, 2], [1, 3], [1]).Workflows[0];
+        var paso = ProcesoInfo.GetDefinicionParametroInfo(workflow, workflow.PasoId, false, false);
+        bool? leido = null;
+        paso.PropertyChanged += (_, e) => leido = e.PropertyName == nameof(paso.IsProcessed) ? paso.IsProcessed : leido;
+
+        paso.IsProcessed = true;
+
+        Assert.True(leido);
+    }
+
+    [Fact]
+    public void GetItemFormatoDeUnParametroNuloEsNulo()
+    {
+        Assert.Null(ParametrosHelper.GetItemFormato(null));
+    }
+
+    /// <summary>
+    /// Las filas que la tarea de vehículos reagrupa en AgrupacionRC toman la definición grupal de esa
+    /// agrupación (aquí, la prima de la agrupación definida en la misma tarea) y se consolidan.
+    /// </summary>
+    [Fact]
+    public void LasFilasReagrupadasTomanLaDefinicionDeSuAgrupacionYSeConsolidan()
+    {
+        var contexto = _scope.ServiceProvider.GetRequiredService<ValvitoDbContext>();
+        using var transaccion = contexto.Database.BeginTransaction();
+        contexto.DefinicionParametro.Where(x => x.DefinicionParametroId == 13).ExecuteUpdate(x => x.SetProperty(p => p.DefinicionTareaId, 2));
+        ParametrosReglas P(string identificador, object valor, bool salida = false) => new() { Identificador = identificador, Valor = valor, Entrada = !salida, Salida = salida, PasoActual = true };
+        ListaParametrosReglas Vehiculo(string clase, double valor) => [P("Zona", "Urbana"), P("ClasificacionCapacidadPasajeros", clase), P("ValorAsegurado", valor), P("Prima", null, true), P("PrimaSeleccionadaTotal", null, true)];
+        var pedido = new ListaVariablesCotizador { DefinicionTareaIds = [2], ParametrosIndividuales = [Vehiculo("Hasta 19", 100000000), Vehiculo("Más de 19", 50000000)] };
+
+        var respuesta = _scope.ServiceProvider.GetRequiredService<CotizadorService>().ProcesarPaso(pedido, out _);
+
+        Assert.Equal("", respuesta.MensajeOperacion);
+        var prima = respuesta.ParametrosGrupales.Single(x => x.Key.Identificador == "AgrupacionRC").Value[0].Single(x => x.Identificador == "Prima");
+        Assert.Equal((true, Consolidacion.Suma, "AgrupacionRC"), (prima.PasoActual, prima.Consolidacion, prima.DefinicionAgrupacion));
+        Assert.Equal(3000000, (double)respuesta.ParametrosGlobales.Single(x => x.Identificador == "Prima").Valor, 4);
+    }
+
+    /// <summary>
+    /// El slip del proceso terminado: dos usos de vehículo en la misma zona, y la agrupación RC con una
+    /// clase repetida antes de otra; cada clase toma la prima de su primera fila.
+    /// </summary>
+    [Fact]
+    public async Task ElSlipLlevaCadaUsoConSuZonaYCadaClaseConSuPrima()
+    {
+        IdentificadoresInfo Valores(string identificador, params object[] valores) => new(identificador, Modelos.Tipo.Texto, []) { Valores = [.. valores] };
+        var proceso = new ProcesoInfo("Cotización", -1, -1, [1], [1], [2])
+        {
+            Workflows = [new WorkflowsInfo(1, [], [], [], [], [Valores("Zona", "Urbana", "Urbana"), Valores("UsoVehiculo", "Particular", "Público"), Valores("ClasificacionCapacidadPasajeros", "Hasta 19", "Más de 19")],
+                new() { [new GrupoInfo(1, "AgrupacionRC", "Agrupación RC")] = [Valores("ClasificacionCapacidadPasajeros", "Hasta 19", "Hasta 19", "Más de 19"), Valores("Prima", 100d, 200d, 300d)] })
+                { MostrarSlip = true, ProcesoTerminado = true }]
+        };
+        using var contexto = new BunitContext();
+        contexto.Services.AddFallbackServiceProvider(_scope.ServiceProvider);
+        var pagina = contexto.Render<PaginaCotizacion>();
+
+        await pagina.InvokeAsync(() => pagina.Instance.Terminar(proceso));
+
+        var slip = JsonSerializer.Deserialize<SlipCotizacionReportModel>(File.ReadAllText(Path.Combine(_carpeta, "SlipCotizacion.json")));
+        Assert.Equal([("Urbana", "Particular"), ("Urbana", "Público")], slip.Riesgos.Select(x => (x.Zona, x.UsoVehiculo)));
+        Assert.Equal([("Hasta 19", 100d), ("Más de 19", 300d)], slip.Primas.Select(x => (x.Clase, x.Prima)));
+    }
+
+    [Fact]
     public void GetCargueArchivosMuestraElArchivoRegistradoPendiente()
     {
         using var transaccion = _scope.ServiceProvider.GetRequiredService<TablasReferenciaDbContext>().Database.BeginTransaction();
@@ -102,6 +174,16 @@ public class ServiciosTests : IDisposable
     {
         _scope.Dispose();
         Directory.Delete(_carpeta, true);
+    }
+
+    /// <summary>Una página de cotización a la que se le entrega el proceso terminado.</summary>
+    private sealed class PaginaCotizacion() : ProcesosBase<PaginaCotizacion>(1, "Cotización")
+    {
+        public void Terminar(ProcesoInfo proceso)
+        {
+            ProcesoInfo = proceso;
+            NotifyStateHasChanged(this);
+        }
     }
 
     private sealed class Entorno : IWebHostEnvironment
