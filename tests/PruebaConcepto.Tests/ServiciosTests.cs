@@ -134,27 +134,32 @@ public class ServiciosTests : IDisposable
 
     /// <summary>
     /// El slip del proceso terminado: dos usos de vehículo en la misma zona, y la agrupación RC con una
-    /// clase repetida antes de otra; cada clase toma la prima de su primera fila.
+    /// clase repetida antes de otra; cada clase toma la prima de su primera fila. RC extracontractual,
+    /// sin vehículos, también llega a su slip.
     /// </summary>
     [Fact]
     public async Task ElSlipLlevaCadaUsoConSuZonaYCadaClaseConSuPrima()
     {
-        IdentificadoresInfo Valores(string identificador, params object[] valores) => new(identificador, Modelos.Tipo.Texto, []) { Valores = [.. valores] };
-        var proceso = new ProcesoInfo("Cotización", -1, -1, [1], [1], [2])
-        {
-            Workflows = [new WorkflowsInfo(1, [], [], [], [], [Valores("Zona", "Urbana", "Urbana"), Valores("UsoVehiculo", "Particular", "Público"), Valores("ClasificacionCapacidadPasajeros", "Hasta 19", "Más de 19")],
-                new() { [new GrupoInfo(1, "AgrupacionRC", "Agrupación RC")] = [Valores("ClasificacionCapacidadPasajeros", "Hasta 19", "Hasta 19", "Más de 19"), Valores("Prima", 100d, 200d, 300d)] })
-                { MostrarSlip = true, ProcesoTerminado = true }]
-        };
         using var contexto = new BunitContext();
         contexto.Services.AddFallbackServiceProvider(_scope.ServiceProvider);
         var pagina = contexto.Render<PaginaCotizacion>();
+        async Task<SlipCotizacionReportModel> Slip(ProcesoInfo proceso)
+        {
+            proceso.Workflows[0].MostrarSlip = proceso.Workflows[0].ProcesoTerminado = true;
+            await pagina.InvokeAsync(() => pagina.Instance.Terminar(proceso));
+            return JsonSerializer.Deserialize<SlipCotizacionReportModel>(File.ReadAllText(Path.Combine(_carpeta, "SlipCotizacion.json")));
+        }
+        IdentificadoresInfo Valores(string identificador, params object[] valores) => new(identificador, Modelos.Tipo.Texto, []) { Valores = [.. valores] };
 
-        await pagina.InvokeAsync(() => pagina.Instance.Terminar(proceso));
+        var slip = await Slip(new ProcesoInfo("Cotización", -1, -1, [1], [1], [2])
+        {
+            Workflows = [new WorkflowsInfo(1, [], [], [], [], [Valores("Zona", "Urbana", "Urbana"), Valores("UsoVehiculo", "Particular", "Público"), Valores("ClasificacionCapacidadPasajeros", "Hasta 19", "Más de 19")],
+                new() { [new GrupoInfo(1, "AgrupacionRC", "Agrupación RC")] = [Valores("ClasificacionCapacidadPasajeros", "Hasta 19", "Hasta 19", "Más de 19"), Valores("Prima", 100d, 200d, 300d)] })]
+        });
 
-        var slip = JsonSerializer.Deserialize<SlipCotizacionReportModel>(File.ReadAllText(Path.Combine(_carpeta, "SlipCotizacion.json")));
         Assert.Equal([("Urbana", "Particular"), ("Urbana", "Público")], slip.Riesgos.Select(x => (x.Zona, x.UsoVehiculo)));
         Assert.Equal([("Hasta 19", 100d), ("Más de 19", 300d)], slip.Primas.Select(x => (x.Clase, x.Prima)));
+        Assert.Empty((await Slip(Servicio.GetDefinicionParametros("Cotización", -1, -1, [2], [3], [1]))).Primas);
     }
 
     [Fact]

@@ -172,7 +172,7 @@ namespace PruebaConcepto.Pages.Cotizador
             var primaSeleccionadaRcc = EncuentreValor<double>(ProcesoInfo, TipoAlcance.PorPaquete, "PrimaSeleccionadaRCC");
             var primaSeleccionadaTotal = EncuentreValor<double>(ProcesoInfo, TipoAlcance.PorPaquete, "PrimaSeleccionadaTotal");
 
-            var zonas = EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorVehiculo, "Zona")
+            var zonas = (EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorVehiculo, "Zona") ?? [])
                 .Distinct()
                 .ToList();
 
@@ -184,7 +184,7 @@ namespace PruebaConcepto.Pages.Cotizador
             var deducibleCapaBasicaSmmlv = EncuentreValor<double>(ProcesoInfo, TipoAlcance.PorGrupos, "DeducibleCapaBasicaSMMLV", "VigenciasAnteriores");
             var porcentajeDeducibleCapaBasica = EncuentreValor<double>(ProcesoInfo, TipoAlcance.PorGrupos, "PorcentajeDeducibleCapaBasica", "VigenciasAnteriores");
 
-            var clasificacions = EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorVehiculo, "ClasificacionCapacidadPasajeros")
+            var clasificacions = (EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorVehiculo, "ClasificacionCapacidadPasajeros") ?? [])
                 .Distinct()
                 .ToList();
 
@@ -207,9 +207,9 @@ namespace PruebaConcepto.Pages.Cotizador
                 new Deducible(deducibleCapaBasicaSmmlv, porcentajeDeducibleCapaBasica)
             };
 
-            var primasRc = EncuentreValores<double>(ProcesoInfo, TipoAlcance.PorGrupos, "Prima", "AgrupacionRC").ToList();
+            var primasRc = (EncuentreValores<double>(ProcesoInfo, TipoAlcance.PorGrupos, "Prima", "AgrupacionRC") ?? []).ToList();
             var primasRce = EncuentreValores<double>(ProcesoInfo, TipoAlcance.PorGrupos, "Prima", "AgrupacionRCE")?.ToList();
-            var clasificacionRc = EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorGrupos, "ClasificacionCapacidadPasajeros", "AgrupacionRC").ToList();
+            var clasificacionRc = (EncuentreValores<string>(ProcesoInfo, TipoAlcance.PorGrupos, "ClasificacionCapacidadPasajeros", "AgrupacionRC") ?? []).ToList();
 
             var primaInfos = new List<PrimaInfo>();
             // Each passenger classification takes the RC and RCE premiums at the index where it
