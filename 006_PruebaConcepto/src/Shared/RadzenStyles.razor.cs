@@ -14,6 +14,8 @@ namespace PruebaConcepto.Shared
                 builder.AddMarkupContent(0, "<link rel=\"stylesheet\" href=\"_content/Radzen.Blazor/css/default-base.css\">\r\n    <link rel=\"stylesheet\" href=\"_content/Radzen.Blazor/css/default.css\">");
                 builder.AddMarkupContent(1, "<link href=\"PruebaConcepto.styles.css\" rel=\"stylesheet\">");
             }
+            // Emitted whatever UseDefaultStyles is.
+            builder.AddMarkupContent(2, "<link rel=\"stylesheet\" href=\"_content/Radzen.Blazor/css/default-base.css\">\r\n<link rel=\"stylesheet\" href=\"_content/Radzen.Blazor/css/default.css\">\r\n\r\n");
             // ThemeLink is rendered after all the links above.
             builder.OpenComponent<ThemeLink>(3);
             builder.CloseComponent();
