@@ -1,8 +1,12 @@
 using Bunit;
+using DevExpress.Blazor;
 using Infraestructura.Data;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Modelos;
+using PruebaConcepto.Components.Cotizador;
+using PruebaConcepto.Helpers;
 using PruebaConcepto.Models;
 using PruebaConcepto.Pages.Cotizador;
 using PruebaConcepto.Services;
@@ -181,6 +185,71 @@ namespace PruebaConcepto.Tests
             pantalla.WaitForAssertion(() => Assert.Contains(">2000000<", pantalla.Markup));
             Assert.Contains(">892500<", pantalla.Markup);
             Assert.Contains(">1207500<", pantalla.Markup);
+        }
+
+        /// <summary>
+        /// La ventana de parámetros de un paso sin procesar: sus campos habilitados, Enter no acepta con
+        /// un campo requerido vacío, y tras cancelar, la misma ventana vuelta a abrir acepta.
+        /// </summary>
+        [Fact]
+        public void LaVentanaDeParametrosHabilitaLosCamposYAceptaSoloCompletaAunTrasCancelar()
+        {
+            var workflow = _scope.ServiceProvider.GetRequiredService<ValvitoService>().GetDefinicionParametros("Cotización", -1, 1, [1, 2], [1, 3], [1]).Workflows[0];
+            var paso = ProcesoInfo.GetDefinicionParametroInfo(workflow, 2, false, false);
+            var cierres = new List<bool>();
+            var ventana = Render<ControlesParametros>(p => p.Add(x => x.Paso, paso).Add(x => x.Parametros, paso.ParametrosGlobales)
+                .Add(x => x.IsPopupMode, true).Add(x => x.ProcessCompleted, (_, cancelado) => cierres.Add(cancelado)));
+
+            Assert.All(ventana.FindComponents<DxFormLayoutItem>(), x => Assert.True(x.Instance.Enabled));
+            ventana.Find("div").KeyPress(new KeyboardEventArgs { Key = "Enter" });
+            Assert.Empty(cierres);
+            ventana.FindAll("button").Single(b => b.TextContent == "Cancelar").Click();
+            ventana.Render(p => p.Add(x => x.IsPopupMode, true));
+            foreach (var parametro in paso.ParametrosGlobales.GetParametrosMostrar(paso))
+                parametro.Valor ??= ParametroInfoEx.GetDefaultValue(parametro.Tipo) ?? "x";
+            ventana.Find("div").KeyPress(new KeyboardEventArgs { Key = "Enter" });
+            Assert.Equal([true, false], cierres);
+        }
+
+        /// <summary>
+        /// En la pantalla de paquetes: Enter no procesa el paso de la póliza incompleto y sí completo; en la
+        /// grilla de vehículos, una fila nueva cancelada no vuelve nueva la fila editada después, y un
+        /// pegado cuya segunda línea trae un tabulador final agrega sus dos filas.
+        /// </summary>
+        [Fact]
+        public void EnterProcesaSoloElPasoCompletoYLaGrillaEditaTrasCancelarUnaFilaNuevaYPegaConTabuladorFinal()
+        {
+            var pantalla = Pantalla(typeof(CotizadorPaquetes));
+            void Boton(string texto) => pantalla.WaitForAssertion(() => pantalla.FindAll("button").First(b => b.TextContent == texto && !b.HasAttribute("disabled")).Click());
+            void Campo(string placeholder, string valor) => pantalla.Find($"[placeholder='{placeholder}']").Change(valor);
+            int Filas() => pantalla.FindAll("a.fa-pencil-alt").Count;
+
+            pantalla.WaitForElement("select").Change("0");
+            pantalla.WaitForElement("table select").Change("0");
+            Boton("Iniciar proceso");
+            var proceso = pantalla.FindComponent<WorkflowsProceso>().Instance;
+            Campo("Nombre del tomador", "Transportes Andinos");
+            Campo("NIT o cédula del tomador", "900123456");
+            pantalla.Find("input[type=date]").Change("2025-02-01");
+            pantalla.Find("form > div").KeyPress(new KeyboardEventArgs { Key = "Enter" });
+            Assert.Equal((2, false), (proceso.Paso.PasoId, proceso.Paso.IsProcessed));
+            pantalla.Find("form select").Change("0");
+            pantalla.Find("form > div").KeyPress(new KeyboardEventArgs { Key = "Enter" });
+            Assert.Equal(3, proceso.Paso.PasoId);
+
+            Boton("Vehículos");
+            pantalla.WaitForAssertion(() => Assert.Equal(3, Filas()));
+            pantalla.Find("a.oi-plus").Click();
+            Boton("Cancelar");
+            pantalla.FindAll("a.fa-pencil-alt")[0].Click();
+            Campo("Clasificación por capacidad de pasajeros", "Hasta 19");
+            Boton("Aceptar");
+            Assert.Equal(3, Filas());
+            Assert.Equal("Hasta 19", proceso.Paso.ListaParametrosIndividuales[0]["Clasificación"]);
+
+            pantalla.InvokeAsync(() => pantalla.FindComponent<Components.PasteAwareComponent>().Instance.RaisePasteEvent(
+                [new Dictionary<string, string> { ["text/plain"] = "PEG001\tUrbana\tMás de 19\t50000000\r\nPEG002\tRural\tHasta 19\t60000000\t\r\n" }]));
+            pantalla.WaitForAssertion(() => Assert.Equal(5, Filas()));
         }
     }
 }

@@ -58,13 +58,14 @@ namespace PruebaConcepto.Components.Cotizador
         public static CultureInfo MaskCultureInfo => CultureInfo.CurrentCulture;
         protected void OnOk()
         {
+            // Clears a cancel of an earlier opening of the same instance, so the accept is
+            // reported as accepted.
+            Canceled = false;
             IsPopupMode = false;
         }
 
         protected void OnCancel()
         {
-            // Canceled is never reset here, so once cancelled, a later close of the same instance
-            // still reports cancelled.
             Canceled = true;
             IsPopupMode = false;
         }
@@ -72,10 +73,9 @@ namespace PruebaConcepto.Components.Cotizador
         {
             // Plain Enter only; with Ctrl, Alt or Shift held the key passes through untouched, and
             // outside popup mode Enter does nothing.
-            if (args.Key == "Enter" && IsPopupMode && !args.CtrlKey && !args.AltKey && !args.ShiftKey)
+            if (args.Key == "Enter" && IsPopupMode && !args.CtrlKey && !args.AltKey && !args.ShiftKey && CanSaveData)
             {
-                // Enter bypasses CanSaveData, so it accepts even when the accept button is
-                // disabled.
+                // Enter accepts only when the accept button is enabled (CanSaveData).
                 OnOk();
             }
         }
@@ -107,7 +107,7 @@ namespace PruebaConcepto.Components.Cotizador
                     layout.AddComponentParameter(3, "ColSpanMd", Math.Max(12 / parametros.Count, 6));
                     layout.AddComponentParameter(4, "ColSpanSm", 12);
                     layout.AddComponentParameter(5, "ReadOnly", IsProcessed);
-                    layout.AddComponentParameter(6, "Enabled", IsProcessed);
+                    layout.AddComponentParameter(6, "Enabled", !IsProcessed);
                     layout.AddComponentParameter(7, "Template", plantilla);
                     layout.CloseComponent();
                 }

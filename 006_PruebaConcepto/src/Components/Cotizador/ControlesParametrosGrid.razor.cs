@@ -326,13 +326,13 @@ public partial class ControlesParametrosGrid : ComponentBase, INotifyPropertyCha
                 }
             }
 
-            // NewRow is reset so the next save through the popup is treated as an edit unless
-            // AddRow runs again.
-            NewRow = false;
             Grid.Refresh();
             OnPropertyChanged("Row");
         }
 
+        // NewRow is reset on every close, cancelled or not, so the next save through the popup is
+        // treated as an edit unless AddRow runs again.
+        NewRow = false;
         InvokeAsync(StateHasChanged);
     }
 
@@ -385,7 +385,9 @@ public partial class ControlesParametrosGrid : ComponentBase, INotifyPropertyCha
             foreach (var fila in _clipboardContent)
             {
                 IDictionary<string, object> data = new Dictionary<string, object>();
-                for (var i = 0; i < fila.Length; i++)
+                // Cells beyond the shown parameters, such as the empty one after a trailing tab,
+                // are ignored.
+                for (var i = 0; i < fila.Length && i < campos.Count; i++)
                 {
                     var campo = campos[i];
                     var valor = fila[i];

@@ -159,9 +159,9 @@ namespace PruebaConcepto.Components.Cotizador
 
 		void KeyPress(KeyboardEventArgs args)
 		{
-			// Only a bare Enter submits the step; Enter with Ctrl, Alt or Shift is left to the
-			// focused control.
-			if (args.Key == "Enter" && !args.CtrlKey && !args.AltKey && !args.ShiftKey) 
+			// Only a bare Enter submits the step, and only when the button could (CanProcessParameters);
+			// Enter with Ctrl, Alt or Shift is left to the focused control.
+			if (args.Key == "Enter" && !args.CtrlKey && !args.AltKey && !args.ShiftKey && CanProcessParameters) 
 			{
 				OnVerifyParameters();
 			}
