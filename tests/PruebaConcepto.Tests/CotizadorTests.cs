@@ -251,6 +251,32 @@ namespace PruebaConcepto.Tests
                 [new Dictionary<string, string> { ["text/plain"] = "PEG001\tUrbana\tMás de 19\t50000000\r\nPEG002\tRural\tHasta 19\t60000000\t\r\n" }]));
             pantalla.WaitForAssertion(() => Assert.Equal(5, Filas()));
         }
+
+        /// <summary>
+        /// Un proceso con un segundo workflow (el de otro producto) que no tiene el paso de la póliza: el paso
+        /// se procesa con las tareas del primero y sin error.
+        /// </summary>
+        [Fact]
+        public void UnProcesoConOtroWorkflowSinElPasoLoProcesaConLasTareasDelPrimero()
+        {
+            var pantalla = Pantalla(typeof(CotizadorPaquetes));
+            void Boton(string texto) => pantalla.WaitForAssertion(() => pantalla.FindAll("button").First(b => b.TextContent == texto && !b.HasAttribute("disabled")).Click());
+            void Campo(string placeholder, string valor) => pantalla.Find($"[placeholder='{placeholder}']").Change(valor);
+
+            pantalla.WaitForElement("select").Change("0");
+            pantalla.WaitForElement("table select").Change("0");
+            Boton("Iniciar proceso");
+            var proceso = pantalla.FindComponent<WorkflowsProceso>().Instance;
+            proceso.ProcesoInfo.Workflows.Add(new WorkflowsInfo(2, [], [new PasoInfo(6, "Inicio", TipoPaso.Inicio) { TareaIds = [] }], [], [], [], []));
+            Campo("Nombre del tomador", "Transportes Andinos");
+            Campo("NIT o cédula del tomador", "900123456");
+            pantalla.Find("input[type=date]").Change("2025-02-01");
+            pantalla.Find("form select").Change("0");
+            Boton("Procesar datos");
+
+            Assert.Equal(3, proceso.Paso.PasoId);
+            Assert.DoesNotContain("Error en el proceso", pantalla.Markup);
+        }
     }
 }
 

@@ -390,9 +390,8 @@ namespace PruebaConcepto.Components.Cotizador
             IsBussy = true;
             ErrorMessage = "";
             ShowError = false;
-            // The loop runs until a step answers OK without a step change or the engine reports an
-            // error. An exception is only logged and the same step is retried, so an exception
-            // thrown on every attempt keeps this loop running.
+            // The loop runs until a step answers OK without a step change, or the engine reports an
+            // error or an exception is thrown; both errors go to the ErrorHandler.
             while (true)
             {
                 paso.IsBussy = true;
@@ -414,11 +413,10 @@ namespace PruebaConcepto.Components.Cotizador
                     if (isCotizadorEnabled)
                         nuevaRespuesta = CotizadorService.ProcesarPaso(respuesta, out mostrarSlip);
 
-                    // This dereferences nuevaRespuesta before the null check below, so a null
-                    // answer throws and lands in the catch, which retries.
-                    var tareas = String.Join(',', nuevaRespuesta.DefinicionTareaIds.Select(x => x.ToString()));
+                    // A null answer is logged as such and reported as an error below.
+                    var tareas = String.Join(',', nuevaRespuesta?.DefinicionTareaIds.Select(x => x.ToString()) ?? []);
                     Logger.LogInformation("CotizadorService.ProcesarPaso con PasoId={PasoId}, tareas={Tareas} y respuesta={Respuesta} tomó {Watch} Condicion={Condicion}",
-                        paso.PasoId, tareas, nuevaRespuesta.ResultadoCondicion, timer, nuevaRespuesta.ResultadoCondicion);
+                        paso.PasoId, tareas, nuevaRespuesta?.ResultadoCondicion, timer, nuevaRespuesta?.ResultadoCondicion);
 
                     if (nuevaRespuesta != null && nuevaRespuesta.ResultadoOperacion == ResultadoOperacion.Succeeded)
                     {
@@ -485,10 +483,10 @@ namespace PruebaConcepto.Components.Cotizador
 
                     // This is reached only when the answer is not OK. The flag is cleared so the
                     // step can be submitted again.
-                    Logger.LogError("Error en CotizadorService.ProcesarPaso. {msg}", nuevaRespuesta.MensajeOperacion);
+                    Logger.LogError("Error en CotizadorService.ProcesarPaso. {msg}", nuevaRespuesta?.MensajeOperacion);
 
                     paso.IsProcessed = false;
-                    ErrorMessage = nuevaRespuesta.MensajeOperacion;
+                    ErrorMessage = nuevaRespuesta?.MensajeOperacion;
 
                     ErrorHandler.ProcessError(ErrorMessage, "Error en el proceso");
                     break;
@@ -496,8 +494,13 @@ namespace PruebaConcepto.Components.Cotizador
                 }
                 catch (Exception ex)
                 {
+                    // An exception would recur on a retry of the same step, so it is reported like
+                    // an error answer and the step can be submitted again.
                     Logger.LogError(ex, "Error en DoVerifyParameters");
-                    continue;
+                    paso.IsProcessed = false;
+                    ErrorMessage = ex.Message;
+                    ErrorHandler.ProcessError(ErrorMessage, "Error en el proceso");
+                    break;
                 }
                 finally
                 {
@@ -532,6 +535,7 @@ namespace PruebaConcepto.Components.Cotizador
             catch (Exception ex)
             {
                 Logger.LogError(ex, "Exception in UpdateStatus");
+                ErrorHandler.ProcessError(ex.Message, "Error en el proceso");
             }
         }
 
@@ -606,11 +610,10 @@ namespace PruebaConcepto.Components.Cotizador
                         
                     foreach (var grupo in paso.ParametrosGrupales)
                     {
-                        if (paso.ListaParametrosGrupales.TryGetValue(grupo.Key, out var listaParametros))
+                        // A workflow with no entry for a group the step defines is skipped.
+                        if (paso.ListaParametrosGrupales.TryGetValue(grupo.Key, out var listaParametros)
+                            && workflowsInfo.ParametrosGrupales.TryGetValue(grupo.Key, out var identificadoresInfos))
                         {
-                            // The indexer throws when a workflow has no entry for a group the step
-                            // defines.
-                            var identificadoresInfos = workflowsInfo.ParametrosGrupales[grupo.Key];
                             ActualizarValoresParametros(listaParametros, grupo.Value, identificadoresInfos);
                         }
                     }
@@ -629,9 +632,8 @@ namespace PruebaConcepto.Components.Cotizador
                     }
                 }
 
-                // Each workflow overwrites tareaIds, so only the last workflow's task ids are
-                // kept. If that workflow lacks the step, the result is null, and Distinct throws.
-                tareaIds = workflowsInfo.Pasos.FirstOrDefault(x => x.PasoId == paso.PasoId)?.TareaIds;
+                // The task ids of the step are gathered from every workflow that has it.
+                tareaIds.AddRange(workflowsInfo.Pasos.FirstOrDefault(x => x.PasoId == paso.PasoId)?.TareaIds ?? []);
             }
             respuesta.DefinicionTareaIds = tareaIds.Distinct().OrderBy(x=>x).ToList();
             return respuesta;
@@ -783,7 +785,7 @@ namespace PruebaConcepto.Components.Cotizador
                     // Ajusta la lista de valores para cada uno de los parámetros del paso
                     var parametro = parametros.FirstOrDefault(x => x.DefinicionParametro == nombre);
                     var identificador = identificadoresInfos.FirstOrDefault(x => x.Identificador == parametro.Identificador);
-                    identificador.Valores.Clear();
+                    identificador?.Valores.Clear();
                 }
             }
 
