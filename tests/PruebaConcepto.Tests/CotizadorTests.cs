@@ -10,6 +10,7 @@ using PruebaConcepto.Helpers;
 using PruebaConcepto.Models;
 using PruebaConcepto.Pages.Cotizador;
 using PruebaConcepto.Services;
+using PruebaConcepto.Shared;
 using Xunit;
 
 namespace PruebaConcepto.Tests
@@ -33,6 +34,22 @@ namespace PruebaConcepto.Tests
         private static ListaParametrosReglas Vehiculo(string placa, string zona, string clase, double valor) =>
             [P("Placa", placa), P("Zona", zona), P("ClasificacionCapacidadPasajeros", clase, destino: "AgrupacionRC"), P("ValorAsegurado", valor),
              P("Prima", null, true, Consolidacion.Suma, destino: "AgrupacionRC"), P("PrimaSeleccionadaTotal", null, true, Consolidacion.Suma)];
+
+        private IRenderedComponent<ErrorHandler> _pantalla;
+
+        private void Boton(string texto) => _pantalla.WaitForAssertion(() => _pantalla.FindAll("button").First(b => b.TextContent == texto && !b.HasAttribute("disabled")).Click());
+
+        private void Campo(string placeholder, string valor) => _pantalla.Find($"[placeholder='{placeholder}']").Change(valor);
+
+        /// <summary>La pantalla de paquetes con el primer paquete y su plan elegidos y el proceso iniciado.</summary>
+        private IRenderedComponent<ErrorHandler> IniciarPaquete()
+        {
+            _pantalla = Pantalla(typeof(CotizadorPaquetes));
+            _pantalla.WaitForElement("select").Change("0");
+            _pantalla.WaitForElement("table select").Change("0");
+            Boton("Iniciar proceso");
+            return _pantalla;
+        }
 
         [Fact]
         public void ElPasoDeDatosCalculaLaVigenciaGlobalYLeeLosVehiculosDelTomador()
@@ -115,13 +132,7 @@ namespace PruebaConcepto.Tests
         [Fact]
         public void LasPantallasDePaquetesYProductosCotizanLaMuestraHastaElSlip()
         {
-            var pantalla = Pantalla(typeof(CotizadorPaquetes));
-            void Boton(string texto) => pantalla.WaitForAssertion(() => pantalla.FindAll("button").First(b => b.TextContent == texto && !b.HasAttribute("disabled")).Click());
-            void Campo(string placeholder, string valor) => pantalla.Find($"[placeholder='{placeholder}']").Change(valor);
-
-            pantalla.WaitForElement("select").Change("0");
-            pantalla.WaitForElement("table select").Change("0");
-            Boton("Iniciar proceso");
+            var pantalla = IniciarPaquete();
             Campo("Nombre del tomador", "Transportes Andinos");
             Campo("NIT o cédula del tomador", "900123456");
             pantalla.Find("input[type=date]").Change("2025-02-01");
@@ -160,7 +171,7 @@ namespace PruebaConcepto.Tests
             Assert.Equal([9800000d], proceso.Workflows[0].ParametrosGlobales.Single(x => x.Identificador == "PrimaSeleccionadaTotal").Valores.Select(x => Math.Round((double)x, 6)));
 
             // RC contractual con el plan Plus (la segunda opción) en la pantalla de productos.
-            pantalla = Pantalla(typeof(CotizadorProductos));
+            pantalla = _pantalla = Pantalla(typeof(CotizadorProductos));
             pantalla.WaitForElement("select").Change("0");
             pantalla.FindAll("select")[1].Change("1");
             Boton("Iniciar proceso");
@@ -219,14 +230,8 @@ namespace PruebaConcepto.Tests
         [Fact]
         public void EnterProcesaSoloElPasoCompletoYLaGrillaEditaTrasCancelarUnaFilaNuevaYPegaConTabuladorFinal()
         {
-            var pantalla = Pantalla(typeof(CotizadorPaquetes));
-            void Boton(string texto) => pantalla.WaitForAssertion(() => pantalla.FindAll("button").First(b => b.TextContent == texto && !b.HasAttribute("disabled")).Click());
-            void Campo(string placeholder, string valor) => pantalla.Find($"[placeholder='{placeholder}']").Change(valor);
+            var pantalla = IniciarPaquete();
             int Filas() => pantalla.FindAll("a.fa-pencil-alt").Count;
-
-            pantalla.WaitForElement("select").Change("0");
-            pantalla.WaitForElement("table select").Change("0");
-            Boton("Iniciar proceso");
             var proceso = pantalla.FindComponent<WorkflowsProceso>().Instance;
             Campo("Nombre del tomador", "Transportes Andinos");
             Campo("NIT o cédula del tomador", "900123456");
@@ -259,13 +264,7 @@ namespace PruebaConcepto.Tests
         [Fact]
         public void UnProcesoConOtroWorkflowSinElPasoLoProcesaConLasTareasDelPrimero()
         {
-            var pantalla = Pantalla(typeof(CotizadorPaquetes));
-            void Boton(string texto) => pantalla.WaitForAssertion(() => pantalla.FindAll("button").First(b => b.TextContent == texto && !b.HasAttribute("disabled")).Click());
-            void Campo(string placeholder, string valor) => pantalla.Find($"[placeholder='{placeholder}']").Change(valor);
-
-            pantalla.WaitForElement("select").Change("0");
-            pantalla.WaitForElement("table select").Change("0");
-            Boton("Iniciar proceso");
+            var pantalla = IniciarPaquete();
             var proceso = pantalla.FindComponent<WorkflowsProceso>().Instance;
             proceso.ProcesoInfo.Workflows.Add(new WorkflowsInfo(2, [], [new PasoInfo(6, "Inicio", TipoPaso.Inicio) { TareaIds = [] }], [], [], [], []));
             Campo("Nombre del tomador", "Transportes Andinos");
