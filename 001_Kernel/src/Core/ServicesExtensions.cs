@@ -29,12 +29,8 @@ public static class ServicesExtensions
         {
             foreach (var descriptor in serviceDescriptors.ToList())
             {
-                // Duplicates are detected by implementation full name and service short name; a
-                // descriptor without an ImplementationType (a factory or an instance) only by
-                // itself.
-                if (!services.Any(x => descriptor.ImplementationType == null ? x == descriptor
-                    : x.ImplementationType?.FullName == descriptor.ImplementationType.FullName
-                    && x.ServiceType?.Name == descriptor.ServiceType.Name))
+                // Duplicates are detected as EsElMismo describes.
+                if (!services.Any(x => EsElMismo(x, descriptor)))
                 {
                     try
                     {
@@ -65,9 +61,7 @@ public static class ServicesExtensions
             {
                 // The match is the same as when it was added, and the registered descriptor that
                 // matches is the one removed, whichever instance the caller passes.
-                var registered = services.FirstOrDefault(x => descriptor.ImplementationType == null ? x == descriptor
-                    : x.ImplementationType?.FullName == descriptor.ImplementationType.FullName
-                    && x.ServiceType?.Name == descriptor.ServiceType.Name);
+                var registered = services.FirstOrDefault(x => EsElMismo(x, descriptor));
                 if (registered != null)
                 {
                     services.Remove(registered);
@@ -76,6 +70,15 @@ public static class ServicesExtensions
         }
         return services;
     }
+
+    /// <summary>
+    /// A registered descriptor matches by implementation full name and service short name; a
+    /// descriptor without an ImplementationType (a factory or an instance) matches only itself.
+    /// </summary>
+    private static bool EsElMismo(ServiceDescriptor registrado, ServiceDescriptor descriptor) =>
+        descriptor.ImplementationType == null ? registrado == descriptor
+            : registrado.ImplementationType?.FullName == descriptor.ImplementationType.FullName
+            && registrado.ServiceType?.Name == descriptor.ServiceType.Name;
 
     /// <summary>
     /// Crea el método <see cref="ServiceCollectionServiceExtensions.AddScoped{TService}(IServiceCollection, Func{IServiceProvider, TService})"/>
