@@ -623,6 +623,7 @@ namespace PruebaConcepto.Services
         /// Writes the process as JSON to Procesos/&lt;guid&gt;.json, and as a .gz copy when
         /// CompressFile is set. Each setting defaults to true when it is absent. The static lock
         /// serializes writes across all instances, because the file names depend only on the guid.
+        /// A failed write is logged and rethrown, so the caller can tell the user.
         /// </summary>
         public void GuardarProceso(ProcesoInfo procesoInfo)
         {
@@ -660,6 +661,7 @@ namespace PruebaConcepto.Services
                 catch (Exception ex)
                 {
                     _logger.LogError(ex, "Error en GuardarSlip para {fileName}", fileName);
+                    throw;
                 }
             }
         }

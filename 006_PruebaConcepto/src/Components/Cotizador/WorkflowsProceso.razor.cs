@@ -335,7 +335,15 @@ namespace PruebaConcepto.Components.Cotizador
                 // process is also saved here directly. This means two saves per submission.
                 DoVerifyParameters(paso, true, out bool mostrarSlip);
                 WorkflowsInfo.MostrarSlip |= mostrarSlip;
-                ValvitoService.GuardarProceso(ProcesoInfo);
+                try
+                {
+                    ValvitoService.GuardarProceso(ProcesoInfo);
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogError(ex, "Exception in OnVerifyParameters");
+                    ErrorHandler.ProcessError(ex.Message, "Error en el proceso");
+                }
 
             }
 
@@ -517,8 +525,9 @@ namespace PruebaConcepto.Components.Cotizador
         }
 
         /// <summary>
-        /// Saves the process and re-renders. It must run on the renderer's context, so background
-        /// callers go through InvokeAsync. Exceptions are logged, never rethrown.
+        /// Re-renders and saves the process. It must run on the renderer's context, so background
+        /// callers go through InvokeAsync. Exceptions, a failed save among them, are logged and
+        /// shown through the ErrorHandler, never rethrown.
         /// </summary>
         private void UpdateStatus()
         {
@@ -526,10 +535,10 @@ namespace PruebaConcepto.Components.Cotizador
             {
                 if (!IsDisposed)
                 {
-                    ValvitoService.GuardarProceso(ProcesoInfo);
-
                     (Owner as INotifyUpdate)?.NotifyStateHasChanged(this);
                     StateHasChanged();
+
+                    ValvitoService.GuardarProceso(ProcesoInfo);
                 }
             }
             catch (Exception ex)

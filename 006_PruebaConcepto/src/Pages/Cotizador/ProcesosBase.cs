@@ -102,7 +102,15 @@ namespace PruebaConcepto.Pages.Cotizador
                 // read it from disk.
                 var clienteId = -1;
                 ProcesoInfo = ValvitoService.GetDefinicionParametros(NombreProceso, clienteId, paqueteId, productoIds, planIds, workflowIds);
-                ValvitoService.GuardarProceso(ProcesoInfo);
+                try
+                {
+                    ValvitoService.GuardarProceso(ProcesoInfo);
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogError(ex, "Error al guardar el proceso");
+                    ErrorHandler.ProcessError(ex.Message, "Error en el proceso");
+                }
             }
 
             // Workflow count times the total step count across all workflows, e.g. 3 workflows
