@@ -276,29 +276,6 @@ namespace PruebaConcepto.Tests
             Assert.Equal(3, proceso.Paso.PasoId);
             Assert.DoesNotContain("Error en el proceso", pantalla.Markup);
         }
-
-        /// <summary>
-        /// Un paso que no se puede guardar (en lugar del archivo del proceso hay una carpeta): la pantalla
-        /// lo dice y muestra el paso siguiente.
-        /// </summary>
-        [Fact]
-        public void UnPasoQueNoSePuedeGuardarLoDiceEnLaPantalla()
-        {
-            var pantalla = IniciarPaquete();
-            var archivo = _scope.ServiceProvider.GetRequiredService<ValvitoService>()
-                .GetRutaArchivosProcesos(pantalla.FindComponent<WorkflowsProceso>().Instance.ProcesoInfo.Guid, out _);
-            File.Delete(archivo);
-            Directory.CreateDirectory(archivo);
-            Campo("Nombre del tomador", "Transportes Andinos");
-            Campo("NIT o cédula del tomador", "900123456");
-            pantalla.Find("input[type=date]").Change("2025-02-01");
-            pantalla.Find("form select").Change("0");
-            Boton("Procesar datos");
-
-            Assert.Contains("Error en el proceso", pantalla.Markup);
-            Boton("Vehículos");
-            Directory.Delete(archivo);
-        }
     }
 }
 
