@@ -49,8 +49,7 @@ public static class ProgramExtensions
                      foreach (var kvp in logLevelValues)
                      {
                          // Values that are not LogLevel names are dropped silently.
-                         bool isMatch = Enum.TryParse(kvp.Value, out LogLevel logLevelFile);
-                         if (isMatch)
+                         if (Enum.TryParse(kvp.Value, out LogLevel logLevelFile))
                          {
                              // Strips the section prefix. For example,
                              // "Logging:LogLevel:Microsoft.AspNetCore" becomes
@@ -91,8 +90,7 @@ public static class ProgramExtensions
                 logLevelFileLogger = [];
                 foreach (var kvp in logLevelValues)
                 {
-                    bool isMatch = Enum.TryParse(kvp.Value, out LogLevel logLevelFile);
-                    if (isMatch)
+                    if (Enum.TryParse(kvp.Value, out LogLevel logLevelFile))
                     {
                         var nameWithoutPrefix = kvp.Key.Replace($"{section}:", "");
                         logLevelFileLogger.Add(nameWithoutPrefix, logLevelFile);
