@@ -18,7 +18,7 @@ public class ValvitoException : NEException
     public ValvitoException (
         Exception innerException, int module, int error, params object[] parameters)
         : this (ValvitoErrors.ResourceManager.GetString (
-            error.ToString (), [..parameters]),
+            error.ToString (), parameters),
             innerException, module, error)
     {
     }
