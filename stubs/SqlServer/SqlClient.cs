@@ -268,8 +268,7 @@ public class SqlBulkCopy : IDisposable
             var comando = new NpgsqlBatchCommand($"INSERT INTO {destino} VALUES ({valores})");
             foreach (DataColumn columna in table.Columns)
             {
-                var parametro = new SqlParameter { ParameterName = "p" + columna.Ordinal, Value = fila[columna] }.ANpgsql();
-                comando.Parameters.Add(parametro);
+                comando.Parameters.Add(new SqlParameter { ParameterName = "p" + columna.Ordinal, Value = fila[columna] }.ANpgsql());
             }
             lote.BatchCommands.Add(comando);
         }
