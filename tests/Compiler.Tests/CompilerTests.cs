@@ -118,7 +118,7 @@ public class CompilerTests
     {
         var lista = new ListaVariablesCotizador();
         lista.ParametrosGlobales.Add(new ParametrosReglas { Identificador = "Placa", Valor = "ABC123" });
-        var runner = new RulerRunMetodoLectura
+        var runner = new RuleRunnerMetodoLectura
         {
             ListaVariablesCotizador = lista,
             Rule = """

@@ -63,7 +63,7 @@ public class ValvitoDbContextTests
     public void MetodoLecturaGrupalBuscaElGrupoPorSuIdentificador(string coleccion, int grupoId)
     {
         var variables = new ListaVariablesCotizador();
-        var regla = new RulerRunMetodoLectura
+        var regla = new RuleRunnerMetodoLectura
         {
             Rule = $$"""{"class":"Tarifas.LecturaTarifas","method":"Leer","paramList":[],"scope":"grupal","collection":"{{coleccion}}","output":[]}""",
             ListaVariablesCotizador = variables

@@ -13,7 +13,7 @@ namespace CompilerCore
 {
     /// <summary>
     /// Runs one "ProcedimientoLectura" rule: calls the named stored procedure and stores its rows
-    /// as output parameter sets on ListaVariablesCotizador, as RulerRunMetodoLectura does with the
+    /// as output parameter sets on ListaVariablesCotizador, as RuleRunnerMetodoLectura does with the
     /// rows of a method. The rule text has RuleMetodoLectura's shape with "procedure" in place of
     /// "class" and "method".
     /// </summary>
@@ -39,7 +39,7 @@ namespace CompilerCore
                 }
                 command.Parameters.Add(new SqlParameter() { ParameterName = "@" + param.Name, Value = valor ?? DBNull.Value });
             }
-            RulerRunMetodoLectura.Guardar(myRule, CSql.Select(command), ListaVariablesCotizador);
+            RuleRunnerMetodoLectura.Guardar(myRule, CSql.Select(command), ListaVariablesCotizador);
         }
     }
 

@@ -211,7 +211,7 @@ namespace PruebaConcepto.Services
 
         private void EjecutarReglaMetodoLectura(DefinicionRegla regla)
         {
-            RulerRunMetodoLectura runner = new RulerRunMetodoLectura
+            RuleRunnerMetodoLectura runner = new RuleRunnerMetodoLectura
             {
                 Rule = regla.Regla,
                 ListaVariablesCotizador = ListaVariablesCotizador

@@ -19,7 +19,7 @@ namespace CompilerCore
     /// Runs one reading rule: invokes the named method and stores its rows as output parameter sets
     /// on ListaVariablesCotizador.
     /// </summary>
-    public class RulerRunMetodoLectura
+    public class RuleRunnerMetodoLectura
     {
         public string Rule { get; set; }
         public ListaVariablesCotizador ListaVariablesCotizador { get; set; }
