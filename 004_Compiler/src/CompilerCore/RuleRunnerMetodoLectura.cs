@@ -67,7 +67,7 @@ namespace CompilerCore
         /// </summary>
         internal static void Guardar(RuleMetodoLectura myRule, DataTable dataTable, ListaVariablesCotizador ListaVariablesCotizador)
         {
-            var _builder = KernelHelper.GetConfiguration(null, false, true);
+            var configuration = KernelHelper.GetConfiguration(null, false, true);
             var listaReglas = new List<ListaParametrosReglas>();
             if (dataTable != null)
             {
@@ -97,7 +97,7 @@ namespace CompilerCore
             }
             //Asignar Rules
             bool existe = false;
-            using (var connection = new SqlConnection(_builder.GetConnectionString("DefaultConnection")))
+            using (var connection = new SqlConnection(configuration.GetConnectionString("DefaultConnection")))
             {
                 // Any other scope value discards the rows without storing them.
                 switch(myRule.Scope)

@@ -26,8 +26,8 @@ namespace CompilerCore
         public void Run()
         {
             var myRule = JsonSerializer.Deserialize<RuleProcedimientoLectura>(Rule, _options);
-            var _builder = KernelHelper.GetConfiguration(null, false, true);
-            using var connection = new SqlConnection(_builder.GetConnectionString("DefaultConnection"));
+            var configuration = KernelHelper.GetConfiguration(null, false, true);
+            using var connection = new SqlConnection(configuration.GetConnectionString("DefaultConnection"));
             var command = new SqlCommand(myRule.Procedure, connection) { CommandType = CommandType.StoredProcedure };
             foreach (var param in myRule.ParamList ?? new List<RuleMetodoLecturaOutputParam>())
             {
