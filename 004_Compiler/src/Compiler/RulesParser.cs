@@ -403,7 +403,7 @@ namespace Compiler
             this.Scanner = scanner;
             this.parseResult = this.Parse();
 
-            this.parseError = String.Join("\n", ((RulesScanner)this.Scanner).LeerError().ToArray());
+            this.parseError = String.Join("\n", scanner.LeerError().ToArray());
 
         }
 
@@ -527,8 +527,8 @@ namespace Compiler
         private LexValue ne(LexValue s1, LexValue s2)
         {
             s1.Instructions.AddRange(s2.Instructions);
-            Instruction eq = new Instruction(EInstruction.NE);
-            s1.Instructions.Add(eq);
+            Instruction ne = new Instruction(EInstruction.NE);
+            s1.Instructions.Add(ne);
 
             return s1;
         }
@@ -618,7 +618,7 @@ namespace Compiler
             }
             else if (s1.FloatValue != null)
             {
-                push = new Instruction(EInstruction.Push, (float)s1.FloatValue.Value);
+                push = new Instruction(EInstruction.Push, s1.FloatValue.Value);
             }
 
             retorno.Instructions.Add(push);
@@ -628,8 +628,7 @@ namespace Compiler
         private LexValue pushVar(LexValue s1)
         {
             LexValue retorno = new LexValue { Instructions = new List<Instruction>() };
-            Instruction push = null;
-            push = new Instruction(EInstruction.PushVar, s1.Name, s1.Property);
+            Instruction push = new Instruction(EInstruction.PushVar, s1.Name, s1.Property);
             retorno.Instructions.Add(push);
             return retorno;
         }
@@ -722,8 +721,8 @@ namespace Compiler
         private LexValue and(LexValue s1, LexValue s3)
         {
             s1.Instructions.AddRange(s3.Instructions);
-            Instruction or = new Instruction(EInstruction.And);
-            s1.Instructions.Add(or);
+            Instruction and = new Instruction(EInstruction.And);
+            s1.Instructions.Add(and);
 
             return s1;
         }
@@ -739,8 +738,7 @@ namespace Compiler
         private LexValue stringg(LexValue s1)
         {
             LexValue retorno = new LexValue { Instructions = new List<Instruction>() };
-            Instruction push = null;
-            push = push = new Instruction(EInstruction.Push, s1.StringValue.Trim('\''));
+            Instruction push = new Instruction(EInstruction.Push, s1.StringValue.Trim('\''));
             retorno.Instructions.Add(push);
             return retorno;
         }
@@ -748,8 +746,7 @@ namespace Compiler
         private LexValue booll(LexValue s1)
         {
             LexValue retorno = new LexValue { Instructions = new List<Instruction>() };
-            Instruction push = null;
-            push = push = new Instruction(EInstruction.Push, s1.BoolValue.Value);
+            Instruction push = new Instruction(EInstruction.Push, s1.BoolValue.Value);
             retorno.Instructions.Add(push);
             return retorno;
         }
