@@ -951,9 +951,9 @@ namespace Kernel.Core
                 }
             }
 
-            // Serialized through the one-letter wrapper type b, and its Plugins list holds the
+            // Serialized through the wrapper type PluginsList, and its Plugins list holds the
             // entries.
-            var pluginList = new b<List<Configuration>>(PluginConfigurationList);
+            var pluginList = new PluginsList<List<Configuration>>(PluginConfigurationList);
             var newText = JsonSerializer.Serialize(pluginList, KernelHelper.SerializerOptions);
             using var _ = _pluginsConfigFile.EnterScope();
             {

@@ -13,7 +13,7 @@ public record ManifestEx(string ManifestFileName, Manifest Manifest);
 /// <summary>
 /// Lista de plugins tal como se guarda en Plugins.json: {"Plugins":[…]}.
 /// </summary>
-internal class b<T>(T plugins)
+internal class PluginsList<T>(T plugins)
 {
     public T Plugins { get; set; } = plugins;
 }

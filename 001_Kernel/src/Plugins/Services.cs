@@ -28,7 +28,7 @@ namespace Kernel.Plugins
             // Returns null, not an empty list, when the list file does not exist.
             if (File.Exists(pluginsPath))
             {
-                var pluginsList = JsonSerializer.Deserialize<b<List<Configuration>>>(File.ReadAllText(pluginsPath))?.Plugins ?? [];
+                var pluginsList = JsonSerializer.Deserialize<PluginsList<List<Configuration>>>(File.ReadAllText(pluginsPath))?.Plugins ?? [];
                 var manifestInstalls = new List<ManifestInstall>();
                 foreach (var plugin in pluginsList)
                 {
