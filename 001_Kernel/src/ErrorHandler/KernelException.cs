@@ -8,7 +8,7 @@ namespace Kernel.ErrorHandler;
 /// </summary>
 internal class KernelException : NEException
 {
-    public KernelException(System.Exception innerException, KernelModules module, KernelErrors error, params object[] parameters) : base(GetKernelErrorMessage(error, parameters), innerException, 1, ((int)module), ((int)error))
+    public KernelException(System.Exception innerException, KernelModules module, KernelErrors error, params object[] parameters) : base(GetKernelErrorMessage(error, parameters), innerException, KernelProject, ((int)module), ((int)error))
     {
         Module = module;
         Error = error;
