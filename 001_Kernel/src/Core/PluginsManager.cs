@@ -519,9 +519,7 @@ namespace Kernel.Core
             // loaded.
             if (plugin is IPluginExtension pluginExtension)
             {
-                var item = Plugins.FirstOrDefault(x=>x.PluginName == pluginExtension.PluginModuleName);
-                if (item != null)
-                    coreItem = item;
+                coreItem = Plugins.FirstOrDefault(x=>x.PluginName == pluginExtension.PluginModuleName);
             }
 
             //Execute Deactivate/Uninstall to dependencies (if any)
@@ -1134,7 +1132,7 @@ namespace Kernel.Core
         {
             // A relative path in Plugins.json is taken from the current directory, as File.Exists
             // takes it; the loader wants it absolute.
-            var loader = PluginLoader.CreateFromAssemblyFile(Path.GetFullPath(assemblyFile),
+            return PluginLoader.CreateFromAssemblyFile(Path.GetFullPath(assemblyFile),
             isUnloadable: true,
             sharedTypes: sharedTypes,
             configure: config =>
@@ -1149,7 +1147,6 @@ namespace Kernel.Core
                 config.LoadInMemory = true;
                 config.EnableHotReload = true;
             });
-            return loader;
         }
 
         /// <summary>
@@ -1195,9 +1192,7 @@ namespace Kernel.Core
 
             if (manifest == null)
             {
-                string json;
-                json = File.ReadAllText(manifestFileName);
-                manifest = JsonSerializer.Deserialize<Manifest>(json, (JsonSerializerOptions)null);
+                manifest = JsonSerializer.Deserialize<Manifest>(File.ReadAllText(manifestFileName), (JsonSerializerOptions)null);
             }
 
             //Buscar el path de los datos

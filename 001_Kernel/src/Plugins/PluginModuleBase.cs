@@ -254,9 +254,7 @@ namespace Kernel.Plugins
         {
             if (File.Exists(_manifestFile))
             {
-                var manifest = JsonSerializer.Deserialize<Manifest>(File.ReadAllText(_manifestFile));
-
-                return manifest;
+                return JsonSerializer.Deserialize<Manifest>(File.ReadAllText(_manifestFile));
             }
             else
                 GenerateManifiest();

@@ -317,8 +317,7 @@ namespace Kernel.Plugins
                 Task.Run(async () =>
                 {
                     using var restClient = new RestClient(options);
-                    var r = await restClient.GetAsync(request);
-                    response = r;
+                    response = await restClient.GetAsync(request);
                 }).Wait();
                 // A missing response counts as InternalServerError and so ends in the exception
                 // below.
@@ -326,8 +325,7 @@ namespace Kernel.Plugins
                 switch (statusCode)
                 {
                     case System.Net.HttpStatusCode.OK:
-                        var obj = JsonSerializer.Deserialize<T>(response.Content);
-                        return obj;
+                        return JsonSerializer.Deserialize<T>(response.Content);
                     // 404 is not an error here. The caller gets default(T) with statusCode
                     // NotFound.
                     case System.Net.HttpStatusCode.NotFound:

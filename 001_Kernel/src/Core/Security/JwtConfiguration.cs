@@ -12,9 +12,7 @@ public class JWTConfiguration(IConfiguration configuration)
 	/// </summary>
 	public virtual IEnumerable<string> GetValidAudiences()
 	{
-		var list = _configuration.GetSection("JWT:ValidAudiences").Get<List<string>>();
-
-		return list;
+		return _configuration.GetSection("JWT:ValidAudiences").Get<List<string>>();
 	}
 
 	/// <summary>
@@ -30,9 +28,7 @@ public class JWTConfiguration(IConfiguration configuration)
 	/// </summary>
 	public virtual IEnumerable<string> GetValidIssuers()
 	{
-		var list = _configuration.GetSection("JWT:ValidIssuers").Get<List<string>>();
-
-		return list;
+		return _configuration.GetSection("JWT:ValidIssuers").Get<List<string>>();
 	}
 
 	/// <summary>
