@@ -65,16 +65,16 @@ public class HttpClientServices
             try
             {
                 using var apiResponse = await _httpClient.PostAsync(requestUri, content);
-                var sStatus = await apiResponse.Content.ReadAsStringAsync();
+                var responseText = await apiResponse.Content.ReadAsStringAsync();
                 if (apiResponse.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    return JsonConvert.DeserializeObject<T>(sStatus);
+                    return JsonConvert.DeserializeObject<T>(responseText);
                 }
                 else
                 {
                     _logger.LogError("Post ret {status}; result={result}",
                         apiResponse.StatusCode,
-                        sStatus);
+                        responseText);
                     // Any status other than 200, including other 2xx codes, yields default(T)
                     // rather than an exception.
                     return default(T);
@@ -116,17 +116,17 @@ public class HttpClientServices
             try
             {
                 using var apiResponse = await _httpClient.GetAsync(requestUri);
-                var sStatus = apiResponse.Content.ReadAsStringAsync().Result;
+                var responseText = apiResponse.Content.ReadAsStringAsync().Result;
 
                 if (apiResponse.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    return JsonConvert.DeserializeObject<T>(sStatus);
+                    return JsonConvert.DeserializeObject<T>(responseText);
                 }
                 else
                 {
                     _logger.LogError("KernelAppServices.Get ret {status}; result={result}",
                         apiResponse.StatusCode,
-                        sStatus);
+                        responseText);
                 }
             }
             catch (Exception e)
@@ -167,16 +167,16 @@ public class HttpClientServices
             try
             {
                 using var apiResponse = await _httpClient.PostAsync(requestUri, content);
-                var sStatus = apiResponse.Content.ReadAsStringAsync().Result;
+                var responseText = apiResponse.Content.ReadAsStringAsync().Result;
                 if (apiResponse.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    return JsonConvert.DeserializeObject<T>(sStatus);
+                    return JsonConvert.DeserializeObject<T>(responseText);
                 }
                 else
                 {
                     _logger.LogError("KernelAppServices.Post ret {status}; result={result}",
                         apiResponse.StatusCode,
-                        sStatus);
+                        responseText);
                 }
             }
             catch (Exception e)

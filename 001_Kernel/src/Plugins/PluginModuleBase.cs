@@ -433,9 +433,9 @@ namespace Kernel.Plugins
                     APIServices.CreateAction(action);
                 }
 
-                foreach (var action in Filters.Select(x => x.FullEventName).Distinct())
+                foreach (var filter in Filters.Select(x => x.FullEventName).Distinct())
                 {
-                    APIServices.CreateFilter(action);
+                    APIServices.CreateFilter(filter);
                 }
             }
 

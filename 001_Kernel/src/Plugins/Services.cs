@@ -35,10 +35,10 @@ namespace Kernel.Plugins
                     // Each manifest is expected at "<plugin
                     // folder>/Properties/<PluginName>.Manifest.json". Plugins without that file
                     // are skipped without a message.
-                    var m = Path.Combine(Path.GetDirectoryName(plugin.PluginPath), "Properties", plugin.PluginName + ".Manifest.json");
-                    if (File.Exists(m))
+                    var manifestFile = Path.Combine(Path.GetDirectoryName(plugin.PluginPath), "Properties", plugin.PluginName + ".Manifest.json");
+                    if (File.Exists(manifestFile))
                     {
-                        manifestInstalls.Add(new(m, plugin.PluginModuleName));
+                        manifestInstalls.Add(new(manifestFile, plugin.PluginModuleName));
                     }
                 }
                 return Install(manifestInstalls, deleteExistingPlugins);
