@@ -416,7 +416,7 @@ namespace Kernel.Core
                     // is rethrown wrapped.
                     if (typeof(T) == typeof(string))
                     {
-                        message += Environment.NewLine + NEException.GetExceptionMessage(ex); ;
+                        message += Environment.NewLine + NEException.GetExceptionMessage(ex);
                         result = NEException.GetWebExceptionMessage(ex);
                     }
                     else
