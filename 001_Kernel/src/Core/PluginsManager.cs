@@ -372,14 +372,14 @@ namespace Kernel.Core
 
                 var parameters = args?.ToList() ?? new List<object?>();
                 var count = 0;
-                IFilter plugin = null;
+                IFilter currentFilter = null;
                 var tokenGuid = GetTokenGuid(parameters);
                 try
                 {
                     Logger.LogDebug("Hay {Count} filtros para procesar para {fullEventName}", filters.Count, fullEventName);
                     foreach (var filter in filters)
                     {
-                        plugin = filter;
+                        currentFilter = filter;
                         Logger.LogDebug("tokenGuid={tokenGuid}; count={count}", tokenGuid, count);
                         // The result slot is inserted once, after the first filter, and then
                         // overwritten, so the original arguments keep their positions from index 1
@@ -410,7 +410,7 @@ namespace Kernel.Core
                 {
                     var message = "Error in DoFilter. " + ex.Message;
                     Logger.LogError(ex, "{message}", message);
-                    Logger.LogDebug("Contenido resultado {count}: filter: {FullEventName}; {result}", count, plugin?.FullEventName, result);
+                    Logger.LogDebug("Contenido resultado {count}: filter: {FullEventName}; {result}", count, currentFilter?.FullEventName, result);
                     // When T is string, a failing filter does not throw. Instead the chain stops
                     // and the web exception message becomes the result. For any other T the error
                     // is rethrown wrapped.
@@ -997,21 +997,21 @@ namespace Kernel.Core
         private void ClearEvent<TPluginEvent>(IPluginModule plugin, Dictionary<string, HashSet<TPluginEvent>> pluginEvents, TPluginEvent pluginEvent) where TPluginEvent : IEvent
         {
             Logger.LogDebug("ClearEvent para {FullEventName}", pluginEvent.FullEventName);
-            if (pluginEvents.TryGetValue(pluginEvent.FullEventName, out HashSet<TPluginEvent>? ids))
+            if (pluginEvents.TryGetValue(pluginEvent.FullEventName, out HashSet<TPluginEvent>? events))
             {
-                lock (ids)
+                lock (events)
                 {
-                    Logger.LogDebug("Eliminando evento {eventName}. Hay {count} eventos", pluginEvent.FullEventName, ids.Count);
+                    Logger.LogDebug("Eliminando evento {eventName}. Hay {count} eventos", pluginEvent.FullEventName, events.Count);
                     // An extension removes only its own handler instance. A module removes every
                     // handler under that full event name, including ones that extensions added.
                     if (plugin.IsExtension)
-                        ids.Remove(pluginEvent);
+                        events.Remove(pluginEvent);
                     else
-                        ids.RemoveWhere(x => x.FullEventName == pluginEvent.FullEventName);
+                        events.RemoveWhere(x => x.FullEventName == pluginEvent.FullEventName);
 
                     // An emptied event is removed entirely, so later adds are dropped until the
                     // event is created again.
-                    if (ids.Count == 0)
+                    if (events.Count == 0)
                     {
                         Logger.LogDebug("Eliminando todos los eventos para {eventName}", pluginEvent.FullEventName);
                         pluginEvents.Remove(pluginEvent.FullEventName);
