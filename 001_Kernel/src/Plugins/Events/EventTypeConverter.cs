@@ -18,8 +18,7 @@ public class EventTypeConverter : JsonConverter<EventType>
         {
             // Numbers are read as double, so 2 becomes "2" and 2.5 becomes "2.5", which then fails
             // both parses.
-            double typeN = reader.GetDouble();
-            type = typeN.ToString();
+            type = reader.GetDouble().ToString();
         }
         else
         {
