@@ -372,14 +372,14 @@ namespace Kernel.Core
 
                 var parameters = args?.ToList() ?? new List<object?>();
                 var count = 0;
-                IFilter plugin = null;
+                IFilter currentFilter = null;
                 var tokenGuid = GetTokenGuid(parameters);
                 try
                 {
                     Logger.LogDebug("Hay {Count} filtros para procesar para {fullEventName}", filters.Count, fullEventName);
                     foreach (var filter in filters)
                     {
-                        plugin = filter;
+                        currentFilter = filter;
                         Logger.LogDebug("tokenGuid={tokenGuid}; count={count}", tokenGuid, count);
                         // The result slot is inserted once, after the first filter, and then
                         // overwritten, so the original arguments keep their positions from index 1
@@ -410,13 +410,13 @@ namespace Kernel.Core
                 {
                     var message = "Error in DoFilter. " + ex.Message;
                     Logger.LogError(ex, "{message}", message);
-                    Logger.LogDebug("Contenido resultado {count}: filter: {FullEventName}; {result}", count, plugin?.FullEventName, result);
+                    Logger.LogDebug("Contenido resultado {count}: filter: {FullEventName}; {result}", count, currentFilter?.FullEventName, result);
                     // When T is string, a failing filter does not throw. Instead the chain stops
                     // and the web exception message becomes the result. For any other T the error
                     // is rethrown wrapped.
                     if (typeof(T) == typeof(string))
                     {
-                        message += Environment.NewLine + NEException.GetExceptionMessage(ex); ;
+                        message += Environment.NewLine + NEException.GetExceptionMessage(ex);
                         result = NEException.GetWebExceptionMessage(ex);
                     }
                     else
@@ -519,9 +519,7 @@ namespace Kernel.Core
             // loaded.
             if (plugin is IPluginExtension pluginExtension)
             {
-                var item = Plugins.FirstOrDefault(x=>x.PluginName == pluginExtension.PluginModuleName);
-                if (item != null)
-                    coreItem = item;
+                coreItem = Plugins.FirstOrDefault(x=>x.PluginName == pluginExtension.PluginModuleName);
             }
 
             //Execute Deactivate/Uninstall to dependencies (if any)
@@ -951,9 +949,9 @@ namespace Kernel.Core
                 }
             }
 
-            // Serialized through the one-letter wrapper type b, and its Plugins list holds the
+            // Serialized through the wrapper type PluginsList, and its Plugins list holds the
             // entries.
-            var pluginList = new b<List<Configuration>>(PluginConfigurationList);
+            var pluginList = new PluginsList<List<Configuration>>(PluginConfigurationList);
             var newText = JsonSerializer.Serialize(pluginList, KernelHelper.SerializerOptions);
             using var _ = _pluginsConfigFile.EnterScope();
             {
@@ -999,21 +997,21 @@ namespace Kernel.Core
         private void ClearEvent<TPluginEvent>(IPluginModule plugin, Dictionary<string, HashSet<TPluginEvent>> pluginEvents, TPluginEvent pluginEvent) where TPluginEvent : IEvent
         {
             Logger.LogDebug("ClearEvent para {FullEventName}", pluginEvent.FullEventName);
-            if (pluginEvents.TryGetValue(pluginEvent.FullEventName, out HashSet<TPluginEvent>? ids))
+            if (pluginEvents.TryGetValue(pluginEvent.FullEventName, out HashSet<TPluginEvent>? events))
             {
-                lock (ids)
+                lock (events)
                 {
-                    Logger.LogDebug("Eliminando evento {eventName}. Hay {count} eventos", pluginEvent.FullEventName, ids.Count);
+                    Logger.LogDebug("Eliminando evento {eventName}. Hay {count} eventos", pluginEvent.FullEventName, events.Count);
                     // An extension removes only its own handler instance. A module removes every
                     // handler under that full event name, including ones that extensions added.
                     if (plugin.IsExtension)
-                        ids.Remove(pluginEvent);
+                        events.Remove(pluginEvent);
                     else
-                        ids.RemoveWhere(x => x.FullEventName == pluginEvent.FullEventName);
+                        events.RemoveWhere(x => x.FullEventName == pluginEvent.FullEventName);
 
                     // An emptied event is removed entirely, so later adds are dropped until the
                     // event is created again.
-                    if (ids.Count == 0)
+                    if (events.Count == 0)
                     {
                         Logger.LogDebug("Eliminando todos los eventos para {eventName}", pluginEvent.FullEventName);
                         pluginEvents.Remove(pluginEvent.FullEventName);
@@ -1134,7 +1132,7 @@ namespace Kernel.Core
         {
             // A relative path in Plugins.json is taken from the current directory, as File.Exists
             // takes it; the loader wants it absolute.
-            var loader = PluginLoader.CreateFromAssemblyFile(Path.GetFullPath(assemblyFile),
+            return PluginLoader.CreateFromAssemblyFile(Path.GetFullPath(assemblyFile),
             isUnloadable: true,
             sharedTypes: sharedTypes,
             configure: config =>
@@ -1149,7 +1147,6 @@ namespace Kernel.Core
                 config.LoadInMemory = true;
                 config.EnableHotReload = true;
             });
-            return loader;
         }
 
         /// <summary>
@@ -1195,9 +1192,7 @@ namespace Kernel.Core
 
             if (manifest == null)
             {
-                string json;
-                json = File.ReadAllText(manifestFileName);
-                manifest = JsonSerializer.Deserialize<Manifest>(json, (JsonSerializerOptions)null);
+                manifest = JsonSerializer.Deserialize<Manifest>(File.ReadAllText(manifestFileName), (JsonSerializerOptions)null);
             }
 
             //Buscar el path de los datos

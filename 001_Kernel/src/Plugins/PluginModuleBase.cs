@@ -254,9 +254,7 @@ namespace Kernel.Plugins
         {
             if (File.Exists(_manifestFile))
             {
-                var manifest = JsonSerializer.Deserialize<Manifest>(File.ReadAllText(_manifestFile));
-
-                return manifest;
+                return JsonSerializer.Deserialize<Manifest>(File.ReadAllText(_manifestFile));
             }
             else
                 GenerateManifiest();
@@ -435,9 +433,9 @@ namespace Kernel.Plugins
                     APIServices.CreateAction(action);
                 }
 
-                foreach (var action in Filters.Select(x => x.FullEventName).Distinct())
+                foreach (var filter in Filters.Select(x => x.FullEventName).Distinct())
                 {
-                    APIServices.CreateFilter(action);
+                    APIServices.CreateFilter(filter);
                 }
             }
 

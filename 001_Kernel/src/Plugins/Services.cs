@@ -28,17 +28,17 @@ namespace Kernel.Plugins
             // Returns null, not an empty list, when the list file does not exist.
             if (File.Exists(pluginsPath))
             {
-                var pluginsList = JsonSerializer.Deserialize<b<List<Configuration>>>(File.ReadAllText(pluginsPath))?.Plugins ?? [];
+                var pluginsList = JsonSerializer.Deserialize<PluginsList<List<Configuration>>>(File.ReadAllText(pluginsPath))?.Plugins ?? [];
                 var manifestInstalls = new List<ManifestInstall>();
                 foreach (var plugin in pluginsList)
                 {
                     // Each manifest is expected at "<plugin
                     // folder>/Properties/<PluginName>.Manifest.json". Plugins without that file
                     // are skipped without a message.
-                    var m = Path.Combine(Path.GetDirectoryName(plugin.PluginPath), "Properties", plugin.PluginName + ".Manifest.json");
-                    if (File.Exists(m))
+                    var manifestFile = Path.Combine(Path.GetDirectoryName(plugin.PluginPath), "Properties", plugin.PluginName + ".Manifest.json");
+                    if (File.Exists(manifestFile))
                     {
-                        manifestInstalls.Add(new(m, plugin.PluginModuleName));
+                        manifestInstalls.Add(new(manifestFile, plugin.PluginModuleName));
                     }
                 }
                 return Install(manifestInstalls, deleteExistingPlugins);
@@ -317,8 +317,7 @@ namespace Kernel.Plugins
                 Task.Run(async () =>
                 {
                     using var restClient = new RestClient(options);
-                    var r = await restClient.GetAsync(request);
-                    response = r;
+                    response = await restClient.GetAsync(request);
                 }).Wait();
                 // A missing response counts as InternalServerError and so ends in the exception
                 // below.
@@ -326,8 +325,7 @@ namespace Kernel.Plugins
                 switch (statusCode)
                 {
                     case System.Net.HttpStatusCode.OK:
-                        var obj = JsonSerializer.Deserialize<T>(response.Content);
-                        return obj;
+                        return JsonSerializer.Deserialize<T>(response.Content);
                     // 404 is not an error here. The caller gets default(T) with statusCode
                     // NotFound.
                     case System.Net.HttpStatusCode.NotFound:
