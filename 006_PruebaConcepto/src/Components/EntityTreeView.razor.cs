@@ -23,22 +23,22 @@ namespace PruebaConcepto.Components
         private int _workflowId;
         private bool _initialized;
 
-        private EntityInfo afx;
+        private EntityInfo _entityInfo;
 
         [Parameter]
         public EntityInfo EntityInfo
         {
-            get => afx;
+            get => _entityInfo;
             set
             {
-                if (afx != value)
+                if (_entityInfo != value)
                 {
-                    Logger.LogTrace("EntityTreeView.EntityInfo changed from {oldValue} to {newValue}", afx, value);
+                    Logger.LogTrace("EntityTreeView.EntityInfo changed from {oldValue} to {newValue}", _entityInfo, value);
 
-                    afx = value;
+                    _entityInfo = value;
                     // Packages and products start expanded, plans collapsed; a null EntityInfo
                     // leaves the node collapsed.
-                    TreeViewNodeExpanded = afx is not null ? afx.Entity < Entity.Plan : false;
+                    TreeViewNodeExpanded = _entityInfo is not null ? _entityInfo.Entity < Entity.Plan : false;
                     // Passing true forces a reload even when the master record and workflow are
                     // unchanged, since the cache check in RefreshData requires stateHasChanged to
                     // be false.

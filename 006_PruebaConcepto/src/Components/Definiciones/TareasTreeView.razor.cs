@@ -26,20 +26,20 @@ public class TareasTreeView : ComponentBase<TareasTreeView>
     #region Properties
 
     private EntityInfo _lastProceso;
-    private ProcesoEntityInfo alm;
+    private ProcesoEntityInfo _proceso;
     [Parameter]
     public ProcesoEntityInfo Proceso
     {
-        get => alm;
+        get => _proceso;
         // The setter only reacts to a different instance. Clearing TareaProcesos first makes the
         // next render show the spinner and stops RefreshData from returning early with the cached
         // result.
         set
         {
-            if (alm != value)
+            if (_proceso != value)
             {
-                Logger.LogTrace("DefinicionProcesosTreeView.Proceso changed from {oldValue} to {newValue}", alm, value);
-                alm = value;
+                Logger.LogTrace("DefinicionProcesosTreeView.Proceso changed from {oldValue} to {newValue}", _proceso, value);
+                _proceso = value;
                 TareaProcesos = null;
                 RefreshData(false);
             }
