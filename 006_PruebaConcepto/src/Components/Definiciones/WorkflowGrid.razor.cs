@@ -37,20 +37,20 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
     [Parameter]
     public ProcesoEntityInfo Proceso { get; set; }
 
-    private List<DatosProceso> alp;
+    private List<DatosProceso> _datoProcesos;
     private ProcesoEntityInfo _procesoCargado;
     [Parameter]
     public List<DatosProceso> DatoProcesos
     {
-        get => alp;
+        get => _datoProcesos;
         set
         {
             // A new list instance, or a new process (Proceso is set before this parameter), resets
             // the rows and triggers a reload. A tree node re-rendered with its old template gives
             // the new list with the old process; the process then comes with the same list.
-            if (alp != value || _procesoCargado != Proceso)
+            if (_datoProcesos != value || _procesoCargado != Proceso)
             {
-                alp = value;
+                _datoProcesos = value;
                 _procesoCargado = Proceso;
                 PasoTareaInfos = null;
                 RefreshData(false);
@@ -227,17 +227,17 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
                 // De-duplicates (ProductoId, Tarea) pairs so a repeated entry does not produce a
                 // second column value.
                 var tareasPasoDatos2 = tareasPaso.Select(x => new {x.ProductoId, x.Tarea}).Distinct();
-                var example = new Dictionary<String, object>();
+                var tareasProductos = new Dictionary<String, object>();
                 foreach (var productoAux in tareasPasoDatos2)
                 {
                     var producto = productos.FirstOrDefault(x => x.ProductoId == productoAux.ProductoId);
                     // For a product master record the single column is "Tarea"; otherwise each
                     // column is named after its product. Dictionary.Add throws on a repeated key,
                     // so each step may hold only one task per column.
-                    example.Add(MasterRecord.Entity == Entity.Producto ? "Tarea" : producto.Producto, productoAux.Tarea);
+                    tareasProductos.Add(MasterRecord.Entity == Entity.Producto ? "Tarea" : producto.Producto, productoAux.Tarea);
                 }
             
-                Dictionary<string, object> dex = new Dictionary<string, object>()
+                Dictionary<string, object> fila = new Dictionary<string, object>()
                 {
                     { "Paso", tareasPasoDatos.Paso },
                     { "TipoColumna paso", tareasPasoDatos.TipoPaso.ToString() },
@@ -246,14 +246,12 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
                 // Product columns follow the fixed "Paso" and step-type columns, sorted by column
                 // name. For example, products "B" and "A" come out as Paso, TipoColumna paso, A,
                 // B.
-                foreach (var dataProducto in example.OrderBy(x => x.Key))
+                foreach (var dataProducto in tareasProductos.OrderBy(x => x.Key))
                 {
-                    dex.Add(dataProducto.Key, dataProducto.Value);
+                    fila.Add(dataProducto.Key, dataProducto.Value);
                 }
 
-                var a = ParametrosHelper.CreateItem(dex);
-
-                PasoTareaInfos.Add(a);
+                PasoTareaInfos.Add(ParametrosHelper.CreateItem(fila));
             }
 
             Logger.LogTrace("Saliendo de WorkflowGrid.RefreshData. El proceso tomó {watchTotal}", w);
