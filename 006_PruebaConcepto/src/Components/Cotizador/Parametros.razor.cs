@@ -153,8 +153,7 @@ namespace PruebaConcepto.Components.Cotizador
         /// </summary>
         public DefinicionParametroInfoEx OnVerifyParameters(DefinicionParametroInfoEx paso, bool onlyUpdateValues)
 		{
-			var result = ReglasHandler?.OnVerifyParameters(paso, onlyUpdateValues);
-			return result;
+			return ReglasHandler?.OnVerifyParameters(paso, onlyUpdateValues);
 		}
 
 		void KeyPress(KeyboardEventArgs args)
@@ -212,7 +211,7 @@ namespace PruebaConcepto.Components.Cotizador
 							itemBuilder.OpenComponent<ControlesParametros>(15);
 							itemBuilder.AddComponentParameter(16, "Paso", Paso);
 							itemBuilder.AddComponentParameter(17, "Parametros", Paso.ParametrosGlobales);
-							itemBuilder.AddComponentParameter(18, "Owner", (IPropertyChangedHandler)this);
+							itemBuilder.AddComponentParameter(18, "Owner", this);
 							itemBuilder.CloseComponent();
 						}));
 						layoutBuilder.CloseComponent();
@@ -234,7 +233,7 @@ namespace PruebaConcepto.Components.Cotizador
 								{
 									gridBuilder.OpenComponent<ControlesParametrosGrid>(25);
 									gridBuilder.AddComponentParameter(26, "Paso", Paso);
-									gridBuilder.AddComponentParameter(27, "Owner", (IPropertyChangedHandler)this);
+									gridBuilder.AddComponentParameter(27, "Owner", this);
 									gridBuilder.AddComponentParameter(28, "GrupoInfo", grupo.Key);
 									gridBuilder.AddComponentParameter(29, "TipoAlcance", TipoAlcance.Grupal);
 									gridBuilder.CloseComponent();
@@ -259,7 +258,7 @@ namespace PruebaConcepto.Components.Cotizador
 							{
 								gridBuilder.OpenComponent<ControlesParametrosGrid>(36);
 								gridBuilder.AddComponentParameter(37, "Paso", Paso);
-								gridBuilder.AddComponentParameter(38, "Owner", (IPropertyChangedHandler)this);
+								gridBuilder.AddComponentParameter(38, "Owner", this);
 								gridBuilder.AddComponentParameter(39, "TipoAlcance", TipoAlcance.Individual);
 								// Captures the individual-risk grid only; the grouped grids above
 								// share this component type but are not captured.

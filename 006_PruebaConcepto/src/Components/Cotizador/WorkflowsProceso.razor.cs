@@ -171,7 +171,7 @@ namespace PruebaConcepto.Components.Cotizador
                                 {
                                     item.OpenComponent<Parametros>(16);
                                     item.AddAttribute(17, "Paso", PasoResultados);
-                                    item.AddAttribute(18, "ReglasHandler", (IReglasHandler)this);
+                                    item.AddAttribute(18, "ReglasHandler", this);
                                     item.CloseComponent();
                                 }));
                                 page.CloseComponent();
@@ -193,7 +193,7 @@ namespace PruebaConcepto.Components.Cotizador
                                     {
                                         item.OpenComponent<Parametros>(26);
                                         item.AddAttribute(27, "Paso", Paso);
-                                        item.AddAttribute(28, "ReglasHandler", (IReglasHandler)this);
+                                        item.AddAttribute(28, "ReglasHandler", this);
                                         item.CloseComponent();
                                     }));
                                     page.CloseComponent();
@@ -314,14 +314,14 @@ namespace PruebaConcepto.Components.Cotizador
             {
                 if (Configuration.GetValue("UseBackgroundWorker", true))
                 {
-                    var qwe = new BackgroundWorker();
-                    qwe.DoWork += OnDoWork;
-                    qwe.ProgressChanged += OnProgressChanged;
-                    qwe.WorkerReportsProgress = true;
+                    var worker = new BackgroundWorker();
+                    worker.DoWork += OnDoWork;
+                    worker.ProgressChanged += OnProgressChanged;
+                    worker.WorkerReportsProgress = true;
 
                     // The background worker reports 100 when done. OnProgressChanged then marshals
                     // UpdateStatus back to the renderer via InvokeAsync.
-                    qwe.RunWorkerAsync(paso);
+                    worker.RunWorkerAsync(paso);
                 }
                 else
                 {
@@ -535,7 +535,7 @@ namespace PruebaConcepto.Components.Cotizador
             {
                 if (!IsDisposed)
                 {
-                    (Owner as INotifyUpdate)?.NotifyStateHasChanged(this);
+                    Owner?.NotifyStateHasChanged(this);
                     StateHasChanged();
 
                     ValvitoService.GuardarProceso(ProcesoInfo);
