@@ -223,12 +223,12 @@ namespace PruebaConcepto.Pages.Cotizador
             // Each passenger classification takes the RC and RCE premiums at the index where it
             // first appears in the RC group; the classifications are not de-duplicated, so that
             // index is the row of the premium lists. A missing RCE list gives 0.
-            foreach (var ruso in clasificacions)
+            foreach (var clasificacion in clasificacions)
             {
-                var indice = clasificacionRc.IndexOf(ruso);
+                var indice = clasificacionRc.IndexOf(clasificacion);
                 var primaRc = primasRc[indice];
                 var primaRce = primasRce?[indice] ?? 0;
-                primaInfos.Add(new PrimaInfo(ruso, primaRc, 0, primaRce, 0));
+                primaInfos.Add(new PrimaInfo(clasificacion, primaRc, 0, primaRce, 0));
             }
 
             var primasExt = new List<PrimaExt>();
@@ -310,9 +310,8 @@ namespace PruebaConcepto.Pages.Cotizador
                 return null;
             }
             var resultados = (from value in valores
-                              let identificador1 = value
                               let resultado = value is TValue valor ? valor : default
-                              select new { identificador1, resultado }).Select(a => a.resultado);
+                              select resultado);
 
             return resultados.ToList();
         }
