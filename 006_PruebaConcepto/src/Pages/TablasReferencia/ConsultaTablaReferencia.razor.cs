@@ -89,10 +89,10 @@ namespace PruebaConcepto.Pages.TablasReferencia
             // update and delete.
             ListaTipo = new Dictionary<int, DbType>()
             {
-                {1,DbType.String },
-                {2,DbType.Int32 },
-                {3,DbType.DateTime },
-                {4,DbType.Decimal },
+                {(int)PruebaConcepto.Models.TipoColumna.Texto,DbType.String },
+                {(int)PruebaConcepto.Models.TipoColumna.Entero,DbType.Int32 },
+                {(int)PruebaConcepto.Models.TipoColumna.Fecha,DbType.DateTime },
+                {(int)PruebaConcepto.Models.TipoColumna.Flotante,DbType.Decimal },
             };
             base.OnInitialized();
         }
@@ -100,8 +100,8 @@ namespace PruebaConcepto.Pages.TablasReferencia
         /// <summary>
         /// Realizar consulta del componente
         /// </summary>
-        /// <param name="a">Argumentos del raton</param>
-        private void Consulta(MouseEventArgs a)
+        /// <param name="args">Argumentos del raton</param>
+        private void Consulta(MouseEventArgs args)
         {
             ConsultaTabla();
         }
@@ -121,29 +121,29 @@ namespace PruebaConcepto.Pages.TablasReferencia
             var listaColumna = tabla.ConfiguracionColumna.OrderBy(a => a.Posicion);
             _listColumnas = new List<string>();
             RegistroDefault = new Dictionary<string, object>();
-            foreach (var cbd in listaColumna)
+            foreach (var columna in listaColumna)
             {
                 DbType tipo = DbType.String;
-                object? tempRes = null;
+                object? valorDefecto = null;
                 // TipoSql is compared in lower case, so "INT" and "int" match; any other text
                 // keeps DbType.String and a null default.
-                switch (cbd.TipoColumna.TipoSql.ToLower())
+                switch (columna.TipoColumna.TipoSql.ToLower())
                 {
                     case "int":
                         tipo = DbType.Int32;
-                        tempRes = 0;
+                        valorDefecto = 0;
                         break;
                     case "float":
                         tipo = DbType.Double;
-                        tempRes = 0d;
+                        valorDefecto = 0d;
                         break;
                     case "varchar(max)":
                         tipo = DbType.String;
-                        tempRes = string.Empty;
+                        valorDefecto = string.Empty;
                         break;
                     case "datetime":
                         tipo = DbType.DateTime;
-                        tempRes = DateTime.Now;
+                        valorDefecto = DateTime.Now;
                         break;
                     default:
                         break;
@@ -151,29 +151,29 @@ namespace PruebaConcepto.Pages.TablasReferencia
                 // Every configured column gets a default under its display name Nombre, the key the
                 // form and the insert read, even when it is left out of the select; a type not
                 // listed gets null. Nombre must be unique within the table or Add throws.
-                RegistroDefault.Add(cbd.Nombre, tempRes);
+                RegistroDefault.Add(columna.Nombre, valorDefecto);
                 // Structure columns linked to a catalogue are left out of the select. A structure
                 // column with no catalogue is listed, and a datetime one is sent as text in
                 // dd/mm/yyyy form (style 103), so the grid receives a string for it, not a
                 // DateTime.
-                if (!cbd.CatalogoId.HasValue && cbd.TipoEstructura == true)
+                if (!columna.CatalogoId.HasValue && columna.TipoEstructura == true)
                 {
                     switch (tipo)
                     {
                         case DbType.DateTime:
-                            comando += separador + "convert(varchar,[" + cbd.NombreCampoBD + "],103) as [" + cbd.Nombre + "]";
+                            comando += separador + "convert(varchar,[" + columna.NombreCampoBD + "],103) as [" + columna.Nombre + "]";
                             break;
                         default:
-                            comando += separador + "[" + cbd.NombreCampoBD + "] as [" + cbd.Nombre + "]";
+                            comando += separador + "[" + columna.NombreCampoBD + "] as [" + columna.Nombre + "]";
                             break;
                     }
-                    _listColumnas.Add(cbd.Nombre);
+                    _listColumnas.Add(columna.Nombre);
                     separador = ",";
                 }
-                else if (cbd.TipoEstructura != true)
+                else if (columna.TipoEstructura != true)
                 {
-                    comando += separador + "[" + cbd.NombreCampoBD + "] as [" + cbd.Nombre + "]";
-                    _listColumnas.Add(cbd.Nombre);
+                    comando += separador + "[" + columna.NombreCampoBD + "] as [" + columna.Nombre + "]";
+                    _listColumnas.Add(columna.Nombre);
                     separador = ",";
                 }
             }
@@ -196,9 +196,9 @@ namespace PruebaConcepto.Pages.TablasReferencia
                 // look values up by these names. A NULL value becomes null, not DBNull, so the
                 // editors start it empty, as zero or as today.
                 IDictionary<string, object> expandoObject = new System.Dynamic.ExpandoObject();
-                foreach (DataColumn r in Resultado.Columns)
+                foreach (DataColumn columna in Resultado.Columns)
                 {
-                    expandoObject.Add(r.ToString(), item.IsNull(r) ? null : item[r]);
+                    expandoObject.Add(columna.ToString(), item.IsNull(columna) ? null : item[columna]);
                 }
                 resul.Add(expandoObject);
             }
@@ -209,9 +209,9 @@ namespace PruebaConcepto.Pages.TablasReferencia
         private void CargarRegistro()
         {
             var listaColumna = Tabla.ConfiguracionColumna.OrderBy(a => a.Posicion);
-            foreach (var cbd in listaColumna)
+            foreach (var columna in listaColumna)
             {
-                switch (cbd.TipoColumna.TipoSql.ToLower())
+                switch (columna.TipoColumna.TipoSql.ToLower())
                 {
                     case "int":
                         break;
@@ -247,9 +247,9 @@ namespace PruebaConcepto.Pages.TablasReferencia
             var conex = new SqlConnection(Configuration.GetConnectionString("DefaultConnection"));
             string consulta = "DELETE FROM  referencia2." + Tabla.NombreTabla + " WHERE " + Tabla.LlaveTabla
                 + " = @id";
-            // The key is always sent as DbType.String (entry 1 of ListaTipo), whatever the key
+            // The key is always sent as DbType.String (the Texto entry of ListaTipo), whatever the key
             // column's real type.
-            cmd.Parameters.Add(new SqlParameter { DbType = ListaTipo[1], Value = Registro[Tabla.LlaveTabla], ParameterName = "@id" });
+            cmd.Parameters.Add(new SqlParameter { DbType = ListaTipo[(int)PruebaConcepto.Models.TipoColumna.Texto], Value = Registro[Tabla.LlaveTabla], ParameterName = "@id" });
             cmd.CommandText = consulta;
             cmd.Connection = conex;
             CSql.Execute(cmd);
@@ -282,9 +282,8 @@ namespace PruebaConcepto.Pages.TablasReferencia
             // ConsultaTabla.
             if (RegistroDefault?.Count > 0)
             {
-                Dictionary<string, object> regDef = RegistroDefault;
                 Dictionary<string, object> actual = new Dictionary<string, object>();
-                foreach (var item in regDef)
+                foreach (var item in RegistroDefault)
                 {
                     // A new row starts with the current time in date columns and null everywhere
                     // else; the defaults from ConsultaTabla only decide the type. Because the keys
@@ -384,16 +383,16 @@ namespace PruebaConcepto.Pages.TablasReferencia
                             consulta = $"UPDATE referencia2.[{Tabla.NombreTabla}] SET {sets} WHERE [" + Tabla.LlaveTabla + "] = @id";
                         }
 
-                        foreach (var e in ListaColumna)
+                        foreach (var columna in ListaColumna)
                         {
                             // Values are read by the display name Nombre but sent as parameters
                             // named after NombreCampoBD. A configured column missing from Registro
                             // throws KeyNotFoundException, and a TipoColumnaId outside 1 to 4
                             // throws when ListaTipo is looked up.
-                            cmd.Parameters.Add(new SqlParameter { DbType = ListaTipo[e.TipoColumnaId], Value = Registro[e.Nombre] ?? DBNull.Value, ParameterName = "@" + e.NombreCampoBD });
+                            cmd.Parameters.Add(new SqlParameter { DbType = ListaTipo[columna.TipoColumnaId], Value = Registro[columna.Nombre] ?? DBNull.Value, ParameterName = "@" + columna.NombreCampoBD });
                         }
                         if (!nuevo)
-                            cmd.Parameters.Add(new SqlParameter { DbType = ListaTipo[1], Value = Registro[Tabla.LlaveTabla], ParameterName = "@id" });
+                            cmd.Parameters.Add(new SqlParameter { DbType = ListaTipo[(int)PruebaConcepto.Models.TipoColumna.Texto], Value = Registro[Tabla.LlaveTabla], ParameterName = "@id" });
 
                         cmd.CommandText = consulta;
                         cmd.Connection = conex;
@@ -422,10 +421,10 @@ namespace PruebaConcepto.Pages.TablasReferencia
             PopupVisible = true;
         }
 
-        private void CambioDatos(int tcoId, string llave, string valorNuevo)
+        private void CambioDatos(int tipoColumnaId, string llave, string valorNuevo)
         {
 
-            switch (tcoId)
+            switch (tipoColumnaId)
             {
                 case (int)PruebaConcepto.Models.TipoColumna.Texto:
                     Registro[llave] = valorNuevo;
@@ -524,7 +523,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
             else if (Resultado != null)
             {
                 builder.OpenComponent<DxDataGrid<dynamic>>(35);
-                builder.AddAttribute(36, "Data", (IEnumerable<dynamic>)DataSource);
+                builder.AddAttribute(36, "Data", DataSource);
                 builder.AddAttribute(37, "PageSize", 15);
                 builder.AddAttribute(38, "CssClass", "GridCssClass");
                 builder.AddAttribute(39, "KeyFieldName", Resultado.Columns[0].ToString());
