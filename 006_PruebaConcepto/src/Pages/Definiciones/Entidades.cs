@@ -247,8 +247,7 @@ namespace PruebaConcepto.Pages.Definiciones
             // the package is resolved.
             if (WorkflowId > 0 && (_workflow == null || updateRecords))
             {
-                var workflow = Workflows.FirstOrDefault(x =>  x.RecordId == WorkflowId);
-                Workflow = workflow;
+                Workflow = Workflows.FirstOrDefault(x =>  x.RecordId == WorkflowId);
             }
         }
 

@@ -399,7 +399,7 @@ public class CrearTablaReferencia : ComponentBase
         builder.OpenComponent<EditForm>(0);
         // The form model is the edit wrapper, not the grid row. Validation and typing therefore
         // work on a copy, and a cancelled edit leaves the row as it was.
-        builder.AddAttribute(1, "Model", (object)EditContext);
+        builder.AddAttribute(1, "Model", EditContext);
         builder.AddAttribute(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleValidSubmit));
         builder.AddAttribute(3, "OnInvalidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleInvalidSubmit));
         builder.AddAttribute(4, "ChildContent", (RenderFragment<EditContext>)(formContext => form =>
