@@ -24,7 +24,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
         get
         {
             // A new list is built on every read.
-            return ((IEnumerable<TipoColumna>)Enum.GetValues(typeof(TipoColumna))).Cast<TipoColumna>().ToList();
+            return Enum.GetValues(typeof(TipoColumna)).Cast<TipoColumna>().ToList();
         }
     }
     /// <summary>
@@ -104,7 +104,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
   }
   protected void ViewRow(Models.FilaTabla selectedItem)
   {
-    var currentDataItem = SetupValues(selectedItem);
+    SetupValues(selectedItem);
   }
   protected void EditRow(Models.FilaTabla selectedItem)
   {
@@ -169,7 +169,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
   static Dictionary<string, object> CreateRowData<T>(T dataItem)
   {
     return dataItem.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public).
-            ToDictionary(prop => prop.Name, prop => prop.GetValue(dataItem, null) ?? null);
+            ToDictionary(prop => prop.Name, prop => prop.GetValue(dataItem, null));
   }
   /// <summary>
   /// The values are round-tripped through JSON so the dictionary keys map onto properties by name.
@@ -179,8 +179,7 @@ namespace PruebaConcepto.Pages.TablasReferencia
   static T CreateDataItem<T>(IDictionary<string, object> newValues)
   {
     var serializedNewValues = System.Text.Json.JsonSerializer.Serialize(newValues);
-    var newDataItem = System.Text.Json.JsonSerializer.Deserialize<T>(serializedNewValues);
-    return newDataItem;
+    return System.Text.Json.JsonSerializer.Deserialize<T>(serializedNewValues);
   }
     }
 }
