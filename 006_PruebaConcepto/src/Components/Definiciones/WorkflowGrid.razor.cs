@@ -207,7 +207,7 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
 
             #region Cargar datos
 
-            var w = NEStopwatch.StartNew();
+            var watch = NEStopwatch.StartNew();
 
             var productos = Datos.Select(x => new {x.ProductoId, x.Producto}).DistinctBy(p => p.ProductoId).OrderBy(p => p.Producto);
             var productosKey = productos.Select(x => x.ProductoId).ToList();
@@ -226,15 +226,15 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
                 var tareasPasoDatos = tareasPaso.FirstOrDefault();
                 // De-duplicates (ProductoId, Tarea) pairs so a repeated entry does not produce a
                 // second column value.
-                var tareasPasoDatos2 = tareasPaso.Select(x => new {x.ProductoId, x.Tarea}).Distinct();
-                var tareasProductos = new Dictionary<String, object>();
-                foreach (var productoAux in tareasPasoDatos2)
+                var paresProductoTarea = tareasPaso.Select(x => new {x.ProductoId, x.Tarea}).Distinct();
+                var tareasPorColumna = new Dictionary<String, object>();
+                foreach (var productoTarea in paresProductoTarea)
                 {
-                    var producto = productos.FirstOrDefault(x => x.ProductoId == productoAux.ProductoId);
+                    var producto = productos.FirstOrDefault(x => x.ProductoId == productoTarea.ProductoId);
                     // For a product master record the single column is "Tarea"; otherwise each
                     // column is named after its product. Dictionary.Add throws on a repeated key,
                     // so each step may hold only one task per column.
-                    tareasProductos.Add(MasterRecord.Entity == Entity.Producto ? "Tarea" : producto.Producto, productoAux.Tarea);
+                    tareasPorColumna.Add(MasterRecord.Entity == Entity.Producto ? "Tarea" : producto.Producto, productoTarea.Tarea);
                 }
             
                 Dictionary<string, object> fila = new Dictionary<string, object>()
@@ -246,7 +246,7 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
                 // Product columns follow the fixed "Paso" and step-type columns, sorted by column
                 // name. For example, products "B" and "A" come out as Paso, TipoColumna paso, A,
                 // B.
-                foreach (var dataProducto in tareasProductos.OrderBy(x => x.Key))
+                foreach (var dataProducto in tareasPorColumna.OrderBy(x => x.Key))
                 {
                     fila.Add(dataProducto.Key, dataProducto.Value);
                 }
@@ -254,7 +254,7 @@ public class WorkflowGrid : ComponentBase<WorkflowGrid>
                 PasoTareaInfos.Add(ParametrosHelper.CreateItem(fila));
             }
 
-            Logger.LogTrace("Saliendo de WorkflowGrid.RefreshData. El proceso tomó {watchTotal}", w);
+            Logger.LogTrace("Saliendo de WorkflowGrid.RefreshData. El proceso tomó {watchTotal}", watch);
             #endregion
         }
 
