@@ -28,7 +28,7 @@ namespace PruebaConcepto.Pages.Cotizador
 				if (_plan != value)
 				{
 					Logger.LogTrace("CotizadorProductos.Plan changed from {oldValue} to {newValue}",
-						new object[] { _plan, value });
+						_plan, value);
 
 					_plan = value;
 					IsBussy = true;
