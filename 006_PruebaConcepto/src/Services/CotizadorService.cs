@@ -231,8 +231,7 @@ namespace PruebaConcepto.Services
             // before each rule, so values written by earlier rules stay visible.
             if (ParametrosGlobales == null)
             {
-                dynamic salidaGlobal = new System.Dynamic.ExpandoObject();
-                ParametrosGlobales = salidaGlobal;
+                ParametrosGlobales = new System.Dynamic.ExpandoObject();
             }
 
             //Se consolida la lista de ParametrosGlobales en ParametrosGlobales
@@ -294,8 +293,7 @@ namespace PruebaConcepto.Services
         {
             if (ParametrosGlobales == null)
             {
-                dynamic salidaGlobal = new System.Dynamic.ExpandoObject();
-                ParametrosGlobales = salidaGlobal;
+                ParametrosGlobales = new System.Dynamic.ExpandoObject();
             }
 
             ConsolidarGlobal(ListaVariablesCotizador.ParametrosGlobales);
@@ -334,8 +332,7 @@ namespace PruebaConcepto.Services
         {
             if (ParametrosGlobales == null)
             {
-                dynamic salidaGlobal = new System.Dynamic.ExpandoObject();
-                ParametrosGlobales = salidaGlobal;
+                ParametrosGlobales = new System.Dynamic.ExpandoObject();
             }
 
             ConsolidarGlobal(ListaVariablesCotizador.ParametrosGlobales);
@@ -388,15 +385,15 @@ namespace PruebaConcepto.Services
         {
             dynamic dyn = resultado[0];
             var dict = dyn as IDictionary<string, dynamic>;
-            bool identificador;
+            bool existe;
 
             foreach (var item in dict)
             {
                 if (item.Key != "value")
                 {
                     //Busco si la columna retornada en la salida de la regla ya esta en la lista de registro de parametros
-                    identificador = registro.Exists(x => x.Identificador == item.Key);
-                    if (identificador)
+                    existe = registro.Exists(x => x.Identificador == item.Key);
+                    if (existe)
                     {
                         // When the identifier is already present, only the first match is updated
                         // and its type and flags are left as they were.
@@ -625,14 +622,14 @@ namespace PruebaConcepto.Services
                 // Destination regroupings for this group: definitions of the current task whose
                 // source group is this group and which have a destination group, filtered by pass
                 // as above.
-                List<DefinicionParametro> grupoCVentaBono = _valvitoDbContext.DefinicionParametro
+                List<DefinicionParametro> parametrosDestino = _valvitoDbContext.DefinicionParametro
                    .Where(x => x.DefinicionTareaId == Tareaid && (salida ? x.Salida : (!x.Salida && x.Entrada))
-                   && x.DefinicionAgrupacionIdDestino != null && x.DefinicionAgrupacionId == grupo.Key.DefinicionAgrupacionId && x.ConsolidacionTipoId > 1)
+                   && x.DefinicionAgrupacionIdDestino != null && x.DefinicionAgrupacionId == grupo.Key.DefinicionAgrupacionId && x.ConsolidacionTipoId > (int)Modelos.Consolidacion.Ninguna)
                    .Include(w => w.DefinicionAgrupacion)
                    .Include(z => z.DefinicionAgrupacionIdDestinoNavigation)
                    .ToList();
 
-                List<DefinicionAgrupacion> gruposDestinos = grupoCVentaBono.Where(p => p.DefinicionAgrupacionIdDestino != null).Select(x => x.DefinicionAgrupacionIdDestinoNavigation).Distinct().ToList();
+                List<DefinicionAgrupacion> gruposDestinos = parametrosDestino.Where(p => p.DefinicionAgrupacionIdDestino != null).Select(x => x.DefinicionAgrupacionIdDestinoNavigation).Distinct().ToList();
 
                 foreach (DefinicionAgrupacion grupoDestino in gruposDestinos)
                 {
@@ -641,7 +638,7 @@ namespace PruebaConcepto.Services
 
                     using SqlConnection conn = new(connectionString);
                     List<ParametrosReglas> parametrosGrupo = new List<ParametrosReglas>();
-                    foreach (DefinicionParametro item in grupoCVentaBono.Where(x => x.DefinicionAgrupacionIdDestino == grupoDestino.DefinicionAgrupacionId).OrderBy(y => y.Posicion).ToList())
+                    foreach (DefinicionParametro item in parametrosDestino.Where(x => x.DefinicionAgrupacionIdDestino == grupoDestino.DefinicionAgrupacionId).OrderBy(y => y.Posicion).ToList())
                     {
                         ParametrosReglas registro = new ParametrosReglas
                         {
@@ -658,9 +655,9 @@ namespace PruebaConcepto.Services
                     string q = CreaTabla(parametrosGrupo, dt);
                     conn.Open();
 
-                    SqlCommand command2 = new(q, conn);
+                    SqlCommand command = new(q, conn);
 
-                    _ = command2.ExecuteNonQuery();
+                    _ = command.ExecuteNonQuery();
 
                     using (SqlBulkCopy bulkCopy = new(conn))
                     {
@@ -669,8 +666,8 @@ namespace PruebaConcepto.Services
                     }
 
                     q = CrearConsulta(parametrosGrupo);
-                    command2 = new SqlCommand(q, conn);
-                    using SqlDataAdapter da = new(command2);
+                    command = new SqlCommand(q, conn);
+                    using SqlDataAdapter da = new(command);
                     DataTable table = new();
                     DataSet ds = new DataSet();
                     _ = da.Fill(ds);
@@ -775,18 +772,18 @@ namespace PruebaConcepto.Services
             }
 
             // Definitions for this task that send individual values to a destination group.
-            // ConsolidacionTipoId > 1 excludes the lowest consolidation ids, and the entry/exit
+            // Desconocido and Ninguna consolidations are left out, and the entry/exit
             // filter matches the pass in the same way as parametrosConsolidar.
-            List<DefinicionParametro> grupoCVentaBono = _valvitoDbContext.DefinicionParametro
+            List<DefinicionParametro> parametrosDestino = _valvitoDbContext.DefinicionParametro
                    .Where(x => x.DefinicionTareaId == Tareaid && (salida ? x.Salida : (!x.Salida && x.Entrada))
-                   && x.DefinicionAgrupacionIdDestino != null && x.AlcanceTipoId == (int)TipoAlcance.Individual && x.ConsolidacionTipoId > 1)
+                   && x.DefinicionAgrupacionIdDestino != null && x.AlcanceTipoId == (int)TipoAlcance.Individual && x.ConsolidacionTipoId > (int)Modelos.Consolidacion.Ninguna)
                    .Include(w => w.DefinicionAgrupacion)
                    .Include(z => z.DefinicionAgrupacionIdDestinoNavigation)
                    .ToList();
 
             // One regrouping per distinct destination group. Distinct works on the navigation
             // entities, which are the same instance per key only while the context tracks them.
-            List<DefinicionAgrupacion> gruposDestinos = grupoCVentaBono.Where(p => p.DefinicionAgrupacionIdDestino != null).Select(x => x.DefinicionAgrupacionIdDestinoNavigation).Distinct().ToList();
+            List<DefinicionAgrupacion> gruposDestinos = parametrosDestino.Where(p => p.DefinicionAgrupacionIdDestino != null).Select(x => x.DefinicionAgrupacionIdDestinoNavigation).Distinct().ToList();
 
             foreach (DefinicionAgrupacion grupoDestino in gruposDestinos)
             {
@@ -797,7 +794,7 @@ namespace PruebaConcepto.Services
                 List<ParametrosReglas> parametrosGrupo = new List<ParametrosReglas>();
                 // Columns are ordered by Posicion, and that order sets the column order in the
                 // DataTable, the temporary table and the SELECT.
-                foreach (DefinicionParametro item in grupoCVentaBono.Where(x => x.DefinicionAgrupacionIdDestino == grupoDestino.DefinicionAgrupacionId).OrderBy(y => y.Posicion).ToList())
+                foreach (DefinicionParametro item in parametrosDestino.Where(x => x.DefinicionAgrupacionIdDestino == grupoDestino.DefinicionAgrupacionId).OrderBy(y => y.Posicion).ToList())
                 {
                     ParametrosReglas registro = new ParametrosReglas
                     {
@@ -810,7 +807,7 @@ namespace PruebaConcepto.Services
                 }
                 // CreaDataTable, CreaTabla and CrearConsulta all return null for an empty column
                 // list. Here the list has at least one column because grupoDestino came from
-                // grupoCVentaBono.
+                // parametrosDestino.
                 DataTable dt = CreaDataTable(parametrosGrupo, listaFilasIndividual);
                 // The CREATE TABLE and the bulk copy must run on the same open connection, because
                 // #datosAgrupar is a session-local temporary table that vanishes when the
@@ -818,9 +815,9 @@ namespace PruebaConcepto.Services
                 string q = CreaTabla(parametrosGrupo, dt);
                 conn.Open();
 
-                SqlCommand command2 = new(q, conn);
+                SqlCommand command = new(q, conn);
 
-                _ = command2.ExecuteNonQuery();
+                _ = command.ExecuteNonQuery();
 
                 using (SqlBulkCopy bulkCopy = new(conn))
                 {
@@ -830,8 +827,8 @@ namespace PruebaConcepto.Services
 
                 // The GROUP BY query runs on the same connection so it still sees #datosAgrupar.
                 q = CrearConsulta(parametrosGrupo);
-                command2 = new SqlCommand(q, conn);
-                using SqlDataAdapter da = new(command2);
+                command = new SqlCommand(q, conn);
+                using SqlDataAdapter da = new(command);
                 DataTable table = new();
                 DataSet ds = new DataSet();
                 _ = da.Fill(ds);
@@ -1185,8 +1182,8 @@ namespace PruebaConcepto.Services
             dynamic Total = 0;
             for (int y = 0; y < listaVariable.Count; y++)
             {
-                var xx = listaVariable[y] as IDictionary<string, dynamic>;
-                dynamic valorCampo = xx[Identificador];
+                var fila = listaVariable[y] as IDictionary<string, dynamic>;
+                dynamic valorCampo = fila[Identificador];
 
                 double valorTotal = Convert.ToDouble(Total);
                 double valorActual = Convert.ToDouble(valorCampo);
@@ -1205,12 +1202,12 @@ namespace PruebaConcepto.Services
             dynamic Minimo = 0;
             for (int z = 0; z < listaVariable.Count; z++)
             {
-                var xx = listaVariable[z] as IDictionary<string, dynamic>;
-                dynamic valorCampo = xx[Identificador];
+                var fila = listaVariable[z] as IDictionary<string, dynamic>;
+                dynamic valorCampo = fila[Identificador];
 
                 if (z == 0)
                 {
-                    Minimo = xx[Identificador];
+                    Minimo = fila[Identificador];
                 }
 
                 double valorMinimo = Convert.ToDouble(Minimo);
@@ -1232,12 +1229,12 @@ namespace PruebaConcepto.Services
             dynamic Maximo = 0;
             for (int z = 0; z < listaVariable.Count; z++)
             {
-                var xx = listaVariable[z] as IDictionary<string, dynamic>;
-                dynamic valorCampo = xx[Identificador];
+                var fila = listaVariable[z] as IDictionary<string, dynamic>;
+                dynamic valorCampo = fila[Identificador];
 
                 if (z == 0)
                 {
-                    Maximo = xx[Identificador];
+                    Maximo = fila[Identificador];
                 }
 
                 double valorMaximo = Convert.ToDouble(Maximo);
