@@ -44,17 +44,15 @@ namespace PruebaConcepto.Services
 
         public List<EntityInfo> GetParametrosLista()
         {
-            var parametroListaList = _valvitoDbContext.ParametroLista
+            return _valvitoDbContext.ParametroLista
                 .OrderBy(x => x.Nombre)
                 .Select(x => new EntityInfo(x.ParametroListaId, x.Nombre, Entity.ParametroLista))
                 .ToList();
-
-            return parametroListaList;
         }
 
         public List<ParametroValorInfo> GetParametrosValor(int parametroListaId)
         {
-            var parametroValorList = _valvitoDbContext.ParametroValor
+            return _valvitoDbContext.ParametroValor
                 .Where(x => x.ParametroListaId == parametroListaId).OrderBy(y => y.Nombre)
                 .Select(p => new ParametroValorInfo()
                 {
@@ -64,8 +62,6 @@ namespace PruebaConcepto.Services
                     Valor = p.Valor
                 })
                 .ToList();
-
-            return parametroValorList;
         }
 
         /// <summary>
@@ -574,11 +570,10 @@ namespace PruebaConcepto.Services
             };
             _tablasReferenciaDbContext.FuenteDatos.Add(fuenteDatos);
             _tablasReferenciaDbContext.SaveChanges();
-            var fuenteDatosId = fuenteDatos.FuenteDatosId;
 
             var configuracion = new TablasReferencia.Models.POCO.ConfiguracionBD
             {
-                FuenteDatosId = fuenteDatosId,
+                FuenteDatosId = fuenteDatos.FuenteDatosId,
                 Nombre = nombre,
                 NombreTabla = nombreTabla,
                 PermisoAdicion = true,
@@ -593,8 +588,6 @@ namespace PruebaConcepto.Services
             var posicion = 0;
             foreach (var fila in data)
             {
-                int tipoColumnaId = (int)fila.TipoColumna;
-
                 var configuracionColumna = new TablasReferencia.Models.POCO.ConfiguracionColumna
                 {
                     ConfiguracionBDId = configuracion.ConfiguracionBDId,
@@ -602,7 +595,7 @@ namespace PruebaConcepto.Services
                     Nombre = fila.Nombre,
                     NombreCampoBD = fila.Nombre.RemoveSpecialCharacteres(),
                     Descripcion = fila.Descripcion,
-                    TipoColumnaId = tipoColumnaId
+                    TipoColumnaId = (int)fila.TipoColumna
                 };
                 _tablasReferenciaDbContext.ConfiguracionColumna.Add(configuracionColumna);
             }
@@ -725,23 +718,19 @@ namespace PruebaConcepto.Services
 
         public List<ComboInfo> GetFuentes()
         {
-            var fuenteList = _tablasReferenciaDbContext.FuenteDatos
+            return _tablasReferenciaDbContext.FuenteDatos
                 .OrderBy(x => x.Nombre).Select(x => new ComboInfo(x.FuenteDatosId, x.Nombre))
                 .AsNoTracking()
                 .ToList();
-
-            return fuenteList;
         }
 
         public List<ComboInfo> GetTablasReferencia(int fuenteId)
         {
-            var configuracionList = _tablasReferenciaDbContext.ConfiguracionBD
+            return _tablasReferenciaDbContext.ConfiguracionBD
                 .Where(x => x.FuenteDatosId == fuenteId).OrderBy(x => x.Nombre)
                 .Select(x => new ComboInfo(x.ConfiguracionBDId, x.Nombre))
                 .AsNoTracking()
                 .ToList();
-
-            return configuracionList;
         }
 
         /// <summary>
@@ -827,12 +816,12 @@ namespace PruebaConcepto.Services
         /// </summary>
         public bool CopiarEntity(Entity entity, int recordId, string nombre, string descripcion)
         {
-            const string PRODUCTO = "spPaqueteClonar";
+            const string PAQUETE = "spPaqueteClonar";
             var spName = "";
             switch (entity)
             {
                 case Entity.Paquete:
-                    spName = PRODUCTO;
+                    spName = PAQUETE;
                     break;
                 case Entity.Producto:
                     spName = "spProductoClonar";
@@ -841,8 +830,8 @@ namespace PruebaConcepto.Services
             if (string.IsNullOrEmpty(spName)) return false;
 
             var connectionString = _configuration.GetConnectionString("DefaultConnection");
-            using var _ = new SqlConnection(connectionString);
-            using var command = new SqlCommand($"producto.{spName}", _);
+            using var connection = new SqlConnection(connectionString);
+            using var command = new SqlCommand($"producto.{spName}", connection);
             command.CommandTimeout = 0;
             command.CommandType = CommandType.StoredProcedure;
             command.Parameters.Add($"@{entity}", SqlDbType.Int).Value = recordId;
@@ -979,8 +968,7 @@ namespace PruebaConcepto.Services
             procesosPath = Path.Combine(_hostingEnvironment.ContentRootPath, "Procesos");
             procesosPath = _configuration.GetValue("Procesos", procesosPath)!;
             if (!Directory.Exists(procesosPath)) Directory.CreateDirectory(procesosPath);
-            var path = Path.Combine(procesosPath, guid + ".json");
-            return path;
+            return Path.Combine(procesosPath, guid + ".json");
         }
 
         /// <summary>
@@ -1109,10 +1097,8 @@ namespace PruebaConcepto.Services
                                     break;
                                 }
 
-                                var breakT = pasosOrdenList[index];
-                                orden = breakT.Orden + 1;
-                                var breakTarea = new PasoOrden(orden, tareaPasoInfoAux2?.RecordId ?? 0);
-                                pasosOrdenList.Insert(index + 1, breakTarea);
+                                orden = pasosOrdenList[index].Orden + 1;
+                                pasosOrdenList.Insert(index + 1, new PasoOrden(orden, tareaPasoInfoAux2?.RecordId ?? 0));
 
                                 tareaPasoInfoAux2 = tareasPasos.FirstOrDefault(x => x.RecordId == tareaPasoInfoAux2.DestinoId);
                                 // The index is advanced so the next branch step is inserted after
@@ -1145,8 +1131,7 @@ namespace PruebaConcepto.Services
 
             // The sort is by the Orden just assigned. Items with equal Orden keep their input
             // order, because LINQ OrderBy is stable.
-            tareasPasos = [.. tareasPasos.OrderBy(x => x.Orden)];
-            return tareasPasos;
+            return [.. tareasPasos.OrderBy(x => x.Orden)];
         }
 
         private record PasoOrden(int Orden, int RecordId);
