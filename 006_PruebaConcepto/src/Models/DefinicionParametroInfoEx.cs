@@ -163,8 +163,7 @@ public class DefinicionParametroInfoEx : INotifyPropertyChanged, IDisposable
     {
         foreach (var parametroInfo in fuente)
         {
-            var parametro = new ParametroInfoEx(parametroInfo);
-            destino.Add(parametro);
+            destino.Add(new ParametroInfoEx(parametroInfo));
         }
     }
     public void OnPropertyChanged(object sender, PropertyChangedEventArgs e) => PropertyChanged?.Invoke(sender, e);

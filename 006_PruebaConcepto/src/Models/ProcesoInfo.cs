@@ -116,7 +116,7 @@ namespace PruebaConcepto.Models
             definicionParametroInfo.ParametrosIndividuales = SetupDefinicionParametroInfo(definicionParametroInfo, workflowsInfo.ParametrosIndividuales, workflowsInfo, out _);
             
             // Se crea un nuevo con los grupos ordenados por la posición
-            var grupos = new Dictionary<GrupoInfoEx, ListaParametrosInfo>(); ;
+            var grupos = new Dictionary<GrupoInfoEx, ListaParametrosInfo>();
             foreach (var grupo in workflowsInfo.ParametrosGrupales)
             {
                 var parametros = SetupDefinicionParametroInfo(definicionParametroInfo, grupo.Value, workflowsInfo, out var posicionMinima);
@@ -310,9 +310,9 @@ namespace PruebaConcepto.Models
 
             var parametros = new ListaParametrosInfo();
 
-            foreach (var domain in lista.OrderBy(x => x.Posicion).Select(d => d))
+            foreach (var parametro in lista.OrderBy(x => x.Posicion))
             {
-                parametros.Add(domain);
+                parametros.Add(parametro);
             }
 
             return parametros;
