@@ -32,20 +32,20 @@ public class UploadController : ControllerBase
    using var fileStream = System.IO.File.Create(filePath);
    uploadFile.CopyTo(fileStream);
   }
-  catch { Response.StatusCode = 400; return new EmptyResult(); }
+  catch { Response.StatusCode = StatusCodes.Status400BadRequest; return new EmptyResult(); }
   return new EmptyResult();
  }
 
  [HttpPost("[action]")]
  public ActionResult UploadChunkFile(IFormFile uploadFile)
  {
-  var chunkMedatadata = Request.Form["chunkMetadata"];
+  var chunkMetadata = Request.Form["chunkMetadata"];
   RemoveTempFilesAfterDelay(_uploadPath, new TimeSpan(0, 5, 0));
   try
   {
-   if(!string.IsNullOrEmpty(chunkMedatadata))
+   if(!string.IsNullOrEmpty(chunkMetadata))
    {
-    var metadata = JsonSerializer.Deserialize<ChunkMetadata>(chunkMedatadata!)!;
+    var metadata = JsonSerializer.Deserialize<ChunkMetadata>(chunkMetadata!)!;
     var fileName = Path.Combine(_uploadPath, Path.GetFileName(metadata.FileGuid) + ".tmp");
     if (!Directory.Exists(_uploadPath))
      Directory.CreateDirectory(_uploadPath);
