@@ -152,11 +152,11 @@ namespace PruebaConcepto.Models
                         foreach(var workflowInfo in procesoInfo.Workflows)
                         {
 
-                            SetupDefinicionParametroInfo(workflowInfo.ParametrosGlobales, logger);
-                            SetupDefinicionParametroInfo(workflowInfo.ParametrosIndividuales, logger);
+                            ConvertirValores(workflowInfo.ParametrosGlobales, logger);
+                            ConvertirValores(workflowInfo.ParametrosIndividuales, logger);
                             
                             foreach (var grupo in workflowInfo.ParametrosGrupales)
-                                SetupDefinicionParametroInfo(grupo.Value, logger);
+                                ConvertirValores(grupo.Value, logger);
                             
 
                         }
@@ -182,7 +182,7 @@ namespace PruebaConcepto.Models
         /// Converts each identifier's values in place and may change its Tipo to the type found in
         /// the JSON.
         /// </summary>
-        private static void SetupDefinicionParametroInfo(List<IdentificadoresInfo> fuente, Microsoft.Extensions.Logging.ILogger logger)
+        private static void ConvertirValores(List<IdentificadoresInfo> fuente, Microsoft.Extensions.Logging.ILogger logger)
         {
             // Convierte los parámetros al tipo especificado
             foreach (var identificadoresInfo in fuente)
