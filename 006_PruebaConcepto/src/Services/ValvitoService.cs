@@ -837,13 +837,13 @@ namespace PruebaConcepto.Services
             command.Parameters.Add($"@{entity}", SqlDbType.Int).Value = recordId;
             command.Parameters.Add("@nuevoNombre", SqlDbType.NVarChar).Value = nombre;
             command.Parameters.Add("@nuevaDescripcion", SqlDbType.NVarChar).Value = descripcion;
-            var parNuevoPaquete = new SqlParameter()
+            var parNuevo = new SqlParameter()
             {
                 ParameterName = $"@nuevo{entity}",
                 SqlDbType = SqlDbType.Int,
                 Direction = ParameterDirection.Output
             };
-            command.Parameters.Add(parNuevoPaquete);
+            command.Parameters.Add(parNuevo);
 
             CSql.Execute(command);
             return true;
