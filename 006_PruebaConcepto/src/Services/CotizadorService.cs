@@ -248,7 +248,6 @@ namespace PruebaConcepto.Services
 
             if (rule.State == Compiler.State.Ok)
             {
-                List<Instruction> codeAux = rule.Instructions;
                 //La regla es para procesar cada fila de la lista de salida
                 foreach (ListaParametrosReglas item in listaParametrosRegla)
                 {
@@ -264,7 +263,7 @@ namespace PruebaConcepto.Services
                     // The row is registered before the globals. If both hold the same name, which
                     // one the runner resolves is decided by RuleRunner.
                     runner.RegisterVariable(ParametrosGlobales);
-                    runner.InstructionList = codeAux;
+                    runner.InstructionList = rule.Instructions;
 
                     runner.ParametrosGrupales = ListaVariablesCotizador.ParametrosGrupales;
                     runner.ParametrosIndividuales = ListaVariablesCotizador.ParametrosIndividuales;
@@ -302,11 +301,9 @@ namespace PruebaConcepto.Services
 
             if (rule.State == Compiler.State.Ok)
             {
-                List<Instruction> codeAux = rule.Instructions;
-
                 RuleRunner runner = new RuleRunner(_logger);
                 runner.RegisterVariable(ParametrosGlobales);
-                runner.InstructionList = codeAux;
+                runner.InstructionList = rule.Instructions;
 
                 runner.ParametrosGrupales = ListaVariablesCotizador.ParametrosGrupales;
                 runner.ParametrosIndividuales = ListaVariablesCotizador.ParametrosIndividuales;
@@ -343,8 +340,6 @@ namespace PruebaConcepto.Services
 
             if (rule.State == Compiler.State.Ok)
             {
-                List<Instruction> codeAux = rule.Instructions;
-
                 //La regla es para procesar cada fila de la lista de salida
                 foreach (ListaParametrosReglas item in ListaVariablesCotizador.ParametrosIndividuales)
                 {
@@ -358,7 +353,7 @@ namespace PruebaConcepto.Services
 
                     runner.RegisterVariable(ListaVariable);
                     runner.RegisterVariable(ParametrosGlobales);
-                    runner.InstructionList = codeAux;
+                    runner.InstructionList = rule.Instructions;
 
                     runner.ParametrosGrupales = ListaVariablesCotizador.ParametrosGrupales;
                     runner.ParametrosIndividuales = ListaVariablesCotizador.ParametrosIndividuales;
